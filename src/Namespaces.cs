@@ -85,7 +85,6 @@ namespace Galletor.Hunter.Model.Leaderboard { }
 namespace Galletor.Hunter.Model.Login { }
 namespace Galletor.Hunter.Model.Mail { }
 namespace Galletor.Hunter.Model.MainInterFace { }
-namespace Galletor.Hunter.Model.Model { }
 namespace Galletor.Hunter.Model.Package { }
 namespace Galletor.Hunter.Model.Package.Element { }
 namespace Galletor.Hunter.Model.Player { }

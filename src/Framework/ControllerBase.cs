@@ -5,7 +5,7 @@ namespace Galletor.Hunter.Framework
     /// <summary>
     /// Controller 通用基类，自动建立Controller、View 之间的关系
     /// </summary>
-    public abstract class ControllerBase<T> : IController, IController<T> where T : class, IView
+    public abstract partial class ControllerBase<T> : IController, IController<T> where T : class, IView
     {
         /// <summary>
         /// 此处必须使用WeakReference，原因是由于正常流程：Controller → View → ViewObject → ViewScript → Controller

@@ -7,7 +7,7 @@ namespace Galletor.Hunter.Util
 {
     using Galletor.Framework.Log;
 
-    public class DisplayUtils
+    public static class DisplayUtils
     {
         public static GameObject CreateStrGameObj(string prefabPath, string value)
         {
@@ -85,7 +85,7 @@ namespace Galletor.Hunter.Util
         /// Affects direct children only. Exceptions are set to the opposite of active, so false
         /// shows just the exceptions.
         /// </summary>
-        public static void ActiveAllChild(Transform parent, bool active, Transform[] exceptions = null)
+        public static void ActiveAllChild(Transform parent, bool active, params Transform[] exceptions)
         {
             int i = parent.childCount;
             while (i-- > 0)
@@ -105,7 +105,7 @@ namespace Galletor.Hunter.Util
         /// A null parent keeps the current parent, but the scale, rotation and position are still
         /// reset.
         /// </summary>
-        public static void SetParentTo(Transform child, Transform parent)
+        public static void SetParentTo(this Transform child, Transform parent)
         {
             if (parent != null)
             {

@@ -283,8 +283,8 @@ namespace Galletor.Hunter.Controller.Login {
 			if (data["serverInfo"] != null) {
 				int port = data ["serverInfo"] ["chatPort"].GetType<int>();
 				string ip = data ["serverInfo"] ["chatServer"].GetType<string>();
-				Config.CHATPORT = port;
-				Config.CHATHOST = ip;
+				Framework.Config.Config.CHATPORT = port;
+				Framework.Config.Config.CHATHOST = ip;
 			}
 		}
 
@@ -312,7 +312,7 @@ namespace Galletor.Hunter.Controller.Login {
 				} else {
 					UserModel.Instance.SetUserVO(ret.data["user"].GetType<UserVO>());
 					startgame(true);
-					MpassportController.Instance().SetGameStatus(GameStatusMode.CreateRoleSuccess, name, ret.Data.ToString());
+					MpassportController.Instance().SetGameStatus(GameStatusMode.CreateRoleSuccess, name, UserModel.Instance.Uid);
 				}
 			});
 		}

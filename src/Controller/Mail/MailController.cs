@@ -29,7 +29,7 @@ namespace Galletor.Hunter.Controller.Mail {
 		{
 			base.Show ();
 			HUDController.Instance.SetHudState (HUDViewState.PlayerBar | HUDViewState.TopBtns | HUDViewState.Bottom);
-			HTTP.json (Config.HTTPROOT + "?act=Mail.main", null, ret => {
+			HTTP.json (Framework.Config.Config.HTTPROOT + "?act=Mail.main", null, ret => {
 				MailList = ret.data["mailList"].GetType<MailVo[]>().ToList();
 				SortMail();
 				View.Show ();
@@ -85,9 +85,9 @@ namespace Galletor.Hunter.Controller.Mail {
 			string url;
 			// Mail whose award is an array goes to deleteMail, any other award goes to getAward.
 			if (mail.award.IsArray) {
-				url = Config.HTTPROOT + "?act=Mail.deleteMail";
+				url = Framework.Config.Config.HTTPROOT + "?act=Mail.deleteMail";
 			} else {
-				url = Config.HTTPROOT + "?act=Mail.getAward";
+				url = Framework.Config.Config.HTTPROOT + "?act=Mail.getAward";
 			}
 			WWWForm data = new WWWForm();
 			data.AddField("mailId", mail.id);

@@ -175,9 +175,9 @@ namespace Galletor.Hunter.Controller.ModalTip
 			
 			// 获取未被阻止类型的情势提示。
 			var unblockedRequests =
-				from request in mPendingRequests
-				where !mBlockedPriorities.Contains(request.Priority)
-				select request;
+				from pending in mPendingRequests
+				where !mBlockedPriorities.Contains(pending.Priority)
+				select pending;
 			// Skips blocked requests without removing them. If every queued request is blocked,
 			// nothing shows until Unblock is called.
 			IModalTipRequest request = unblockedRequests.FirstOrDefault();

@@ -143,7 +143,7 @@ namespace Galletor.Hunter.Controller.Spp {
             
             // Points the shared HTTP root at the currently selected server before the game server
             // request is sent.
-            Config.HTTPROOT = mLoginModel.CurrentServer.serverUrl;
+            Framework.Config.Config.HTTPROOT = mLoginModel.CurrentServer.serverUrl;
             
             // PlayBGM ignores a request for the clip already loaded, so repeated logins do not
             // restart the music.

@@ -72,7 +72,7 @@ namespace Galletor.Hunter.Controller.TopMsg
             var obj = Object.Instantiate(Resources.Load("GUI/Dialog/TipsDialog")) as GameObject;
             var dialog = obj.GetComponent<TipsDialog>();
             // Width hint of 20 per character, for example 10 characters give 200.
-            dialog.Init(msg,msg.Length*20);
+            dialog.Init(msg,msg.Length*20,null);
             var tran = obj.transform;
             tran.SetParent(container);
             tran.localScale = Vector3.one;

@@ -57,7 +57,7 @@ namespace Galletor.Hunter.View.Activity
             UnityEngine.WWWForm form = new UnityEngine.WWWForm();
             form.AddField("type", 1);
 
-            HTTP.json(Config.HTTPROOT + "?act=User.showGift", form, (ret) =>
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.showGift", form, (ret) =>
             {
                 if (ret.code != 0)
                 {
@@ -382,7 +382,7 @@ namespace Galletor.Hunter.View.Activity
             UnityEngine.WWWForm form = new UnityEngine.WWWForm();
             form.AddField("type", 1);
             form.AddField("date", DateNow);
-            HTTP.json(Config.HTTPROOT + "?act=User.getGiftAward", form, (ret) =>
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward", form, (ret) =>
             {
                 if (ret.data["award"] != null)
                 {

@@ -13,7 +13,7 @@ using Galletor.Hunter.Model.User;
 
 namespace Galletor.Hunter.View.Adventure
 {
-    [global::Galletor.Hunter.Framework.RequirePrefab("GUI/Adventure/Abattoir/AbattoirEndDialog")]
+    [global::Galletor.Hunter.RequirePrefab("GUI/Adventure/Abattoir/AbattoirEndDialog")]
     public class AbattoirEndDialog : DialogBase
     {
         public Text Title;

@@ -10,7 +10,7 @@ using Galletor.Hunter.Framework;
 
 namespace Galletor.Hunter.View.Dialog
 {
-    [global::Galletor.Hunter.Framework.RequirePrefab("GUI/Adventure/Abattoir/AbattoirInviteDialog")]
+    [global::Galletor.Hunter.RequirePrefab("GUI/Adventure/Abattoir/AbattoirInviteDialog")]
 	public class AbattoirInviteDialog : DialogBase
 	{
         public Text ContentText;

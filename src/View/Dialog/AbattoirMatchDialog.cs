@@ -16,7 +16,7 @@ using Galletor.Hunter.View.Common;
 
 namespace Galletor.Hunter.View.Dialog
 {
-    [global::Galletor.Hunter.Framework.RequirePrefab("GUI/Adventure/Abattoir/AbattoirMatchDialog")]
+    [global::Galletor.Hunter.RequirePrefab("GUI/Adventure/Abattoir/AbattoirMatchDialog")]
 	public class AbattoirMatchDialog : DialogBase
 	{
         public Text SecondText;

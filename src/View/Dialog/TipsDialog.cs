@@ -19,7 +19,7 @@ namespace Galletor.Hunter.View.Dialog
          /// </summary>
          /// <param name="showText">提示文字</param>
          /// <param name="width">自定义宽度</param>
-         public void Init(string showText, int width,Action callback)
+         public void Init(string showText, int width,Action callback = null)
          {
              _callback = callback;
              // Text width is fixed; the 100 height is only a start value before preferredHeight is

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace Galletor.Hunter.View.Dialog
 {
-    [Framework.RequirePrefab("GUI/Dialog/VIPLvUpDialog")]
+    [RequirePrefab("GUI/Dialog/VIPLvUpDialog")]
     public class VIPLvUpdialog : DialogBase
     {
         public Text VipLvText;

@@ -6,7 +6,6 @@ using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Event;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Model.Busines;
-using Galletor.Hunter.Model.Model;
 using Galletor.Hunter.Model.VO.Common;
 using UnityEngine;
 using UnityEngine.UI;

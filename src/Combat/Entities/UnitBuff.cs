@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Galletor.Hunter.Combat.Entities {
+	public class UnitBuff : MonoBehaviour {
+		public int Id { get; set; }
+	}
+}

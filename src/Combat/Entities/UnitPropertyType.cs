@@ -1,0 +1,6 @@
+namespace Galletor.Hunter.Combat.Entities {
+	public enum UnitPropertyType {
+		Hp,
+		Mp,
+	}
+}

@@ -1,0 +1,6 @@
+namespace Galletor.Hunter.Combat.Events {
+	public enum CollectionChangeMethod {
+		Add,
+		Remove,
+	}
+}

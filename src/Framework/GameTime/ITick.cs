@@ -1,0 +1,7 @@
+namespace Galletor.Hunter.Framework.GameTime
+{
+    public interface ITick
+    {
+        void Tick(float deltaTime);
+    }
+}

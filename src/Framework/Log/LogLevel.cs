@@ -1,0 +1,11 @@
+namespace UnityConsoleLog
+{
+    public enum LogLevel
+    {
+        Message,
+        Warning,
+        Exception,
+        Error,
+        Custom
+    }
+}

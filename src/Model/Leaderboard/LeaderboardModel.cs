@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LitJson;
+using UnityEngine;
+using Galletor.Hunter.Config;
+using Galletor.Hunter.Framework.Common;
+using Galletor.Hunter.Framework.GameTime;
+using Galletor.Hunter.Framework.Net;
+
+namespace Galletor.Hunter.Model.Leaderboard
+{
+    /// <summary>
+    /// Arena (天榜) data: the cached challenge state and the requests of the Arena controller.
+    /// </summary>
+    public class LeaderboardModel : Singleton<LeaderboardModel>
+    {
+        public LeaderChallengeVO ChallengeVO { get; private set; }
+
+        /// <summary>Set after a battle, so the next visit of the Challenge tab refetches.</summary>
+        public bool IsChallengeDirty { get; set; }
+
+        public event Action ChallengeDataChanged;
+
+        public bool NeedClearCd
+        {
+            get { return ChallengeVO != null && ChallengeVO.CdEndTime > TimeManager.NowServer; }
+        }
+
+        public void RequestChallengeList(Action callback)
+        {
+            HTTP.JsonAct(UrlConfig.ARENA_MAIN, null, ret =>
+            {
+                var vo = ret.data.GetType<LeaderChallengeVO>();
+                vo.CdEndTime = vo.cdtime > 0 ? TimeManager.NowServer + vo.cdtime : 0;
+                IsChallengeDirty = false;
+                setChallengeVO(vo);
+                if (callback != null) callback();
+            }, true, false);
+        }
+
+        public void RequestTotalList(Action<List<LeaderChallengeEnemyVO>> callback, int page)
+        {
+            WWWForm form = new WWWForm();
+            form.AddField("page", page);
+            HTTP.JsonAct(UrlConfig.ARENA_TOTALRANK, form, ret =>
+            {
+                callback(ret.data["list"].GetType<LeaderChallengeEnemyVO[]>().ToList());
+            }, true, false);
+        }
+
+        /// <summary>flag is 1 when the outbreak succeeded, 0 when it failed.</summary>
+        public void RequestOutbreak(Action<int> callback)
+        {
+            HTTP.JsonAct(UrlConfig.ARENA_OUTBREAK, null, ret =>
+            {
+                int flag = (int)ret.data["flag"];
+                if (flag != 0) ChallengeVO.outBreak++;
+                callback(flag);
+            }, true, false);
+        }
+
+        public void RequestArenaBuycd(Action callback)
+        {
+            HTTP.JsonAct(UrlConfig.ARENA_BUYCD, null, ret =>
+            {
+                ChallengeVO.CdEndTime = 0;
+                setChallengeVO(ChallengeVO);
+                if (callback != null) callback();
+            }, true, false);
+        }
+
+        public void RequestBattle(string rank)
+        {
+            throw new NotImplementedException("arena: fight an opponent (Arena.battle and the combat replay)");
+        }
+
+        /// <summary>
+        /// Forgets the cached arena state and its listeners (logout); LeaderboardController.Init adds them again.
+        /// </summary>
+        public void ClearModel()
+        {
+            ChallengeVO = null;
+            IsChallengeDirty = false;
+            ChallengeDataChanged = null;
+        }
+
+        private void setChallengeVO(LeaderChallengeVO vo)
+        {
+            ChallengeVO = vo;
+            if (ChallengeDataChanged != null) ChallengeDataChanged();
+        }
+    }
+}

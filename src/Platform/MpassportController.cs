@@ -1,0 +1,126 @@
+using System;
+using UnityEngine;
+using Galletor.Hunter.Platform.Branch;
+using Galletor.Hunter.Platform.VO;
+
+namespace Galletor.Hunter.Platform
+{
+	/// <summary>
+	/// Holds the IMpassport of UpgradeConfig.PlatForm and the platform sign-in state.
+	/// </summary>
+	public class MpassportController
+	{
+		private static MpassportController mInstance;
+
+		public static MpassportController Instance ()
+		{
+			if (mInstance == null)
+				mInstance = new MpassportController ();
+			return mInstance;
+		}
+
+		private readonly IMpassport mPassport;
+		private GameStatusMode mLastGameStatus;
+
+		private MpassportController ()
+		{
+			switch ((PlatFormMode)Enum.Parse (typeof(PlatFormMode), UpgradeConfig.PlatForm)) {
+			case PlatFormMode.ANDROID_AMIGO: mPassport = new Plat_ANDROID_AMIGO (); break;
+			case PlatFormMode.ANDROID_BAIDUGAME: mPassport = new Plat_ANDROID_BAIDUGAME (); break;
+			case PlatFormMode.ANDROID_HUAWEI: mPassport = new Plat_ANDROID_HUAWEI (); break;
+			case PlatFormMode.ANDROID_LENOVO: mPassport = new Plat_ANDROID_LENOVO (); break;
+			case PlatFormMode.ANDROID_OPPO: mPassport = new Plat_ANDROID_OPPO (); break;
+			case PlatFormMode.ANDROID_QIANBAO: mPassport = new Plat_ANDROID_QIANBAO (); break;
+			case PlatFormMode.ANDROID_TENGXUN: mPassport = new Plat_ANDROID_TENGXUN (); break;
+			default: mPassport = new Plat_STANDALONE_LINUX (); break;
+			}
+		}
+
+		/// <summary>
+		/// Only the desktop build runs without a channel SDK.
+		/// </summary>
+		public bool HasChannelSdk { get { return mPassport.PlatFormID != PlatFormMode.STANDALONE_LINUX; } }
+
+		/// <summary>
+		/// None of the platforms here signs in through AnySDK.
+		/// </summary>
+		public bool IsAnySDK { get { return false; } }
+
+		/// <summary>
+		/// True while a channel account is signed in; LoginPlat then sends its tokens.
+		/// </summary>
+		public bool IsPlatReady { get; private set; }
+
+		/// <summary>
+		/// The "plat" field of game requests: the channel's name, or the platform name on the desktop.
+		/// </summary>
+		public string PlatFormNameStr {
+			get { return HasChannelSdk ? mPassport.PlatFormName.ToString () : UpgradeConfig.PlatForm; }
+		}
+
+		public GameStatusMode CurGameStatusMode { get; private set; }
+
+		public void InitSDK ()
+		{
+			if (HasChannelSdk)
+				throw new NotImplementedException ("platform-channel sign-in: channel SDK init");
+		}
+
+		/// <summary>
+		/// Without a channel SDK there is no platform account, so the failure callback gets an empty label.
+		/// </summary>
+		public void Login (Action<string> onSuccess, Action<string> onFail)
+		{
+			if (HasChannelSdk)
+				throw new NotImplementedException ("platform-channel sign-in: channel SDK login");
+			onFail (string.Empty);
+		}
+
+		/// <summary>
+		/// Returns the account label shown in the name field.
+		/// </summary>
+		public string LoginSuccess (string message)
+		{
+			string label = mPassport.LoginSuccess (message);
+			IsPlatReady = HasChannelSdk;
+			return label;
+		}
+
+		public void Logout ()
+		{
+			IsPlatReady = false;
+			if (HasChannelSdk)
+				throw new NotImplementedException ("platform-channel sign-in: channel SDK logout");
+		}
+
+		/// <summary>
+		/// Adds the signed-in channel account's tokens to a passport form.
+		/// </summary>
+		public void LoginPlat (WWWForm form)
+		{
+			mPassport.LoginPlat (form);
+		}
+
+		/// <summary>
+		/// ApplicationPause is only passed on; the other values become the current status.
+		/// </summary>
+		public void SetGameStatus (GameStatusMode gameStatus, string nickname = null, string uid = null)
+		{
+			if (gameStatus == GameStatusMode.ApplicationPause) {
+				mPassport.SetGameStatus (gameStatus, nickname, uid);
+				return;
+			}
+			mLastGameStatus = CurGameStatusMode;
+			CurGameStatusMode = gameStatus;
+			mPassport.SetGameStatus (gameStatus, nickname, uid);
+		}
+
+		/// <summary>
+		/// Goes back to the status before the last SetGameStatus (e.g. after viewing another player).
+		/// </summary>
+		public void RestoreLastGameStatus ()
+		{
+			CurGameStatusMode = mLastGameStatus;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Galletor.Hunter.View.Equipment
+{
+	public enum EquipmentDialogType
+	{
+		Equip
+	}
+}
