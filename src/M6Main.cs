@@ -110,9 +110,13 @@ namespace Galletor.Hunter
             if (mInputLocks == 0) setInputEnabled(true);
         }
 
-        private static void setInputEnabled(bool enabled)
+        private EventSystem mLockedEventSystem;
+
+        // A disabled EventSystem is no longer EventSystem.current, so the locked one is kept to enable it again.
+        private void setInputEnabled(bool enabled)
         {
-            if (EventSystem.current != null) EventSystem.current.enabled = enabled;
+            if (!enabled && EventSystem.current != null) mLockedEventSystem = EventSystem.current;
+            if (mLockedEventSystem != null) mLockedEventSystem.enabled = enabled;
         }
 
         private static IEnumerator delayExecute(float seconds, Action action)

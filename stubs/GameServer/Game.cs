@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -72,30 +73,40 @@ namespace GameServer
                 }
                 default:
                 {
-                    string file = Dir(Path.Combine("acts", act + ".json"));
-                    if (!Regex.IsMatch(act, @"^\w+\.\w+$") || !File.Exists(file))
-                        return GameError("no answer for " + act);
-                    JObject user = CurrentAccount(form)?.User;
-                    var missing = new List<string>();
-                    string text = Regex.Replace(File.ReadAllText(file), @"\{(\w+)\}", m =>
-                    {
-                        string key = m.Groups[1].Value;
-                        if (form.ContainsKey(key))
-                            return Escape(form[key]);
-                        JValue value = user?[key] as JValue;
-                        if (value == null)
-                            missing.Add(key);
-                        return value != null ? Escape(Convert.ToString(value.Value, System.Globalization.CultureInfo.InvariantCulture)) : m.Value;
-                    });
-                    try
-                    {
-                        return GameReply(JToken.Parse(text));
-                    }
-                    catch (JsonReaderException e)
-                    {
-                        return GameError("bad answer for " + act + (missing.Count > 0 ? ", no value for " + string.Join(",", missing) : ": " + e.Message));
-                    }
+                    // Acts that keep state for the run: a method Act_<Controller>_<method>(form, account) in any part of this class.
+                    var handler = GetType().GetMethod("Act_" + act.Replace('.', '_'), BindingFlags.NonPublic | BindingFlags.Instance);
+                    if (handler != null && Regex.IsMatch(act, @"^\w+\.\w+$"))
+                        return (JObject)handler.Invoke(this, new object[] { form, CurrentAccount(form) });
+                    return ActFile(act, form);
                 }
+            }
+        }
+
+        /// <summary>The reply from acts/&lt;act&gt;.json, each {field} filled from the form or the current user.</summary>
+        JObject ActFile(string act, Dictionary<string, string> form)
+        {
+            string file = Dir(Path.Combine("acts", act + ".json"));
+            if (!Regex.IsMatch(act, @"^\w+\.\w+$") || !File.Exists(file))
+                return GameError("no answer for " + act);
+            JObject user = CurrentAccount(form)?.User;
+            var missing = new List<string>();
+            string text = Regex.Replace(File.ReadAllText(file), @"\{(\w+)\}", m =>
+            {
+                string key = m.Groups[1].Value;
+                if (form.ContainsKey(key))
+                    return Escape(form[key]);
+                JValue value = user?[key] as JValue;
+                if (value == null)
+                    missing.Add(key);
+                return value != null ? Escape(Convert.ToString(value.Value, System.Globalization.CultureInfo.InvariantCulture)) : m.Value;
+            });
+            try
+            {
+                return GameReply(JToken.Parse(text));
+            }
+            catch (JsonReaderException e)
+            {
+                return GameError("bad answer for " + act + (missing.Count > 0 ? ", no value for " + string.Join(",", missing) : ": " + e.Message));
             }
         }
 

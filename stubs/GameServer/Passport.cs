@@ -12,6 +12,8 @@ namespace GameServer
         {
             public string Name, Password, Puid, Sign, PlatUid;
             public JObject User;
+            /// <summary>What the acts keep for this account in the run (bag, mails, ...), by name.</summary>
+            public readonly Dictionary<string, JToken> State = new Dictionary<string, JToken>();
         }
 
         static readonly string[] PlatIdFields = { "platUid", "openid", "Uin", "playId", "ssoid", "userID", "lpsust", "access_token", "token" };

@@ -4,8 +4,12 @@ using System.Net;
 using System.Net.Sockets;
 using GameServer;
 using Galletor.Hunter;
+using Galletor.Hunter.Model.Login;
 using Galletor.Hunter.Platform;
+using Galletor.Hunter.View.HUD;
+using Galletor.Hunter.View.Login;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.StandIn;
 
 namespace Hunter.Tests
@@ -21,6 +25,40 @@ namespace Hunter.Tests
             Player.Reset();
             new GameObject("M6Main").AddComponent<M6Main>();
             Player.Step();
+        }
+
+        static int accounts;
+
+        /// <summary>A new account through the login view and character creation, up to the main screen.</summary>
+        public static HUDView Login(string name = null)
+        {
+            name = name ?? "p" + System.Diagnostics.Process.GetCurrentProcess().Id % 1000 + "_" + ++accounts;
+            Start();
+            LoginView login = null;
+            WaitFor(() => (login = Object.FindObjectOfType<LoginView>()) != null && LoginModel.Instance.CurrentServer != null);
+            Player.Wait(0.5f);
+            login.nameInput.text = name;
+            login.pwdInput.text = "pw";
+            Click(login.loginBtn);
+            CreateNickView nick = null;
+            WaitFor(() => (nick = Object.FindObjectOfType<CreateNickView>()) != null);
+            Player.Wait(0.5f);
+            nick.input_name.text = name;
+            Click(nick.btn_create);
+            HUDView hud = null;
+            WaitFor(() => (hud = Object.FindObjectOfType<HUDView>()) != null);
+            return hud;
+        }
+
+        /// <summary>A pointer click on a component's object through the EventSystem.</summary>
+        public static void Click(Component target)
+        {
+            Player.Click(Path(target.transform));
+        }
+
+        public static string Path(Transform t)
+        {
+            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
         }
 
         public static bool WaitFor(Func<bool> cond, float seconds = 10) { return Player.WaitUntil(cond, seconds); }

@@ -29,5 +29,11 @@ namespace Hunter.Tests
             Galletor.Hunter.Platform.SppRootConfig.SPPURLROOT = Game.Server.PassportUrl;
             Assert.True(Game.WaitFor(() => LoginModel.Instance.CurrentServer != null, 5));
         }
+
+        [Fact]
+        public void LoginReachesMainScreen()
+        {
+            Assert.NotNull(Game.Login());
+        }
     }
 }
