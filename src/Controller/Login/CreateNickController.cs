@@ -31,6 +31,7 @@ namespace Galletor.Hunter.Controller.Login
             _mSex = Random.Range(0, 3);
             // isFirstShow forces the setup, since _mSex already equals sex here.
             SetSex(_mSex, true);
+            RandomNameBtn();
 			Show ();
 		}
 

@@ -116,6 +116,8 @@ namespace Galletor.Hunter.Controller.Login {
 				LoginPlat();
 				return;
 			}
+			if (LoginModel.Instance.CurrentServer == null)
+				return;
 			// The selected server is remembered before any login path runs, so the next server
 			// list opens on it.
 			SystemSettingModel.Instance.lastServer = LoginModel.Instance.CurrentServer.serverId;
@@ -174,10 +176,8 @@ namespace Galletor.Hunter.Controller.Login {
 				});
 			}
 			RemoveAllChild (this.View.AllServerList);
-			// Pages hold ten servers each and the loop runs to length / 10 inclusive, so 25
-			// servers give pages 0..2; when the length is an exact multiple of ten (e.g. 20) the
-			// last page is empty.
-			for (int i = 0; i <= length / 10; i++) {
+			// Pages hold ten servers each: 25 servers give pages 0..2, 20 give pages 0..1.
+			for (int i = 0; i < (length + 9) / 10; i++) {
 				GameObject go = DisplayUtils.CreateUiToParent ("GUI/Login/ServerAll", this.View.AllServerList.transform);
 				go.transform.FindChild ("Text").GetComponent<Text> ().text = LanguageSystem.Instance.getReplaceTxt ("LoginController", "server1", new object[2]{ (i * 10 + 1).ToString ("D3"), (i * 10 + 10).ToString ("D3")});
 				go.name = i.ToString ();

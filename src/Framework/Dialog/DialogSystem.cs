@@ -4,6 +4,9 @@ using LitJson;
 using UnityEngine;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Config;
+using Galletor.Hunter.Framework.Net;
+using Galletor.Hunter.Config;
+using Galletor.Hunter.Model.Login;
 using Galletor.Hunter.Controller.Equipment;
 using Galletor.Hunter.Controller.Props;
 using Galletor.Hunter.Model.Adventure;
@@ -136,14 +139,22 @@ namespace Galletor.Hunter.Framework.Dialog
             open<MemberBtnListDialog>().Init(position, member, callback, shown);
         }
 
+        /// <summary>
+        /// The notice of the chosen server (Index.showNotice); it is also shown before the game server login.
+        /// </summary>
         public void ShowNoticeDialog()
         {
-            throw new NotImplementedException("J8 notice: show the notice dialog");
+            var server = LoginModel.Instance.CurrentServer;
+            string root = server != null ? server.serverUrl : Config.Config.HTTPROOT;
+            HTTP.json(root + UrlConfig.SHOW_NOTICE, null, ret =>
+            {
+                if (!ret.IsError) open<NoticeDialog>().Init(ret.data["title"].GetType<string>(), ret.data["content"].GetType<string>());
+            }, true, true);
         }
 
         public void ShowAffirmDialog(string content, string title, Action okFunc = null, Action cancelFunc = null, bool isClickMaskClose = true)
         {
-            throw new NotImplementedException("affirm dialog: ask for a confirmation with a title (later screens)");
+            open<AffirmDialog>().Init(content, title, okFunc, cancelFunc, isClickMaskClose);
         }
 
         public void ShowGetItemDialog(JsonData award, string title, string subTitle, Action callback = null, bool isPackage = false)
