@@ -112,6 +112,11 @@ namespace Galletor.Hunter.Util
 			return Table<SkillVO> ("skill").FirstOrDefault (v => v.id == id);
 		}
 
+		public List<SkillVO> GetAllSkills ()
+		{
+			return Table<SkillVO> ("skill");
+		}
+
 		public TitleVo getTitleById (int id)
 		{
 			return Table<TitleVo> ("title").FirstOrDefault (v => v.id == id);

@@ -281,7 +281,14 @@ namespace Galletor.Hunter.Controller.Martial
 
         public void Init()
         {
-           
+            UserModel.Instance.userVOChanged -= OnUserVOChanged;
+            UserModel.Instance.userVOChanged += OnUserVOChanged;
+        }
+
+        void OnUserVOChanged()
+        {
+            if (IsViewAlive)
+                UserVoRefresh();
         }
 
         /// <summary>

@@ -168,12 +168,12 @@ namespace Galletor.Hunter.Framework.Dialog
 
         public void ShowAttrBuyItemDialog(int itemId, int num, Action callback)
         {
-            throw new NotImplementedException("attributes: buy the missing items");
+            open<Galletor.Hunter.View.Attribute.AttrBuyItemDialog>().Init(itemId, num, callback);
         }
 
         public void ShowArtifactAdvanceDialog(int artifactId)
         {
-            throw new NotImplementedException("attributes: artifact advance dialog");
+            open<Galletor.Hunter.View.Attribute.ArtifactAdvanceDialog>().Init(artifactId);
         }
 
         public void CombatJumpDialog(string title, Action go)

@@ -40,9 +40,11 @@ namespace Galletor.Hunter.View.Attribute
 			throw new NotImplementedException ("attribute: light the shown hero");
 		}
 
+		/// <summary> The god head is shown as the hero of that sex, placed at pos. </summary>
 		public void ShowGodHead (int sex, Vector3 pos)
 		{
-			throw new NotImplementedException ("god head: show the god head");
+			ShowRole (sex, -1, -1, 0, true, false, false);
+			(sex == 2 ? _woman : _man).transform.localPosition = pos;
 		}
 
 		/// <summary> Drops the loaded models, so the next show loads them again. </summary>

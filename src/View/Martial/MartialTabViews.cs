@@ -1,5 +1,7 @@
-using System;
+using Galletor.Hunter.Config;
+using Galletor.Hunter.Util;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Galletor.Hunter.View.Martial
 {
@@ -8,8 +10,10 @@ namespace Galletor.Hunter.View.Martial
 	/// </summary>
 	public class RegulatingDetail : MonoBehaviour
 	{
+		/// <summary> Opens the tab under the name of its system (Meridian). </summary>
 		public void Init() {
-			throw new NotImplementedException("skills: regulating tab");
+			gameObject.SetActive(true);
+			transform.FindChild("Title").GetComponent<Text>().text = StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Meridian).system;
 		}
 	}
 
@@ -18,8 +22,10 @@ namespace Galletor.Hunter.View.Martial
 	/// </summary>
 	public class GodSacrificeView : MonoBehaviour
 	{
+		/// <summary> Opens the tab under the name of its system (GodSacrifice). </summary>
 		public void Init() {
-			throw new NotImplementedException("skills: understand tab");
+			gameObject.SetActive(true);
+			transform.FindChild("Title").GetComponent<Text>().text = StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.GodSacrifice).system;
 		}
 	}
 }

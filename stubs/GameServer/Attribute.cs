@@ -1,0 +1,207 @@
+// Stand-in for the game server: skills, attributes, worn equipment, artifacts and the god head (state per account).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+    public sealed partial class StandInServer
+    {
+        static readonly string[] EquipParts = { "helmet", "clothe", "pant", "shoe", "belt", "necklace", "ring1", "ring2", "jade", "weapon" };
+        static readonly Random Dice = new Random();
+
+        /// <summary>Sets a field of the user with that uid (test set-up: level, artifacts, skill points).</summary>
+        public void SetUserField(string uid, string key, JToken value)
+        {
+            lock (gate)
+                accountsByPuid.Values.First(a => (string)a.User?["uid"] == uid).User[key] = value;
+        }
+
+        JObject Act_Skill_bring(Dictionary<string, string> form, Account account)
+        {
+            int id, pos;
+            int.TryParse(Field(form, "skillId"), out id);
+            int.TryParse(Field(form, "pos"), out pos);
+            JObject skill = Row("skill", "id", id);
+            if (account?.User == null)
+                return GameError("not logged in");
+            if (skill == null || (int)skill["id"] != (int)skill["ini_id"])
+                return GameError("no such skill");
+            if ((int)skill["unlock"] > (int)account.User["lv"])
+                return GameError("level too low");
+            var skills = (JArray)account.User["skills"];
+            if (skills.Any(s => (int)Row("skill", "id", (int)s)["ini_id"] == id))
+                return GameError("skill carried");
+            if (pos >= 1 && pos <= skills.Count)
+                skills[pos - 1] = id;
+            else
+                skills.Add(id);
+            return GameReply(new JObject { ["user"] = account.User.DeepClone() });
+        }
+
+        JObject Act_User_showUserInfo(Dictionary<string, string> form, Account account)
+        {
+            string uid = Field(form, "uid");
+            Account shown = accountsByPuid.Values.FirstOrDefault(a => a.User != null && (string)a.User["uid"] == uid);
+            if (shown == null)
+                return GameError("no such user");
+            return GameReply(new JObject { ["user"] = shown.User.DeepClone(), ["equip"] = Equips(shown).DeepClone(), ["godHoodInfo"] = GodHead(shown).DeepClone(), ["advance"] = ArtifactValues(shown).DeepClone() });
+        }
+
+        /// <summary>Wears the piece (userItemId, itemId, level sent with it) in the part; the piece worn before goes back to the bag.</summary>
+        JObject Act_Equip_fitup(Dictionary<string, string> form, Account account)
+        {
+            string part = Field(form, "type");
+            int itemId, level, userItemId;
+            int.TryParse(Field(form, "itemId"), out itemId);
+            int.TryParse(Field(form, "level"), out level);
+            int.TryParse(Field(form, "userItemId"), out userItemId);
+            JObject item = Row("item", "sid", itemId);
+            if (account?.User == null)
+                return GameError("not logged in");
+            if (!EquipParts.Contains(part) || item == null || (int)item["type"] != 2)
+                return GameError("not equipment");
+            if ((int)item["level"] > (int)account.User["lv"])
+                return GameError("level too low");
+            JObject equips = Equips(account);
+            var piece = new JObject { ["userItemId"] = userItemId, ["itemId"] = itemId, ["level"] = level, ["num"] = 1, ["reforge"] = 0 };
+            JToken old = equips[part];
+            equips[part] = piece;
+            var change = new JObject { ["addItems"] = old.Type == JTokenType.Null ? new JArray() : new JArray(old), ["updateItems"] = null, ["delItems"] = new JArray(piece) };
+            return GameReply(new JObject { ["packageChange"] = change, ["equip"] = equips.DeepClone() });
+        }
+
+        /// <summary>One advance: a tier-up with the row's chance, otherwise rand(schedule_min..schedule_max) progress.</summary>
+        JObject Act_Artifact_advance(Dictionary<string, string> form, Account account)
+        {
+            string type = Field(form, "type");
+            JObject row = ArtifactRow(account, type);
+            if (row == null)
+                return GameError("no artifact");
+            if ((int)row["next_id"] == 0)
+                return GameError("top tier");
+            JObject values = ArtifactValues(account);
+            int flag = Dice.Next(100) < (int)row["chance"] ? 1 : 2;
+            if (flag == 1)
+            {
+                account.User[type] = (int)row["next_id"];
+                values[type + "sch"] = 0;
+            }
+            else
+                values[type + "sch"] = (int)values[type + "sch"] + Dice.Next((int)row["schedule_min"], (int)row["schedule_max"] + 1);
+            return GameReply(new JObject { ["packageChange"] = null, ["advance"] = values.DeepClone(), ["flag"] = flag });
+        }
+
+        JObject Act_Artifact_diamondAdvance(Dictionary<string, string> form, Account account)
+        {
+            string type = Field(form, "type");
+            JObject row = ArtifactRow(account, type);
+            if (row == null || (int)row["next_id"] == 0)
+                return GameError("no next tier");
+            if ((int)account.User["diamond"] < (int)row["diamond"])
+                return GameError("not enough diamond");
+            account.User["diamond"] = (int)account.User["diamond"] - (int)row["diamond"];
+            account.User[type] = (int)row["next_id"];
+            ArtifactValues(account)[type + "sch"] = 0;
+            return GameReply(new JObject { ["packageChange"] = null });
+        }
+
+        JObject Act_Godhood_main(Dictionary<string, string> form, Account account) =>
+            account?.User == null ? GameError("not logged in") : GameReply(GodHead(account).DeepClone());
+
+        JObject Act_Godhood_deblocking(Dictionary<string, string> form, Account account)
+        {
+            JObject info = (JObject)GodHead(account)["godHood"];
+            if ((int)info["lv"] > 0)
+                return GameError("already unlocked");
+            info["lv"] = 1;
+            info["deblockct"] = Now;
+            SetGodHeadStats(info);
+            return GameReply(new JObject { ["packageChange"] = null, ["godHood"] = info.DeepClone() });
+        }
+
+        /// <summary>Adds 10 exp; at the row's star_exp the star fills (exp back to 0) and the stats become the new star's.</summary>
+        JObject Act_Godhood_starLevelup(Dictionary<string, string> form, Account account)
+        {
+            JObject info = (JObject)GodHead(account)["godHood"];
+            if ((int)info["lv"] < 1 || (int)info["star"] >= 10)
+                return GameError((int)info["lv"] < 1 ? "god head locked" : "stars full");
+            JObject star = Row("godhead_star", "id", ((int)info["lv"] - 1) * 10 + (int)info["star"]);
+            info["exp"] = (int)info["exp"] + 10;
+            if ((int)info["exp"] >= (int)star["star_exp"])
+            {
+                info["exp"] = 0;
+                info["star"] = (int)info["star"] + 1;
+                SetGodHeadStats(info);
+            }
+            return GameReply(new JObject { ["packageChange"] = null, ["godhood"] = info.DeepClone() });
+        }
+
+        /// <summary>At ten stars: the next level with the level row's chance (flag true), stars back to 0.</summary>
+        JObject Act_Godhood_advance(Dictionary<string, string> form, Account account)
+        {
+            JObject head = GodHead(account);
+            JObject info = (JObject)head["godHood"];
+            JObject up = Row("godhead_up", "id", (int)info["lv"]);
+            if ((int)info["star"] < 10 || up == null)
+                return GameError("cannot advance");
+            bool ok = Dice.Next(100) < (int)up["chance"];
+            if (ok)
+            {
+                info["lv"] = (int)up["next_lv"];
+                info["star"] = 0;
+                info["exp"] = 0;
+                SetGodHeadStats(info);
+            }
+            return GameReply(new JObject { ["packageChange"] = null, ["godHood"] = info.DeepClone(), ["equip"] = head["equip"].DeepClone(), ["flag"] = ok });
+        }
+
+        void SetGodHeadStats(JObject info)
+        {
+            JObject star = Row("godhead_star", "id", ((int)info["lv"] - 1) * 10 + (int)info["star"]) ?? Row("godhead_star", "id", ((int)info["lv"] - 1) * 10 + 9);
+            foreach (string k in new[] { "hp", "mp", "attack", "armor", "hit", "dodge", "crit", "uncrit" })
+                info[k] = star[k];
+        }
+
+        JObject Equips(Account account)
+        {
+            JToken t;
+            if (!account.State.TryGetValue("equip", out t))
+                account.State["equip"] = t = new JObject(EquipParts.Select(p => new JProperty(p, null)));
+            return (JObject)t;
+        }
+
+        JObject GodHead(Account account)
+        {
+            JToken t;
+            if (!account.State.TryGetValue("godhead", out t))
+            {
+                var info = new JObject { ["uid"] = int.Parse((string)account.User["uid"]), ["lv"] = 0, ["star"] = 0, ["exp"] = 0, ["sex"] = (int)account.User["sex"] == 2 ? 1 : 0, ["deblockct"] = 0, ["ttl"] = 0 };
+                foreach (string k in new[] { "hp", "mp", "attack", "armor", "hit", "dodge", "crit", "uncrit" })
+                    info[k] = 0;
+                account.State["godhead"] = t = new JObject { ["godHood"] = info, ["equip"] = new JObject { ["weapon"] = null, ["clothe"] = null, ["belt"] = null, ["skill1"] = null, ["skill2"] = null, ["skill3"] = null } };
+            }
+            return (JObject)t;
+        }
+
+        JObject ArtifactRow(Account account, string type) =>
+            account?.User == null || !new[] { "eternal", "mount", "likewise" }.Contains(type) ? null : Row("artifact", "sid", (int)account.User[type]);
+
+        JObject ArtifactValues(Account account)
+        {
+            JToken t;
+            if (!account.State.TryGetValue("artifact", out t))
+                account.State["artifact"] = t = new JObject { ["eternalsch"] = 0, ["likewisesch"] = 0, ["mountsch"] = 0, ["tmpeternalsch"] = 0, ["tmplikewisesch"] = 0, ["tmpmountsch"] = 0 };
+            return (JObject)t;
+        }
+
+        /// <summary>The row of a static table (stubs/GameServer/data) whose key equals value, or null.</summary>
+        static JObject Row(string table, string key, int value)
+        {
+            string file = Dir(Path.Combine("data", table + ".json"));
+            return File.Exists(file) ? JArray.Parse(File.ReadAllText(file)).OfType<JObject>().FirstOrDefault(r => (int)r[key] == value) : null;
+        }
+    }
+}
