@@ -59,7 +59,7 @@ namespace Galletor.Hunter.Controller.Attribute
 
             View.Btn_Advance.onClick.AddListener(ShowArtifactAdvance);
             // Close restores the previous game status, then runs the caller's callback once and
-            // clears it. Without a callback it reopens one's own panel on the attribute tab.
+            // clears it. Without a callback it closes the panel back to the main screen.
             View.Btn_Close.onClick.AddListener(() => 
             {
 
@@ -72,7 +72,8 @@ namespace Galletor.Hunter.Controller.Attribute
                 }
                 else
                 {
-                    Show(ArtifactType.Attribute);
+                    Close();
+                    HUDController.Instance.SetHudState(HUDViewState.PlayerBar | HUDViewState.TopBtns | HUDViewState.Bottom);
                 }
             });
         }
