@@ -128,7 +128,7 @@ namespace GameServer
                 ["skills"] = new JArray(), ["spoints"] = 0.0, ["spoints_ct"] = 0, ["gold"] = 1000, ["viplv"] = 0, ["diamond"] = 0,
                 ["likewise"] = 0, ["mount"] = 0, ["eternal"] = 0, ["regct"] = regct, ["credit"] = 0, ["smelting"] = 0,
                 ["sociatyId"] = 0, ["sociatyName"] = "", ["contribution"] = 0, ["totalContribution"] = 0, ["sign"] = 0, ["sex"] = career,
-                ["teamId"] = 0, ["mailNum"] = 0, ["currStage"] = 0, ["newHand"] = 0, ["vipPoint"] = 0, ["joinTime"] = Now,
+                ["teamId"] = 0, ["mailNum"] = StartMails.Length, ["currStage"] = 0, ["newHand"] = 0, ["vipPoint"] = 0, ["joinTime"] = Now,
                 ["continueDays"] = 1, ["currTitle"] = 0
             };
         }

@@ -484,7 +484,7 @@ namespace Galletor.Hunter.Controller.HUD
             JsonData notice_data = JsonParse.decode(jsonTest);
            
             string tes = "";
-            // A notice without UName is dropped. SocietyName is optional and appears in coloured
+            // A notice without UName is dropped. SocietyName, when not empty, appears in coloured
             // brackets. The result reads as name, optional society, a colon, then Content.
             if (notice_data["UName"] != null)
             {
@@ -494,7 +494,7 @@ namespace Galletor.Hunter.Controller.HUD
             else{
                 return;
             }
-            if (notice_data["SocietyName"] != null)
+            if (notice_data["SocietyName"] != null && notice_data["SocietyName"].ToString() != "")
             {
                 tes += string.Format("<color=#E30BFD>【{0}】</color>", notice_data["SocietyName"].GetType<string>());
             }

@@ -98,8 +98,8 @@ namespace Galletor.Hunter.Controller.Mail {
 					return;
 				}
 
-				// The red dot uses UserModel.MailNum, not the local list, so it reflects what the
-				// server reports.
+				// The mail leaves the list below, so the red dot's count is what stays.
+				UserModel.Instance.MailNum = MailList.Count - 1;
 				ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.HUD_EmailBtn.ToString(), ValidateShowMail(null));
                 if (ret.data["award"] != null) {
                     MailList.Remove(mail);

@@ -1,5 +1,5 @@
-using System;
 using UnityEngine;
+using UnityEngine.UI;
 using Galletor.Hunter.Framework.Common;
 
 namespace Galletor.Hunter.Controller.NewHand
@@ -18,22 +18,41 @@ namespace Galletor.Hunter.Controller.NewHand
 
         public void Init(int step)
         {
-            throw new NotImplementedException("tutorial: start at step " + step);
+            Step = step;
         }
 
+        /// <summary>
+        /// The player pressed what the step pointed at: pointer and tip go, the next step begins.
+        /// </summary>
         public void ClickBG(string name)
         {
-            throw new NotImplementedException("tutorial: advance a step");
+            DestoryPoint();
+            DestoryTips();
+            Step++;
         }
 
+        /// <summary>
+        /// Puts the pointing hand on target, under parent; flip mirrors it to point from the other side.
+        /// </summary>
         public void SetPointByGO(GameObject target, bool flip, Transform parent)
         {
-            throw new NotImplementedException("tutorial: point at a button");
+            DestoryPoint();
+            _point = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GUI/NewHands/Point"));
+            _point.transform.SetParent(parent, false);
+            _point.transform.position = target.transform.position;
+            _point.transform.localScale = new Vector3(flip ? -1f : 1f, 1f, 1f);
         }
 
+        /// <summary>
+        /// Shows the tip box with text at the local position under parent.
+        /// </summary>
         public void SetTipsDialog(Transform parent, string text, Vector3 position)
         {
-            throw new NotImplementedException("tutorial: show a tip");
+            DestoryTips();
+            _tips = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GUI/NewHands/TipsDialog"));
+            _tips.transform.SetParent(parent, false);
+            _tips.transform.localPosition = position;
+            _tips.transform.Find("Text").GetComponent<Text>().text = text;
         }
 
         public void DestoryPoint()

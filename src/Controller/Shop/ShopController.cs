@@ -1,13 +1,16 @@
-using System;
-using Galletor.Hunter.Framework.Common;
+using Galletor.Hunter.View.Shop;
 
 namespace Galletor.Hunter.Controller.Shop
 {
     /// <summary>
     /// Shops (normal, arena, guild contribution, smelt) and the shop-related switches from initGame.
     /// </summary>
-    public class ShopController : Singleton<ShopController>
+    public class ShopController : BasicSceneController<ShopView>
     {
+        private static readonly ShopController mInstance = new ShopController();
+
+        public static ShopController Instance { get { return mInstance; } }
+
         public enum ShopType
         {
             Shop,
@@ -39,7 +42,7 @@ namespace Galletor.Hunter.Controller.Shop
 
         public void InitShop(ShopType type, SubNormalShopType subType)
         {
-            throw new NotImplementedException("shop: open the " + type + " shop");
+            Show();
         }
     }
 }

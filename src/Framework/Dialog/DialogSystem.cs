@@ -188,17 +188,17 @@ namespace Galletor.Hunter.Framework.Dialog
 
         public void ShowVipDialog()
         {
-            throw new NotImplementedException("HUD: VIP dialog");
+            open<VipDialog>();
         }
 
         public void ShowFirstRechargeDialog()
         {
-            throw new NotImplementedException("HUD: first recharge dialog");
+            open<FirstRechargeDialog>();
         }
 
         public void ShowOffLineFight()
         {
-            throw new NotImplementedException("HUD: offline fight dialog");
+            open<OffLineFightDialog>();
         }
 
         private T open<T>() where T : DialogBase

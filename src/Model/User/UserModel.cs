@@ -303,6 +303,7 @@ namespace Galletor.Hunter.Model.User
 
 		public int MailNum {
 			get { return _userVO.mailNum; }
+			set { _userVO.mailNum = value; }
 		}
 
 		public int CurrentStage {

@@ -4,16 +4,14 @@ using UnityEngine;
 namespace Galletor.Hunter.View.Common
 {
 	/// <summary>
-	/// A red-dot badge: registers under its button name with ShowIconTipsController and shows while that rule holds.
+	/// A red-dot badge named after its ShowIconTipsController.ButtonName: it registers under its object name and its
+	/// child "Tips" shows while that name's rule holds.
 	/// </summary>
 	public class ShowTipsIconItem : MonoBehaviour
 	{
-		public string ButtonName;
-
 		private void Start ()
 		{
-			if (!string.IsNullOrEmpty (ButtonName))
-				ShowIconTipsController.Instance.RegisterNotice (this, ButtonName);
+			ShowIconTipsController.Instance.RegisterNotice (this, name);
 		}
 
 		private void OnDestroy ()
@@ -23,7 +21,7 @@ namespace Galletor.Hunter.View.Common
 
 		public void Notice (bool show)
 		{
-			gameObject.SetActive (show);
+			transform.Find ("Tips").gameObject.SetActive (show);
 		}
 	}
 }
