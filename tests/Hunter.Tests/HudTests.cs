@@ -83,6 +83,12 @@ namespace Hunter.Tests
         {
             HUDView hud = Game.Login();
             Player.Wait(0.5f);
+            // No level gift (items 100-105) held, so no use-item prompt comes between the dialogs.
+            for (int id = 100; id < 106; id++)
+            {
+                PackageInfoVO gift = PackageModel.Instance.GetItemByItemId(id);
+                if (gift != null) PackageModel.Instance.DelPackageItem(gift, true);
+            }
             UserComesBack(10, 3001);
             Assert.True(Game.WaitFor(() => Dialogs<LvUpDialog>().Length > 0));
             LvUpDialog first = Dialogs<LvUpDialog>()[0];
