@@ -13,7 +13,9 @@ using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Model.VO.User;
 using Galletor.Hunter.View.Adventure;
 using Galletor.Hunter.View.Dialog;
+using Galletor.Hunter.View.Forge;
 using Galletor.Hunter.View.LvUpView;
+using Galletor.Hunter.View.Props;
 
 namespace Galletor.Hunter.Framework.Dialog
 {
@@ -146,14 +148,17 @@ namespace Galletor.Hunter.Framework.Dialog
             throw new NotImplementedException("affirm dialog: ask for a confirmation with a title (later screens)");
         }
 
+        /// <summary>
+        /// award: with isPackage an array of PackageInfoVO objects; otherwise {"gold","diamond","exp","items":[PackageInfoVO...]}, every key optional.
+        /// </summary>
         public void ShowGetItemDialog(JsonData award, string title, string subTitle, Action callback = null, bool isPackage = false)
         {
-            throw new NotImplementedException("get-item dialog: show the awarded items (bag and activities)");
+            open<GetItemDialog>().Init(award, title, subTitle, callback, isPackage);
         }
 
         public void ShowItemTipsDialog(PackageInfoVO item, Action<GameObject> onClick = null, PropsController.PropsButton button = PropsController.PropsButton.NullBtn, object extra = null, int num = 0, object extraCallback = null)
         {
-            throw new NotImplementedException("bag: item tips dialog (PropsView)");
+            open<PropsView>().Init(item, onClick, button, num);
         }
 
         public void ShowInputDialog(string tip, string title, int maxLength, Action<string> okFunc, Action cancelFunc = null)
@@ -163,7 +168,7 @@ namespace Galletor.Hunter.Framework.Dialog
 
         public void ShowAllWeaponList(AttrUserInfoVO user, Action<EquipmentPart, PackageInfoVO> onChosen)
         {
-            throw new NotImplementedException("forge: choose the equipment to forge");
+            open<WeaponListDialog>().Init(user, onChosen);
         }
 
         public void ShowAttrBuyItemDialog(int itemId, int num, Action callback)

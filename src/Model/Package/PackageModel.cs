@@ -5,13 +5,18 @@ using Galletor.Framework.Log;
 using Galletor.Hunter.Config;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Net;
+using Galletor.Hunter.Controller;
+using Galletor.Hunter.Model.Attribute;
 using Galletor.Hunter.Model.Package.Element;
+using Galletor.Hunter.Model.User;
+using Galletor.Hunter.Util;
 using LitJson;
+using UnityEngine;
 
 namespace Galletor.Hunter.Model.Package
 {
 	/// <summary>
-	/// The player's bag. Bag.getBag answers {"slot", "nextOpenTime", "items": [PackageInfoVO...]}.
+	/// The player's bag. Bag.getBag answers {"slot", "nextOpenTime", "items": [PackageInfoVO...], "equip": Equips (the worn pieces)}.
 	/// </summary>
 	public class PackageModel : Singleton<PackageModel>
 	{
@@ -61,7 +66,24 @@ namespace Galletor.Hunter.Model.Package
 			_items.Clear ();
 			if (data ["items"] != null)
 				_items.AddRange (data ["items"].GetType<PackageInfoVO[]> ());
+			if (data ["equip"] != null)
+				Singleton<UserModel>.Instance.SetEquips (data ["equip"].GetType<Equips> ());
+			StartSlotTimer ();
 			Changed ();
+		}
+
+		/// <summary> Once the bag is known, a TimeController counts down the free opening of the next slot. </summary>
+		private void StartSlotTimer ()
+		{
+			var timer = TimeController._instance;
+			if (timer == null) {
+				var go = new GameObject ("TimeController");
+				UnityEngine.Object.DontDestroyOnLoad (go);
+				timer = go.AddComponent<TimeController> ();
+			}
+			int next = _packageVO.slot + 1;
+			if (timer.Index != next && Singleton<StaticHttpData>.Instance.GetBag (next) != null)
+				timer.StartTime (0, next);
 		}
 
 		public int GetItemNumById (int itemId, bool IsJcmj = false)

@@ -2,6 +2,7 @@ using System;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
+using Galletor.Hunter.Framework.Event;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Manager;
 using UnityEngine;
@@ -63,6 +64,9 @@ namespace Galletor.Hunter.View.Dialog
             //文本框赋值
             txt_content.text = _content;
             txt_num.text = _num;
+            // The prefab's button events, wired here.
+            EventTriggerListener.Get(CachedTransform.Find("Ok").gameObject).onClick = go => handleOK();
+            EventTriggerListener.Get(CachedTransform.Find("Cancel").gameObject).onClick = go => handleCancel();
         }
 
         /// <summary>
@@ -92,9 +96,9 @@ namespace Galletor.Hunter.View.Dialog
         /// <summary>
         /// 创建对话框
         /// </summary>
-        public MonoView.CreateViewRequest<ConfirmDialog> Create()
+        public MonoView.CreateViewRequest<PackageDialog> Create()
         {
-            var view = MonoView.Create<ConfirmDialog>();
+            var view = MonoView.Create<PackageDialog>();
             view.View.Show();
             return view;
         }

@@ -1,5 +1,7 @@
-using System;
+using Galletor.Hunter.Framework.Common;
+using Galletor.Hunter.Framework.Language;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Galletor.Hunter.View.Forge
 {
@@ -9,7 +11,7 @@ namespace Galletor.Hunter.View.Forge
 	public class SophisticationView : MonoBehaviour
 	{
 		public void Init() {
-			throw new NotImplementedException("forge: sophistication tab");
+			ForgeTab.Open(gameObject, "sophistication tips");
 		}
 	}
 
@@ -19,7 +21,7 @@ namespace Galletor.Hunter.View.Forge
 	public class MosaicView : MonoBehaviour
 	{
 		public void Init() {
-			throw new NotImplementedException("forge: mosaic tab");
+			ForgeTab.Open(gameObject, "mosaic tips");
 		}
 	}
 
@@ -29,7 +31,18 @@ namespace Galletor.Hunter.View.Forge
 	public class ComposeView : MonoBehaviour
 	{
 		public void InitChooseView() {
-			throw new NotImplementedException("forge: compose tab");
+			ForgeTab.Open(gameObject, "compose tips");
+		}
+	}
+
+	/// <summary>
+	/// Opens a tab panel with its introduction (forge/&lt;key&gt;); its own work is a later job.
+	/// </summary>
+	static class ForgeTab
+	{
+		public static void Open(GameObject panel, string key) {
+			panel.SetActive(true);
+			panel.transform.Find("IntroduceTxt").GetComponent<Text>().text = Singleton<LanguageSystem>.Instance.getText("forge", key);
 		}
 	}
 }
