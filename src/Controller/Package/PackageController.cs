@@ -338,6 +338,8 @@ namespace Galletor.Hunter.Controller.Package
 										Singleton<PackageModel>.Instance.DelPackageItem (ItemInfo, true);
 				
 								}
+								// InitPackage unsubscribed itself, so the grid is redrawn here.
+								InitPackage ();
 						}
 		
 				});

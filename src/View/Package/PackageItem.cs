@@ -10,7 +10,7 @@ using UnityEngine.UI;
 namespace Galletor.Hunter.View.Package
 {
 	/// <summary>
-	/// One bag cell: an item, an empty cell, or a locked cell (the first locked one counts down to its free opening).
+	/// One bag cell (its root named Cell&lt;n&gt; once set): an item, an empty cell, or a locked cell (the first locked one counts down to its free opening).
 	/// </summary>
 	public class PackageItem : MonoBehaviour
 	{
@@ -36,6 +36,7 @@ namespace Galletor.Hunter.View.Package
 		{
 			_item = item;
 			_cellNo = cellNo;
+			transform.parent.name = "Cell" + cellNo;
 			var vo = item.ItemVO;
 			Icon.gameObject.SetActive (true);
 			Icon.overrideSprite = Resources.Load<Sprite> (vo == null || vo.icon == "0" ? "icon/item_1" : "icon/" + vo.icon);
@@ -47,6 +48,7 @@ namespace Galletor.Hunter.View.Package
 		public void InitLockGrid (int cellNo)
 		{
 			_cellNo = cellNo;
+			transform.parent.name = "Cell" + cellNo;
 			_locked = true;
 			LockIcon.SetActive (true);
 			TimeText.gameObject.SetActive (false);

@@ -28,6 +28,7 @@ namespace Galletor.Hunter.View.Smelt
 
 		public void SetButton ()
 		{
+			name = "Slot" + transform.GetSiblingIndex ();
 			DestoryItem ();
 			EventTriggerListener.Get (gameObject).onClick = go => {
 				if (_item != null) {
