@@ -9,7 +9,6 @@ namespace GameServer
 {
     public sealed partial class StandInServer
     {
-        static readonly string[] EquipParts = { "helmet", "clothe", "pant", "shoe", "belt", "necklace", "ring1", "ring2", "jade", "weapon" };
         static readonly Random Dice = new Random();
 
         /// <summary>Sets a field of the user with that uid (test set-up: level, artifacts, skill points).</summary>
@@ -65,11 +64,18 @@ namespace GameServer
                 return GameError("not equipment");
             if ((int)item["level"] > (int)account.User["lv"])
                 return GameError("level too low");
-            JObject equips = Equips(account);
-            var piece = new JObject { ["userItemId"] = userItemId, ["itemId"] = itemId, ["level"] = level, ["num"] = 1, ["reforge"] = 0 };
+            JObject bag = Bag(account), equips = Equips(account), piece = Stack(bag, userItemId.ToString());
+            if (piece == null)
+                return GameError("no such item");
+            var change = NewChange();
+            TakeItem(bag, piece, null, change);
             JToken old = equips[part];
             equips[part] = piece;
-            var change = new JObject { ["addItems"] = old.Type == JTokenType.Null ? new JArray() : new JArray(old), ["updateItems"] = null, ["delItems"] = new JArray(piece) };
+            if (old.Type != JTokenType.Null)
+            {
+                ((JArray)bag["items"]).Add(old);
+                ((JArray)change["addItems"]).Add(old.DeepClone());
+            }
             return GameReply(new JObject { ["packageChange"] = change, ["equip"] = equips.DeepClone() });
         }
 
@@ -165,13 +171,7 @@ namespace GameServer
                 info[k] = star[k];
         }
 
-        JObject Equips(Account account)
-        {
-            JToken t;
-            if (!account.State.TryGetValue("equip", out t))
-                account.State["equip"] = t = new JObject(EquipParts.Select(p => new JProperty(p, null)));
-            return (JObject)t;
-        }
+        JObject Equips(Account account) => (JObject)Bag(account)["equip"];
 
         JObject GodHead(Account account)
         {

@@ -51,21 +51,22 @@ namespace Hunter.Tests
             Assert.Equal(hud.Txt_Name.text, Text(view, "Name"));
             Assert.Equal("Lv.1", Text(view, "Level"));
             Assert.StartsWith("生命4321 ", Text(view, "Stats"));
-            Assert.Equal("未装备", Text(view, "Equips/weapon/Name"));
+            Assert.Equal("未装备", Text(view, "Equips/helmet/Name"));
         }
 
         [Fact]
         public void WearingAChosenPieceShowsItWorn()
         {
             HUDView hud = Game.Login();
-            PackageModel.Instance.ModifyPackage(new PackageChangeVO { addItems = new[] { new PackageInfoVO { userItemId = 7, itemId = 20901, num = 1 } } });
+            PackageModel.Instance.GetBag();
+            Assert.True(Game.WaitFor(() => PackageModel.Instance.GetItemByItemId(20101) != null));
             var view = Open<AttributeView>(hud.Btn_Attribut);
-            Click(view, "Equips/weapon");
-            var item = Object.FindObjectOfType<Galletor.Hunter.View.Equipment.EquipmentDialog>().Tf_Grid.GetChild(0).GetComponent<Galletor.Hunter.View.Equipment.EquipmentDialogItem>();
-            Assert.True(item.Go_Recommend.activeSelf);
+            Click(view, "Equips/helmet");
+            var item = Object.FindObjectOfType<Galletor.Hunter.View.Equipment.EquipmentDialog>().Tf_Grid.GetComponentsInChildren<Galletor.Hunter.View.Equipment.EquipmentDialogItem>().Single(i => i.Go_Recommend.activeSelf);
+            item.name = "Recommended";
             Game.Click(item.Btn_Select);
-            Assert.True(Game.WaitFor(() => Text(view, "Equips/weapon/Name") == "青铜武器"));
-            Assert.Null(PackageModel.Instance.GetItemByItemId(20901));
+            Assert.True(Game.WaitFor(() => Text(view, "Equips/helmet/Name").StartsWith("青铜头盔")));
+            Assert.Null(PackageModel.Instance.GetItemByItemId(20101));
         }
 
         [Fact]

@@ -54,7 +54,7 @@ namespace Hunter.Tests
             Assert.True(Game.WaitFor(() => hud.Txt_Name.text == name));
             Assert.Equal("LV.1", hud.Txt_Level.text);
             Assert.Equal("1000", hud.Txt_Gold.text);
-            Assert.Equal("0", hud.Txt_Diamond.text);
+            Assert.Equal("100", hud.Txt_Diamond.text);
             Assert.Null(Object.FindObjectOfType<LoginLoadingView>());
             UserModel.Instance.SetUserVO(new UserVO { uid = UserModel.Instance.Uid, name = name, lv = 1, gold = 1234, diamond = 5 });
             Assert.Equal("1234", hud.Txt_Gold.text);
