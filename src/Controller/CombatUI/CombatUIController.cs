@@ -89,5 +89,10 @@ namespace Galletor.Hunter.Controller.CombatUI
         {
             throw new NotImplementedException("combat playback: dungeon boss fight");
         }
+
+        public IEnumerator GiveArenaData(CombatLog log, Action callback)
+        {
+            throw new NotImplementedException("combat playback: arena fight");
+        }
     }
 }

@@ -164,7 +164,7 @@ namespace Galletor.Hunter.Controller.Society
                 return;
             }
             if (Singleton<UserModel>.Instance.Level < 30 || Singleton<UserModel>.Instance.Viplv < 1 ||
-                Singleton<UserModel>.Instance.Gold < 3000000)
+                Singleton<UserModel>.Instance.Gold < 3000000 || Singleton<UserModel>.Instance.Diamond < 500)
             {
                 DialogSystem.Instance.ShowConfirmDialog("条件不满足无法创建");
                 return;
@@ -173,8 +173,10 @@ namespace Galletor.Hunter.Controller.Society
             form.AddField("name", name);
             HTTP.json(Framework.Config.Config.HTTPROOT + "?act=Sociaty.create", form, (ret) =>
             {
+                if (ret.IsError) return;
+                Singleton<UserModel>.Instance.SetUserVO(ret.data["user"].GetType<UserVO>());
                 DialogSystem.Instance.ShowConfirmDialog("创建成功",() => { GetSocietyInfo(); });
-            });
+            }, true, true);
         }
         #endregion
         #region 公会列表

@@ -3,10 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using LitJson;
 using UnityEngine;
+using Galletor.Hunter.Combat.Data;
 using Galletor.Hunter.Config;
+using Galletor.Hunter.Controller.CombatUI;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.GameTime;
 using Galletor.Hunter.Framework.Net;
+using Galletor.Hunter.Model.User;
+using Galletor.Hunter.Model.VO.User;
 
 namespace Galletor.Hunter.Model.Leaderboard
 {
@@ -54,25 +58,38 @@ namespace Galletor.Hunter.Model.Leaderboard
         {
             HTTP.JsonAct(UrlConfig.ARENA_OUTBREAK, null, ret =>
             {
+                if (ret.IsError) return;
+                UserModel.Instance.SetUserVO(ret.data["user"].GetType<UserVO>());
                 int flag = (int)ret.data["flag"];
                 if (flag != 0) ChallengeVO.outBreak++;
                 callback(flag);
-            }, true, false);
+            }, true, true);
         }
 
         public void RequestArenaBuycd(Action callback)
         {
             HTTP.JsonAct(UrlConfig.ARENA_BUYCD, null, ret =>
             {
+                if (ret.IsError) return;
+                UserModel.Instance.SetUserVO(ret.data["user"].GetType<UserVO>());
                 ChallengeVO.CdEndTime = 0;
                 setChallengeVO(ChallengeVO);
                 if (callback != null) callback();
-            }, true, false);
+            }, true, true);
         }
 
         public void RequestBattle(string rank)
         {
-            throw new NotImplementedException("arena: fight an opponent (Arena.battle and the combat replay)");
+            WWWForm form = new WWWForm();
+            form.AddField("rank", rank);
+            HTTP.JsonAct(UrlConfig.ARENA_BATTLE, form, ret =>
+            {
+                if (ret.IsError) return;
+                // The battle moved ranks and used a try: the opponents are fetched again while the fight replays.
+                IsChallengeDirty = true;
+                RequestChallengeList(null);
+                M6Main.Instance.StartCoroutine(CombatUIController.Instance.GiveArenaData(ret.data["fightResult"].GetType<CombatLog>(), null));
+            }, true, true);
         }
 
         /// <summary>
