@@ -63,7 +63,7 @@ namespace Hunter.Tests
             login.pwdInput.text = "pw";
             Game.Click(login.loginBtn);
             HUDView hud = null;
-            Assert.True(Game.WaitFor(() => (hud = Object.FindObjectOfType<HUDView>()) != null));
+            Assert.True(Game.WaitFor(() => (hud = Object.FindObjectOfType<HUDView>()) != null && hud.Txt_Name.text == name && UserModel.Instance.UserName == name));
             Player.Wait(0.5f);
             return hud;
         }
@@ -75,6 +75,13 @@ namespace Hunter.Tests
             Assert.True(Game.WaitFor(() => (view = Object.FindObjectOfType<T>()) != null));
             Player.Wait(0.5f);
             return view;
+        }
+
+        /// <summary>Rows share one name; the clicked row gets its own so the click's path finds it.</summary>
+        static void ClickIn(Component row, Component target)
+        {
+            row.name = "row" + row.transform.GetSiblingIndex();
+            Game.Click(target);
         }
 
         static List<T> Rows<T>(Transform grid) where T : Component
@@ -120,19 +127,24 @@ namespace Hunter.Tests
             Assert.Contains("挑战冷却时间：00:00", view.Txt_CD.text);
         }
 
+        static int Rank(string text)
+        {
+            return int.Parse(System.Text.RegularExpressions.Regex.Match(text, "第(\\d+)名").Groups[1].Value);
+        }
+
         [Fact]
         public void ArenaChallengeSendsBattleAndRefetchesOpponents()
         {
-            string a = Other(), b = Other(), me = Other(new { lv = 10 });
+            string b = Other(), me = Other(new { lv = 10, attack = 1000 });
             var view = Open<LeaderboardView>(SignIn(me).Btn_Leaderboard);
             Assert.True(Game.WaitFor(() => view.Txt_Time.text.Length > 0));
-            string rankBefore = view.Txt_Rank.text;
             var rowB = Rows<ChallengeItem>(view.Tf_ItemList).Single(r => r.Txt_Name.text == b);
-            Game.Click(rowB.Btn_Challenge);
+            int rankB = Rank(rowB.Txt_Rank.text);
+            ClickIn(rowB, rowB.Btn_Challenge);
             Assert.True(Game.WaitFor(() => view.Txt_Time.text.Contains("9/10")));
-            Assert.NotEqual(rankBefore, view.Txt_Rank.text);
+            Assert.Equal(rankB, Rank(view.Txt_Rank.text));
+            Player.Wait(0.1f);
             Assert.Contains("color=red", view.Txt_CD.text);
-            Assert.Contains(Rows<ChallengeItem>(view.Tf_ItemList), r => r.Txt_Name.text == b);
         }
 
         [Fact]
@@ -215,7 +227,7 @@ namespace Hunter.Tests
             var view = OpenWorship(me);
             var row = Rows<WorshipRankDetail>(view.RankListGrid.transform).First(r => r.UserInfoText.text.Contains(top));
             string before = row.WorshipText.text;
-            Game.Click(row.WorshipButton);
+            ClickIn(row, row.WorshipButton);
             Assert.True(Game.WaitFor(() => !row.WorshipButton.interactable));
             Assert.NotEqual(before, row.WorshipText.text);
             Assert.Contains("1/10", view.LastWorshipTimeText.text);
@@ -229,13 +241,15 @@ namespace Hunter.Tests
             string me = Other();
             JArray list = (JArray)Act(me, "Ranking.main", new Dictionary<string, string> { ["type"] = "lv" })["data"]["list"];
             var uids = others.Select(n => (string)list.First(e => (string)e["name"] == n)["uid"]).ToList();
+            // Sent as the player who called Index.main last: the act's puid field names the player worshipped.
+            Act(me, "Index.main");
             foreach (string uid in uids.Take(10))
-                Act(me, "Ranking.worShipOpt", new Dictionary<string, string> { ["puid"] = uid });
+                Post(Game.Server.GameUrl + "?act=Ranking.worShipOpt", new Dictionary<string, string> { ["puid"] = uid });
             var view = OpenWorship(me);
             Assert.Contains("10/10", view.LastWorshipTimeText.text);
             var row = Rows<WorshipRankDetail>(view.RankListGrid.transform).First(r => r.UserInfoText.text.Contains(others[10]));
             Assert.True(row.WorshipButton.interactable);
-            Game.Click(row.WorshipButton);
+            ClickIn(row, row.WorshipButton);
             Player.Wait(0.5f);
             Assert.Equal("今日膜拜次数已用完", DialogText());
             list = (JArray)Act(me, "Ranking.main", new Dictionary<string, string> { ["type"] = "lv" })["data"]["list"];

@@ -459,7 +459,7 @@ namespace Galletor.Hunter.Controller.Society
         /// <returns>If has , show red point </returns>
         public bool ValidateShowSociety(JsonData jd)
         {
-            return !Singleton<UserModel>.Instance.canSign;
+            return Singleton<UserModel>.Instance.HasUserInfo && !Singleton<UserModel>.Instance.canSign;
         }
         public void InitSociety() { }
 
