@@ -169,7 +169,7 @@ namespace Hunter.Tests
         [Fact]
         public void ArenaOutbreakWithTooFewDiamondsAsksToRecharge()
         {
-            var view = OpenArena(new { lv = 10 });
+            var view = OpenArena(new { lv = 10, diamond = 0 });
             Game.Click(view.Btn_Outbreak);
             Confirm();
             Assert.Equal("您的钻石不足，是否需要进行充值？", DialogText());
