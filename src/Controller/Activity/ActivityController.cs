@@ -80,10 +80,7 @@ namespace Galletor.Hunter.Controller.Activity
             view.AllServerRebateBtn.onClick.AddListener(() => showPanel<AllServerRebateView>().Init());
             view.SingleRebateBtn.onClick.AddListener(() => showPanel<SingleRebateView>().Init());
             view.RedBagBtn.onClick.AddListener(() => showPanel<RedBagPanel>().Init());
-            view.ExchangeGift.onClick.AddListener(() => { throw new NotImplementedException("activity: exchange gift panel"); });
-            view.TreasureBtn.onClick.AddListener(() => { throw new NotImplementedException("activity: treasure panel"); });
-            view.ConsumeRebateBtn.onClick.AddListener(() => { throw new NotImplementedException("activity: consume rebate panel"); });
-            view.ArtifactReturnBtn.onClick.AddListener(() => { throw new NotImplementedException("activity: artifact return panel"); });
+            // ExchangeGift, TreasureBtn, ConsumeRebateBtn and ArtifactReturnBtn have no panel in the game.
         }
 
         private static readonly Type[] PanelTypes =
