@@ -39,7 +39,7 @@ namespace GameServer
                     return GameReply(new JObject
                     {
                         ["isCreate"] = account.User == null ? 1 : 0, ["user"] = account.User?.DeepClone(),
-                        ["serverInfo"] = new JObject { ["chatServer"] = "127.0.0.1", ["chatPort"] = Port }
+                        ["serverInfo"] = new JObject { ["chatServer"] = "127.0.0.1", ["chatPort"] = ChatPort }
                     });
                 }
                 case "User.main":

@@ -1,11 +1,16 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using Galletor.Hunter.Combat.Data;
 using Galletor.Hunter.Framework.Common;
+using Galletor.Hunter.Framework;
+using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.GameTime;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Model.Adventure.SenceCopy;
 using Galletor.Hunter.Model.User;
+using Galletor.Hunter.View.Adventure;
+using Galletor.Hunter.View.Dialog;
 
 namespace Galletor.Hunter.Model.Adventure
 {
@@ -129,7 +134,7 @@ namespace Galletor.Hunter.Model.Adventure
 
         public void FastAddTeam()
         {
-            HTTP.JsonAct("?act=Abattoir.fastJoin", null, response =>
+            HTTP.JsonAct("?act=Abattoir.quickJoin", null, response =>
             {
                 AbattoirVO = response.data.GetType<AbattoirVO>();
             });
@@ -169,6 +174,47 @@ namespace Galletor.Hunter.Model.Adventure
         public void CancelMatch()
         {
             HTTP.JsonAct("?act=Abattoir.cancelMatch", null, response => { });
+        }
+
+        private AbattoirMatchDialog _matchDialog;
+
+        /// <summary>Push: the team is looking for an opponent.</summary>
+        public void Matching()
+        {
+            _matchDialog = open<AbattoirMatchDialog>();
+            _matchDialog.Init(AbattoirMatchDialog.MathDlgType.Abattoir);
+        }
+
+        /// <summary>Push: an opponent was found; the line-up shows, then the result from Abattoir.fightOver.</summary>
+        public void Matched(UnitInfo[] units)
+        {
+            if (_matchDialog != null && !_matchDialog.IsDisposed)
+            {
+                _matchDialog.close();
+            }
+            _matchDialog = null;
+            open<AbattoirBattleDlg>().Init(units, AbattoirMatchDialog.MathDlgType.Abattoir, () =>
+            {
+                HTTP.JsonAct("?act=Abattoir.fightOver", null, response =>
+                {
+                    var data = response.data;
+                    currentScore = (int)data["point"];
+                    open<AbattoirEndDialog>().Init((bool)data["isWin"], (int)data["rank"], (int)data["rankChange"], (int)data["point"], (int)data["pointChange"], () => { });
+                });
+            });
+        }
+
+        /// <summary>Push: a team leader invites the player.</summary>
+        public void Invited(int teamId, string content)
+        {
+            open<AbattoirInviteDialog>().Init(teamId, content);
+        }
+
+        private static T open<T>() where T : DialogBase
+        {
+            T dialog = MonoView.Create<T>().View;
+            DialogSystem.Instance.Show(dialog);
+            return dialog;
         }
     }
 }
