@@ -62,8 +62,10 @@ namespace Galletor.Hunter.Model.Adventure
             get { return TimeManager.NowServer >= _startTime && TimeManager.NowServer < _endTime; }
         }
 
+        /// <summary>At the start of a game: the window; a team of an earlier login is forgotten.</summary>
         public void InitAbattoir(int startTime, int endTime)
         {
+            _abattoirVO = null;
             _startTime = startTime;
             _endTime = endTime;
         }
