@@ -17,7 +17,6 @@ namespace GameServer
         static readonly string[] PacketSenders = { "金不换", "钱多多" };
         readonly Random random = new Random();
 
-        JArray Table(string name) => JArray.Parse(File.ReadAllText(Dir(Path.Combine("data", name + ".json"))));
 
         JObject Claims(Account account, string key) =>
             (JObject)(account.State.TryGetValue(key, out JToken t) ? t : account.State[key] = new JObject());

@@ -198,10 +198,7 @@ namespace GameServer
         }
 
         /// <summary>The row of a static table (stubs/GameServer/data) whose key equals value, or null.</summary>
-        static JObject Row(string table, string key, int value)
-        {
-            string file = Dir(Path.Combine("data", table + ".json"));
-            return File.Exists(file) ? JArray.Parse(File.ReadAllText(file)).OfType<JObject>().FirstOrDefault(r => (int)r[key] == value) : null;
-        }
+        static JObject Row(string table, string key, int value) =>
+            Table(table).OfType<JObject>().FirstOrDefault(r => (int)r[key] == value);
     }
 }

@@ -29,7 +29,7 @@ namespace Hunter.Tests
         /// <summary>The bag as Bag.getBag would give it: slots, nothing held.</summary>
         static void SetBag(int slot)
         {
-            PackageModel.Instance.SetBag(JsonMapper.ToObject("{\"slot\":" + slot + ",\"nextOpenTime\":0,\"items\":null}"));
+            PackageModel.Instance.SetBag(JsonMapper.ToObject("{\"slot\":" + slot + ",\"nextOpenTime\":0,\"items\":null,\"equip\":null}"));
         }
 
         static Transform Tile(ActivityView view, int date)

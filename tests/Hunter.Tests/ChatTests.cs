@@ -21,6 +21,7 @@ namespace Hunter.Tests
         {
             HUDView hud = Game.Login();
             ChatManager.Instance.JoinWorldChannel();
+            System.Threading.Thread.Sleep(300);
             Player.Wait(0.5f);
             return hud;
         }

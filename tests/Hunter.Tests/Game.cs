@@ -61,7 +61,11 @@ namespace Hunter.Tests
             return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
         }
 
-        public static bool WaitFor(Func<bool> cond, float seconds = 10) { return Player.WaitUntil(cond, seconds); }
+        /// <summary>Frames until cond holds, a millisecond apart, so pushes over the chat socket arrive too.</summary>
+        public static bool WaitFor(Func<bool> cond, float seconds = 10)
+        {
+            return Player.WaitUntil(() => { System.Threading.Thread.Sleep(1); return cond(); }, seconds);
+        }
 
         /// <summary>A loopback address where nothing listens.</summary>
         public static string DeadUrl()

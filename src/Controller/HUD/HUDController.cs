@@ -660,6 +660,9 @@ namespace Galletor.Hunter.Controller.HUD
             // does nothing.
             if (IsViewAlive)
                 View.Dispose();
+            // A notice cut off mid-scroll would otherwise hold the head of the list for good.
+            noticeList.Clear();
+            showNoticeTimes = 0;
         }
 
 
