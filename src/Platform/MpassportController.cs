@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Galletor.Framework.Log;
 using Galletor.Hunter.Platform.Branch;
 using Galletor.Hunter.Platform.VO;
 
@@ -12,15 +13,20 @@ namespace Galletor.Hunter.Platform
 	{
 		private static MpassportController mInstance;
 
+		/// <summary>
+		/// A new adapter is picked when UpgradeConfig.PlatForm has changed.
+		/// </summary>
 		public static MpassportController Instance ()
 		{
-			if (mInstance == null)
+			if (mInstance == null || mInstance.mPlatForm != UpgradeConfig.PlatForm)
 				mInstance = new MpassportController ();
 			return mInstance;
 		}
 
 		private readonly IMpassport mPassport;
+		private readonly string mPlatForm = UpgradeConfig.PlatForm;
 		private GameStatusMode mLastGameStatus;
+		private bool mLoginFailed;
 
 		private MpassportController ()
 		{
@@ -63,24 +69,38 @@ namespace Galletor.Hunter.Platform
 		public void InitSDK ()
 		{
 			if (HasChannelSdk)
-				throw new NotImplementedException ("platform-channel sign-in: channel SDK init");
+				mPassport.GetInitSDKVO ().init ();
 		}
 
 		/// <summary>
 		/// Without a channel SDK there is no platform account, so the failure callback gets an empty label.
+		/// The SDK answers a sign-in with its reply (success) or a text (failure).
 		/// </summary>
 		public void Login (Action<string> onSuccess, Action<string> onFail)
 		{
-			if (HasChannelSdk)
-				throw new NotImplementedException ("platform-channel sign-in: channel SDK login");
-			onFail (string.Empty);
+			if (!HasChannelSdk) {
+				onFail (string.Empty);
+				return;
+			}
+			mLoginFailed = false;
+			mPassport.GetLoginVO ().login (onSuccess, message => {
+				MLogger.LogWarning ("channel sign-in failed: " + message);
+				mLoginFailed = true;
+				onFail (message);
+			});
 		}
 
 		/// <summary>
-		/// Returns the account label shown in the name field.
+		/// Returns the account label shown in the name field; empty after a failed sign-in, whose text
+		/// the caller may hand here too.
 		/// </summary>
 		public string LoginSuccess (string message)
 		{
+			if (mLoginFailed) {
+				mLoginFailed = false;
+				IsPlatReady = false;
+				return string.Empty;
+			}
 			string label = mPassport.LoginSuccess (message);
 			IsPlatReady = HasChannelSdk;
 			return label;
@@ -90,7 +110,7 @@ namespace Galletor.Hunter.Platform
 		{
 			IsPlatReady = false;
 			if (HasChannelSdk)
-				throw new NotImplementedException ("platform-channel sign-in: channel SDK logout");
+				mPassport.GetLogoutVO ().logout ();
 		}
 
 		/// <summary>

@@ -50,11 +50,23 @@ namespace Galletor.Hunter.View.Login
 		}
 
 		/// <summary>
-		/// A signed-in channel account needs no password; it gets the logout button instead.
+		/// A signed-in channel account needs no password; it gets the logout button instead, also when
+		/// the account signs in or out while the view is shown.
 		/// </summary>
 		protected override void OnShow ()
 		{
 			base.OnShow ();
+			ShowPlatState ();
+		}
+
+		private void Update ()
+		{
+			if (logoutBtn.gameObject.activeSelf != MpassportController.Instance ().IsPlatReady)
+				ShowPlatState ();
+		}
+
+		private void ShowPlatState ()
+		{
 			bool platReady = MpassportController.Instance ().IsPlatReady;
 			pwdInput.gameObject.SetActive (!platReady);
 			logoutBtn.gameObject.SetActive (platReady);
