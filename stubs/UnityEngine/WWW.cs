@@ -14,7 +14,7 @@ namespace UnityEngine
         readonly List<KeyValuePair<string, string>> mFields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { mFields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        internal byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", mFields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value)))); } }
+        public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", mFields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value)))); } }
     }
 
     /// <summary>GET without a form, else the form POSTed as application/x-www-form-urlencoded; the reply arrives on a worker thread.</summary>
