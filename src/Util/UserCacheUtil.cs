@@ -62,8 +62,8 @@ namespace Galletor.Hunter.Util
             if (PlayerPrefs.HasKey(LoginUser))
                 PlayerPrefs.DeleteKey(LoginUser);
             string jsonString = "{\"puinfo\":" + puinfo.toJsonString 
-                +",\"serverId\":" + server.serverId
-                + ",\"serverUrl\":\"" + server.serverUrl + "\"}";
+                +",\"ServerId\":" + server.serverId
+                + ",\"ServerUrl\":\"" + server.serverUrl + "\"}";
             PlayerPrefs.SetString(LoginUser, jsonString);
             PlayerPrefs.Save();
         }

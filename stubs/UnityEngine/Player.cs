@@ -111,7 +111,10 @@ namespace UnityEngine.StandIn
                 if (GuiRecord.last.Count > 0)
                 {
                     sb.Append("GUI\n");
-                    foreach (var e in GuiRecord.last) sb.Append("  ").Append(Escape(e.Key)).Append(e.Value ? " [click]" : "").Append('\n');
+                    // A label of several lines (the log window's) is listed a line at a time.
+                    foreach (var e in GuiRecord.last)
+                        foreach (var line in e.Key.Contains('\n') ? e.Key.Split('\n').Where(l => l.Length > 0) : new[] { e.Key })
+                            sb.Append("  ").Append(Escape(line)).Append(e.Value ? " [click]" : "").Append('\n');
                 }
                 return sb.ToString();
             }

@@ -64,7 +64,7 @@ namespace Galletor.Hunter.Framework.GameTime
         {
             get
             {
-                return (long)((_localStart + Time.unscaledTime) * 1000);
+                return _localStart * 1000L + (long)(Time.unscaledTime * 1000);
             }
         }
 

@@ -29,10 +29,9 @@ namespace Galletor.Hunter.Framework.Log
             {
                 if (level != LogLevel.Exception)
                 {
-                    // For other levels, the first line of the trace is dropped. The +2 skips a
-                    // two-character line break. If no line break is found, the cut starts at index
-                    // 1.
-                    stackTrace = stackTrace.Substring(stackTrace.IndexOf(System.Environment.NewLine) + 2);
+                    // For other levels, the first line of the trace (the logger's own frame) is
+                    // dropped. If no line break is found, the whole trace is kept.
+                    stackTrace = stackTrace.Substring(stackTrace.IndexOf(System.Environment.NewLine) + System.Environment.NewLine.Length);
                 }
                 message = message + System.Environment.NewLine + stackTrace;
             }

@@ -137,10 +137,10 @@ namespace Galletor.Hunter.Model.VO
 
 		/// <summary>
 		/// The "sign" key is filled from PSign, not from the sign field. IsBind and ptime are
-		/// written as quoted strings.
+		/// written as numbers, so the cached sign-in maps back (UserCacheUtil.getSPPResult).
 		/// </summary>
 		public string toJsonString{
-			get{ return "{\"puid\":\"" + puid + "\",\"Puname\":\"" + Puname + "\",\"gname\":\"" + gname + "\",\"access_token\":\"" + access_token + "\" ,\"sign\":\"" + PSign + "\",\"ptime\": \"" + ptime + "\",\"PWSign\":\"" + PWSign + "\",\"IsBind\":\"" + IsBind + "\",\"guid\":\"" + guid + "\"}";}
+			get{ return "{\"puid\":\"" + puid + "\",\"Puname\":\"" + Puname + "\",\"gname\":\"" + gname + "\",\"access_token\":\"" + access_token + "\" ,\"sign\":\"" + PSign + "\",\"ptime\": " + ptime + ",\"PWSign\":\"" + PWSign + "\",\"IsBind\":" + IsBind + ",\"guid\":\"" + guid + "\"}";}
 		}
 	}
 
