@@ -46,7 +46,7 @@ namespace UnityEngine
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p == mParent || p != null && p.IsChildOf(this)) return;
+            if ((object)p == mParent || p != null && p.IsChildOf(this)) return;
             Vector3 pos = position, scale = lossyScale; Quaternion rot = rotation;
             bool was = gameObject.activeInHierarchy;
             if (mParent != null) mParent.mKids.Remove(this); else World.roots.Remove(gameObject);
