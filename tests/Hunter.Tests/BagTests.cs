@@ -3,13 +3,18 @@ using System.Linq;
 using Galletor.Hunter.Controller.Equipment;
 using Galletor.Hunter.Controller.Forge;
 using Galletor.Hunter.Model.Equipment;
+using Galletor.Hunter.Model.Login;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.View.Dialog;
 using Galletor.Hunter.View.Forge;
+using Galletor.Hunter.View.HUD;
+using Galletor.Hunter.View.Login;
 using Galletor.Hunter.View.Package;
 using Galletor.Hunter.View.Props;
+using Galletor.Hunter.View.Shop;
 using Galletor.Hunter.View.Smelt;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.StandIn;
@@ -20,9 +25,32 @@ namespace Hunter.Tests
 {
     public class BagTests
     {
-        static PackageView OpenBag()
+        static int names;
+
+        /// <summary>A new player whose level the server then raises signs in again, up to the main screen.</summary>
+        static HUDView LoginAt(int level)
         {
-            var hud = Game.Login();
+            string name = "b" + System.Diagnostics.Process.GetCurrentProcess().Id % 1000 + "_" + ++names;
+            Game.Login(name);
+            Game.Server.SetUser(name, new JObject { ["lv"] = level });
+            Game.Start();
+            LoginView login = null;
+            Assert.True(Game.WaitFor(() => (login = Object.FindObjectOfType<LoginView>()) != null && LoginModel.Instance.CurrentServer != null));
+            Player.Wait(0.5f);
+            login.nameInput.text = name;
+            login.pwdInput.text = "pw";
+            Game.Click(login.loginBtn);
+            HUDView hud = null;
+            Assert.True(Game.WaitFor(() => (hud = Object.FindObjectOfType<HUDView>()) != null && UserModel.Instance.Level == level));
+            Player.Wait(0.5f);
+            return hud;
+        }
+
+        static bool Dot(Component button, string marker) => button.transform.Find(marker + "/Tips").gameObject.activeSelf;
+
+        static PackageView OpenBag(HUDView hud = null)
+        {
+            hud = hud ?? Game.Login();
             Player.Wait(0.5f);
             Game.Click(hud.Btn_Package);
             PackageView bag = null;
@@ -121,12 +149,34 @@ namespace Hunter.Tests
             Assert.Equal(15, bag.Grid.transform.childCount);
             Assert.False(Cell(bag, 9).LockIcon.activeSelf);
             Assert.True(Cell(bag, 10).LockIcon.activeSelf && Cell(bag, 10).TimeText.gameObject.activeSelf);
+            var hud = Object.FindObjectOfType<HUDView>();
+            Assert.Equal("100", hud.Txt_Diamond.text);
+            Game.Click(hud.Btn_Attribut);
+            Assert.True(Game.WaitFor(() => hud.Txt_Diamond.text == "75"));
+        }
+
+        [Fact]
+        public void OpeningSlotsWithTooFewDiamondsShowsTheServersMessage()
+        {
+            var bag = OpenBag();
+            Game.Server.SetUserField(UserModel.Instance.Uid, "diamond", 20);
+            Game.Click(bag.RightBtn);
+            Player.Wait(0.5f);
+            Game.Click(Cell(bag, 9));
+            PackageDialog ask = null;
+            Assert.True(Game.WaitFor(() => (ask = Object.FindObjectOfType<PackageDialog>()) != null));
+            Player.Wait(0.5f);
+            Game.Click(ask.transform.Find("Ok"));
+            TipsDialog msg = null;
+            Assert.True(Game.WaitFor(() => (msg = Object.FindObjectOfType<TipsDialog>()) != null), Player.Tree());
+            Assert.Equal("钻石不足", msg.TipsText.text);
+            Assert.Equal("32/35", bag.text.text);
+            Assert.True(Cell(bag, 9).LockIcon.activeSelf);
         }
 
         static ForgeView OpenForge(int level)
         {
-            var bag = OpenBag();
-            UserModel.Instance.AttrUserInfoVO.user.lv = level;
+            var bag = OpenBag(LoginAt(level));
             Game.Click(bag.buildBtn);
             ForgeView forge = null;
             Assert.True(Game.WaitFor(() => (forge = Object.FindObjectOfType<ForgeView>()) != null && forge.IsVisible));
@@ -189,6 +239,23 @@ namespace Hunter.Tests
             Assert.True(Game.WaitFor(() => EquipmentModel.Instance.EquipmentByPart(EquipmentPart.clothe).ItemId == 20202));
             Assert.Equal(30, PackageModel.Instance.GetItemNumById(30001));
             Assert.True(Game.WaitFor(() => !ForgeController.Instance.isShowEffect));
+        }
+
+        [Fact]
+        public void RedDotsOnTheBagFollowTheirRulesAsTheBagChanges()
+        {
+            var forge = OpenForge(11);
+            var hud = Object.FindObjectOfType<HUDView>();
+            var bag = Object.FindObjectOfType<PackageView>();
+            Assert.True(Dot(hud.Btn_Package, "HUD_PackageBtn"));
+            Assert.True(Dot(bag.buildBtn, "Pack_String"));
+            Assert.False(Dot(bag.smeltingBtn, "Pack_Smelt"));
+            Game.Click(forge.Advance_Btn);
+            Player.Wait(0.5f);
+            Choose(forge, "clothe");
+            Game.Click(Object.FindObjectOfType<ShowEquipView>().transform.Find("ForgeBtn"));
+            Assert.True(Game.WaitFor(() => !Dot(bag.buildBtn, "Pack_String")));
+            Assert.False(Dot(hud.Btn_Package, "HUD_PackageBtn"));
         }
 
         [Fact]

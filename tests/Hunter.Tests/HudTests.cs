@@ -11,6 +11,7 @@ using Galletor.Hunter.View.Dialog;
 using Galletor.Hunter.View.HUD;
 using Galletor.Hunter.View.LvUpView;
 using Galletor.Hunter.View.Mail;
+using Galletor.Hunter.View.Props;
 using Galletor.Hunter.View.Shop;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -84,6 +85,7 @@ namespace Hunter.Tests
             HUDView hud = Game.Login();
             Player.Wait(0.5f);
             // No level gift (items 100-105) held, so no use-item prompt comes between the dialogs.
+            Assert.True(Game.WaitFor(() => PackageModel.Instance.GetItemByItemId(100) != null));
             for (int id = 100; id < 106; id++)
             {
                 PackageInfoVO gift = PackageModel.Instance.GetItemByItemId(id);
@@ -102,6 +104,23 @@ namespace Hunter.Tests
             Player.Click(Game.Path(second.transform.Find("BackClick")));
             Assert.True(Game.WaitFor(() => Dialogs<LvUpDialog>().Any(d => d.FunctionText.text == "学会新技能：雷霆一击")));
             Assert.Equal("LV.10", hud.Txt_Level.text);
+        }
+
+        [Fact]
+        public void LevelUpOffersAHeldLevelGiftForUse()
+        {
+            HUDView hud = Game.Login();
+            Assert.True(Game.WaitFor(() => PackageModel.Instance.GetItemByItemId(100) != null));
+            Game.Server.SetUserField(UserModel.Instance.Uid, "lv", 5);
+            Player.Wait(0.5f);
+            Game.Click(hud.Btn_Attribut);
+            PropsView tips = null;
+            Assert.True(Game.WaitFor(() => (tips = Object.FindObjectOfType<PropsView>()) != null));
+            Assert.Equal("LV.5", hud.Txt_Level.text);
+            Assert.Equal("5级礼包", tips.Name.text);
+            Player.Wait(0.5f);
+            Game.Click(tips.Buttons.transform.Find("use_btn"));
+            Assert.True(Game.WaitFor(() => PackageModel.Instance.GetItemByItemId(100) == null));
         }
 
         [Fact]

@@ -228,10 +228,10 @@ namespace Galletor.Hunter.Controller.Package
 						// 弹出开启格子对话框
 						DialogSystem.Instance.ShowPackageDialog (Singleton<LanguageSystem>.Instance.getReplaceTxt ("dialog", "package open", new object[]{price}), "×" + (LockNum - this.PackageInfo.slot), () => {
 								HTTP.JsonAct (UrlConfig.PACKAGE_EXPAND, openLockForm, (ret) => {
-							
+										if (ret.IsError) return;
 										OpenGird (LockNum, (int)ret.data ["nextOpenTime"]);
 						
-								});
+								}, false, true);
 						}, null); 
 
 				} else {
@@ -468,6 +468,7 @@ namespace Galletor.Hunter.Controller.Package
 						ShowIconTipsController.Instance.CallNotice (ShowIconTipsController.ButtonName.Pack_String.ToString (), ValidateShowBuild (null));
 						ShowIconTipsController.Instance.CallNotice (ShowIconTipsController.ButtonName.Pack_Smelt.ToString (), ValidateShowSmelt (null));
 				};
+				_model.GetBag ();
 		}
 		
 		/// <summary>
