@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 using Galletor.Hunter.Combat.Data;
 using Galletor.Hunter.Combat.Data.Configs;
@@ -18,6 +19,7 @@ namespace Galletor.Hunter.Combat {
 		public CombatHud Hud { get; private set; }
 		public Map Map { get; private set; }
 		public bool IsPlaying { get; private set; }
+		public CombatLog CurrentLog { get; private set; }
 
 		public void Initialize(CombatPlayerConfigInfo config, CombatHud hud, Map map) {
 			Config = config;
@@ -26,18 +28,30 @@ namespace Galletor.Hunter.Combat {
 			mFactory = new ActionPlayerFactory(config);
 		}
 
+		/// <summary>
+		/// Units of the last fight that are dead or not in this log leave the field first.
+		/// </summary>
 		public IEnumerator PlayLog(CombatLog log) {
 			IsPlaying = true;
-			if (log.playerList != null) {
-				foreach (UnitInfo info in log.playerList) {
-					Map.Spawn(info);
-				}
+			CurrentLog = log;
+			UnitInfo[] units = log.playerList ?? new UnitInfo[0];
+			Map.Remove(unit => !unit.Properties.IsAlive || units.All(info => info.pid != unit.Properties.Id));
+			foreach (UnitInfo info in units) {
+				Map.Spawn(info);
 			}
 			if (log.rounds != null) {
 				foreach (ActionInfo round in log.rounds) {
 					yield return StartCoroutine(Play(round, true));
 				}
 			}
+			IsPlaying = false;
+		}
+
+		/// <summary>
+		/// Ends the log on screen at once (a special fight takes the field).
+		/// </summary>
+		public void Stop() {
+			StopAllCoroutines();
 			IsPlaying = false;
 		}
 

@@ -7,5 +7,9 @@ namespace Galletor.Hunter.Controller.CombatUI
     {
         None,
         AutoCombat,
+        Tower,
+        VipSence,
+        SenceCopyBoss,
+        WorldBoss,
     }
 }
