@@ -34,14 +34,13 @@ namespace GameServer
         /// The log fights/&lt;name&gt;.json with the player's unit filled from the profile; its award is added to the
         /// profile (level-ups by the role_exp table) and its packageChange gets new bag ids.
         /// </summary>
-        JObject Fight(string name, Account account)
+        JObject Fight(string name, Account account, Dictionary<string, string> values = null)
         {
             JObject user = account.User;
             int itemNo = (int?)account.State.GetValueOrDefault("fightItemNo") ?? 0;
-            var values = new Dictionary<string, string>
-            {
-                ["type"] = UnitTypes[((int)user["sex"] + 2) % 3], ["userItemId"] = (900001 + itemNo).ToString()
-            };
+            values = values ?? new Dictionary<string, string>();
+            values["type"] = UnitTypes[((int)user["sex"] + 2) % 3];
+            values["userItemId"] = (900001 + itemNo).ToString();
             string text = Regex.Replace(File.ReadAllText(Dir(Path.Combine("fights", name + ".json"))), @"\{(\w+)\}",
                 m => values.TryGetValue(m.Groups[1].Value, out string v) ? v : Escape(user[m.Groups[1].Value].ToString()));
             JObject log = JObject.Parse(text);

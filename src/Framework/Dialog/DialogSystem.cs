@@ -4,6 +4,7 @@ using LitJson;
 using UnityEngine;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Config;
+using Galletor.Hunter.Controller.CombatUI;
 using Galletor.Hunter.Controller.Equipment;
 using Galletor.Hunter.Controller.Props;
 using Galletor.Hunter.Model.Adventure;
@@ -176,9 +177,16 @@ namespace Galletor.Hunter.Framework.Dialog
             throw new NotImplementedException("attributes: artifact advance dialog");
         }
 
+        /// <summary>
+        /// Asks to go to the fight; OK takes the player to the combat screen, where go's fight plays.
+        /// </summary>
         public void CombatJumpDialog(string title, Action go)
         {
-            throw new NotImplementedException("combat: jump-to-combat dialog");
+            ShowConfirmDialog(string.Format("是否前往{0}？", title), () =>
+            {
+                M6Main.Instance.StartCoroutine(CombatUIController.Instance.ShowCombat());
+                go();
+            });
         }
 
         public void ShowSenceCopyEndDlg(string name, int exp, int gold)

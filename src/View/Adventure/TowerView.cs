@@ -243,6 +243,8 @@ namespace Galletor.Hunter.View.Adventure
 					// browsed.
 					if (tfv.fightResult.win == 1)
 						DialogSystem.Instance.Show(TowerWinDialog.Create(_model.CurTowerVO.TowerConfig, tfv));
+					else
+						DialogSystem.Instance.Show(TowerLosDialog.Create(_model.CurTowerVO.TowerConfig, tfv));
 					startUpdate = false;
 					_secondDamage = 0;
 					startTime = 0;
