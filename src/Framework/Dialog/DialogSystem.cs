@@ -7,6 +7,7 @@ using Galletor.Hunter.Framework.Config;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Config;
 using Galletor.Hunter.Model.Login;
+using Galletor.Hunter.Controller.CombatUI;
 using Galletor.Hunter.Controller.Equipment;
 using Galletor.Hunter.Controller.Props;
 using Galletor.Hunter.Model.Adventure;
@@ -192,9 +193,16 @@ namespace Galletor.Hunter.Framework.Dialog
             open<Galletor.Hunter.View.Attribute.ArtifactAdvanceDialog>().Init(artifactId);
         }
 
+        /// <summary>
+        /// Asks to go to the fight; OK takes the player to the combat screen, where go's fight plays.
+        /// </summary>
         public void CombatJumpDialog(string title, Action go)
         {
-            throw new NotImplementedException("combat: jump-to-combat dialog");
+            ShowConfirmDialog(string.Format("是否前往{0}？", title), () =>
+            {
+                M6Main.Instance.StartCoroutine(CombatUIController.Instance.ShowCombat());
+                go();
+            });
         }
 
         public void ShowSenceCopyEndDlg(string name, int exp, int gold)
