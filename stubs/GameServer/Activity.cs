@@ -155,13 +155,13 @@ namespace GameServer
             return GameReply(new JObject { ["award"] = Award(account, (string)row["item"], 0, 0, 0) });
         }
 
-        /// <summary>Red-bag savings: a day's deposit is a tenth of the diamonds gained that day (see Award), paid out after the seven days.</summary>
+        /// <summary>Red-bag savings: a day's deposit is a tenth of the diamonds gained that day (see Award), paid out after the seven days; status 1 once paid.</summary>
         JObject Act_User_showRedbagActivity(Dictionary<string, string> form, Account account)
         {
             JObject saved = Claims(account, "redbag");
             long end = (long)account.User["joinTime"] + 7 * 86400;
             var days = new JArray(Enumerable.Range(1, LoginDay(account)).Select(d => (int)(saved[d.ToString()] ?? 0)));
-            return GameReply(new JObject { ["diamonds"] = days, ["lastTime"] = Math.Max(0, end - Now), ["status"] = Now < end ? 1 : 0 });
+            return GameReply(new JObject { ["diamonds"] = days, ["lastTime"] = Math.Max(0, end - Now), ["status"] = saved["paid"] != null ? 1 : 0 });
         }
 
         JObject Act_User_getRedbagAward(Dictionary<string, string> form, Account account)

@@ -47,6 +47,8 @@ namespace Galletor.Hunter.Controller.Spp {
             // This also cancels the pending two-second removal coroutines of top messages; the
             // TopMsgController.Clear call below destroys those tips instead.
             M6Main.Instance.StopAllCoroutines(); 
+            // Requests in flight stop too and never close their loading entries.
+            LoadingViewController.Instance.clear();
 
             ChatManager.Instance.Disconnect();
             CombatUIController.Instance.Clear();

@@ -36,6 +36,7 @@ namespace Galletor.Hunter.View.Activity
 
         private void CreateList(System.Collections.Generic.List<LitJson.JsonData> rewardList)
         {
+            DisplayUtils.DestoryAllChildren(Grid.transform);
             for (int i = 0; i < rewardList.Count; i++)
             {
                 GameObject obj = DisplayUtils.CreateUiToParent("GUI/Activity/AdvanDayDetail", Grid.transform);
@@ -85,6 +86,7 @@ namespace Galletor.Hunter.View.Activity
             if (_lastAlarm != null)
             {
                 TimeManager.Instance.UnRegisterAlarm(_lastAlarm);
+                _lastAlarm = null;
             }
         }
     }

@@ -118,6 +118,7 @@ namespace Galletor.Hunter.View.Activity
             if (_lastAlarm != null)
             {
                 TimeManager.Instance.UnRegisterAlarm(_lastAlarm);
+                _lastAlarm = null;
             }
         }
     }

@@ -51,6 +51,8 @@ namespace Galletor.Hunter.View.Activity
         {
             notEndGO.SetActive(true);
             EndGO.SetActive(false);
+            DisplayUtils.DestoryAllChildren(TopGrid.transform);
+            DisplayUtils.DestoryAllChildren(BottonGrid.transform);
             int totalDiamond = 0;   //总钻石数
             //将钻石分成 1，2，3，4  作为顶部（已存入）
             //          5，6，7    作为底部 (已存入)
@@ -163,6 +165,7 @@ namespace Galletor.Hunter.View.Activity
             if (null != _lastAlarm)
             {
                 TimeManager.Instance.UnRegisterAlarm(_lastAlarm);
+                _lastAlarm = null;
             }
         }
 

@@ -183,8 +183,8 @@ namespace Galletor.Hunter.View.Activity
 
         /// <summary>
         /// Claims this rebate by sid. The refresh callback is handed to the reward dialog only when
-        /// the reply contains an award. Type 2 uses the "all rebate" title; every other type uses
-        /// the "consume rebate" title.
+        /// the reply contains an award. Type 2 uses the "all rebate" title, type 1 the "single rebate"
+        /// title, any other type the "consume rebate" title.
         /// </summary>
         private void RewardItem()
         {
@@ -194,7 +194,7 @@ namespace Galletor.Hunter.View.Activity
             {
                 if (ret.data["award"] != null)
                 {
-                    string title = _recharge.type == 2 ? "all rebate title" : "consume rebate title";
+                    string title = _recharge.type == 2 ? "all rebate title" : _recharge.type == 1 ? "single rebate title" : "consume rebate title";
                     DialogSystem.Instance.ShowGetItemDialog(ret.data["award"], Singleton<LanguageSystem>.Instance.getText("activity", title), Singleton<LanguageSystem>.Instance.getText("common", "get item"), () =>
                     {
                         _refreshCallback();

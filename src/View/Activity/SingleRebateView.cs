@@ -41,6 +41,8 @@ namespace Galletor.Hunter.View.Activity
                     _remainTime =
                         (int)ret.data["rechargeType"].asList().Find(re => (int)re["type"] == 1)["remainTime"];
                     _rechargeList = ret.data["rechargeList"].asList();
+                    // A refetch after a claim counts afresh from the server's time.
+                    OnDisable();
                     RefreshTime();
                     CreateRecharge();
                 }, true, false);
@@ -113,6 +115,7 @@ namespace Galletor.Hunter.View.Activity
             if (_lastAlarm != null)
             {
                 TimeManager.Instance.UnRegisterAlarm(_lastAlarm);
+                _lastAlarm = null;
             }
         }
     }
