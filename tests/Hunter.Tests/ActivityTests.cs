@@ -66,7 +66,6 @@ namespace Hunter.Tests
             if (today < 5)
                 return; // three make-ups and one more missed day need the 5th of the month or later
             ActivityView view = OpenActivity(Game.Login());
-            SetBag(50);
             Assert.True(Game.WaitFor(() => Tile(view, today - 1) != null && Tile(view, today - 1).Find("Text").gameObject.activeSelf));
             for (int date = today - 1; date > today - 4; date--)
             {

@@ -148,6 +148,23 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void ArenaRedDotFollowsBattlesAndCooldown()
+        {
+            string b = Other(), me = Other(new { lv = 10 });
+            HUDView hud = SignIn(me);
+            GameObject dot = hud.Btn_Leaderboard.transform.Find("HUD_LeaderBoardBtn/Tips").gameObject;
+            Assert.True(Game.WaitFor(() => dot.activeSelf));
+            var view = Open<LeaderboardView>(hud.Btn_Leaderboard);
+            Assert.True(Game.WaitFor(() => view.Txt_Time.text.Length > 0));
+            var rowB = Rows<ChallengeItem>(view.Tf_ItemList).Single(r => r.Txt_Name.text == b);
+            ClickIn(rowB, rowB.Btn_Challenge);
+            Assert.True(Game.WaitFor(() => view.Txt_Time.text.Contains("9/10")));
+            Assert.False(dot.activeSelf);
+            Player.Wait(602);
+            Assert.True(dot.activeSelf);
+        }
+
+        [Fact]
         public void ArenaOutbreakChangesTheCount()
         {
             var view = OpenArena(new { lv = 10, diamond = 100 });
