@@ -60,6 +60,7 @@ namespace Galletor.Hunter.Controller.Martial
                skill_point_ct = UserModel.Instance.SkillPoint_ct;
                skill_max_points = int.Parse(ret.data["skill_max_points"].ToJson());
                skill_point_recover_time = int.Parse(ret.data["skill_point_recover_time"].ToJson());
+               SetPoint();
                ShowIconTipsController.Instance.RegisterValidate(ShowIconTipsController.ButtonName.HUD_MartialBtn.ToString(), ValidateShowSkill);
            }, true);
        }
@@ -289,6 +290,13 @@ namespace Galletor.Hunter.Controller.Martial
         {
             if (IsViewAlive)
                 UserVoRefresh();
+            else if (skill_point_recover_time > 0)
+            {
+                skill_point = UserModel.Instance.SkillPoint;
+                skill_point_ct = UserModel.Instance.SkillPoint_ct;
+                SetPoint();
+                ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.HUD_MartialBtn.ToString(), ValidateShowSkill(null));
+            }
         }
 
         /// <summary>
@@ -329,7 +337,7 @@ namespace Galletor.Hunter.Controller.Martial
             }
             _lastAlarm = new Alarm(time, () =>
             {
-                ShowIconTipsController.Instance.CallNotice(ShowIconTipsController.ButtonName.HUD_MartialBtn.ToString(), ValidateShowSkill(null));
+                OnUserVOChanged();
 
             });
             TimeManager.Instance.RegisterAlarm(_lastAlarm);
