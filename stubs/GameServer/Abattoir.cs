@@ -55,7 +55,7 @@ namespace GameServer
         JObject Act_Abattoir_create(Dictionary<string, string> form, Account account)
         {
             if (TeamOf(account) != null)
-                return GameError("already in a team");
+                return GameError("已在队伍中");
             int.TryParse(Field(form, "fightVal"), out int power);
             var team = new AbattoirTeam { TeamId = nextTeamId++, FightVal = power, Passwd = Field(form, "passwd") };
             team.Members.Add(account);
@@ -66,15 +66,15 @@ namespace GameServer
         JObject JoinTeam(AbattoirTeam team, Account account, string passwd)
         {
             if (team == null)
-                return GameError("no such team");
+                return GameError("队伍不存在");
             if (TeamOf(account) != null)
-                return GameError("already in a team");
+                return GameError("已在队伍中");
             if (team.Members.Count >= 3)
-                return GameError("team full");
+                return GameError("队伍已满");
             if (team.Passwd != "" && team.Passwd != passwd)
-                return GameError("wrong password");
+                return GameError("密码错误");
             if (Power(account.User) < team.FightVal)
-                return GameError("power too low");
+                return GameError("战力不足");
             team.Members.Add(account);
             return TeamReply(team);
         }
@@ -85,14 +85,14 @@ namespace GameServer
         JObject Act_Abattoir_quickJoin(Dictionary<string, string> form, Account account)
         {
             AbattoirTeam team = abattoirTeams.FirstOrDefault(t => t.Passwd == "" && t.Members.Count < 3 && t.Match == null && Power(account.User) >= t.FightVal);
-            return team == null ? GameError("no team to join") : JoinTeam(team, account, "");
+            return team == null ? GameError("没有可加入的队伍") : JoinTeam(team, account, "");
         }
 
         JObject Act_Abattoir_quit(Dictionary<string, string> form, Account account)
         {
             AbattoirTeam team = TeamOf(account);
             if (team == null)
-                return GameError("not in a team");
+                return GameError("不在队伍中");
             team.Members.Remove(account);
             if (team.Members.Count == 0)
             {
@@ -119,7 +119,7 @@ namespace GameServer
         {
             AbattoirTeam team = TeamOf(account);
             if (team == null)
-                return GameError("not in a team");
+                return GameError("不在队伍中");
             var friends = account.State.TryGetValue("friends", out JToken f) ? f.Select(x => (string)x).ToList() : new List<string>();
             int guild = (int)account.User["sociatyId"];
             foreach (Account other in accountsByPuid.Values.Where(a => a != account && a.User != null && !team.Members.Contains(a)))

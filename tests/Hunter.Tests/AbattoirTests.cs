@@ -1,12 +1,20 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
 using Galletor.Hunter.Config;
 using Galletor.Hunter.Controller.Adventure;
 using Galletor.Hunter.Framework.Common;
+using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.GameTime;
 using Galletor.Hunter.Managers;
 using Galletor.Hunter.Model.Adventure;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.View.Adventure;
+using Galletor.Hunter.View.Adventure.SenceCopy;
 using Galletor.Hunter.View.Dialog;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine.StandIn;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -103,6 +111,79 @@ namespace Hunter.Tests
             Assert.True(Game.WaitFor(() => (rank = Object.FindObjectOfType<AbattoirRankDlg>()) != null && rank.Grid.transform.childCount > 0));
             Assert.InRange(rank.Grid.transform.childCount, 1, 20);
             Assert.Contains(rank.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text.Contains(">" + Singleton<UserModel>.Instance.UserName + "<"));
+        }
+
+        /// <summary>The named player and the game's player become friends.</summary>
+        static void Befriend(string name)
+        {
+            GuildApplyTests.Act(name, "User.apply", new Dictionary<string, string> { ["uid"] = Singleton<UserModel>.Instance.Uid });
+            GuildApplyTests.Act(Singleton<UserModel>.Instance.UserName, "User.agree", new Dictionary<string, string> { ["uid"] = GuildApplyTests.Uids[name] });
+        }
+
+        [Fact]
+        public void JoiningALockedTeamAsksItsPassword()
+        {
+            string leader = GuildApplyTests.Other();
+            int teamId = (int)GuildApplyTests.Act(leader, "Abattoir.create", new Dictionary<string, string> { ["fightVal"] = "0", ["passwd"] = "4321" })["data"]["teamId"];
+            AbattoirView view = OpenAbattoir();
+            Game.Click(view.Btn_CreateTeam);
+            SenceCopyTeamItem row = null;
+            Assert.True(Game.WaitFor(() => (row = view.TeamListGrid.GetComponentsInChildren<SenceCopyTeamItem>().FirstOrDefault(r => r.SenceCopyTeamVO.teamId == teamId)) != null));
+            Assert.True(row.Img_Lock.activeSelf);
+            row.name = "locked";
+            foreach (string pswd in new[] { "1111", "4321" })
+            {
+                Player.Wait(0.5f);
+                Game.Click(row);
+                InputDialog input = null;
+                Assert.True(Game.WaitFor(() => (input = DialogSystem.Instance.CurDialog as InputDialog) != null));
+                Assert.Equal("组队密码", input.txt_title.text);
+                Player.Wait(0.5f);
+                input.input.text = pswd;
+                Game.Click(input.Ok);
+                Player.Wait(1);
+                Assert.Equal(pswd == "1111", view.AbattoirTeamGO.activeSelf && AbattoirModel.Instance.AbattoirVO == null);
+            }
+            Assert.True(Game.WaitFor(() => view.AddMemberGO.activeSelf));
+            Assert.Equal(new[] { leader, Singleton<UserModel>.Instance.UserName }, AbattoirModel.Instance.AbattoirVO.memberList.Select(m => m.name));
+        }
+
+        [Fact]
+        public void TheInviteButtonInvitesFriends()
+        {
+            string friend = GuildApplyTests.Other();
+            AbattoirView view = CreateTeam();
+            Befriend(friend);
+            using (var tcp = new TcpClient("127.0.0.1", Game.Server.ChatPort))
+            {
+                var stream = tcp.GetStream();
+                var writer = new StreamWriter(stream) { AutoFlush = true };
+                writer.WriteLine(new JObject { ["type"] = "join", ["channel"] = "world", ["uid"] = GuildApplyTests.Uids[friend] }.ToString(Formatting.None));
+                Player.Wait(0.5f);
+                Game.Click(view.MemberGrid.transform.GetChild(1).GetComponent<AbattoirMemberView>().Btn_InviteFriend);
+                stream.ReadTimeout = 5000;
+                JObject push = JObject.Parse(new StreamReader(stream).ReadLine());
+                Assert.Equal("abattoirInvite", (string)push["type"]);
+                Assert.Equal(AbattoirModel.Instance.AbattoirVO.teamId, (int)push["teamId"]);
+            }
+        }
+
+        [Fact]
+        public void AnInvitationOpensTheInviteDialogAndAcceptingJoins()
+        {
+            string leader = GuildApplyTests.Other();
+            GuildApplyTests.Act(leader, "Abattoir.create", new Dictionary<string, string> { ["fightVal"] = "0", ["passwd"] = "" });
+            AbattoirView view = OpenAbattoir();
+            Befriend(leader);
+            GuildApplyTests.Act(leader, "Abattoir.teamCall", new Dictionary<string, string> { ["type"] = "1" });
+            AbattoirInviteDialog invite = null;
+            Assert.True(Game.WaitFor(() => (invite = Object.FindObjectOfType<AbattoirInviteDialog>()) != null));
+            Assert.Equal(leader + "邀请你加入斗兽场队伍", invite.ContentText.text);
+            Player.Wait(0.5f);
+            Game.Click(invite.Btn_OK);
+            Assert.True(Game.WaitFor(() => view.AddMemberGO.activeSelf));
+            Assert.Equal(leader, view.MemberGrid.transform.GetChild(0).GetComponent<AbattoirMemberView>().NameText.text);
+            Assert.Equal(2, AbattoirModel.Instance.AbattoirVO.memberList.Length);
         }
     }
 }

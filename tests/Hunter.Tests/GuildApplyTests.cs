@@ -16,7 +16,7 @@ namespace Hunter.Tests
     public class GuildApplyTests
     {
         static readonly HttpClient http = new HttpClient();
-        static int guilds;
+        static int others;
 
         static JObject Post(string url, Dictionary<string, string> form)
         {
@@ -24,7 +24,8 @@ namespace Hunter.Tests
             return JObject.Parse(reply.Content.ReadAsStringAsync().GetAwaiter().GetResult());
         }
 
-        static JObject Act(string name, string act, Dictionary<string, string> form = null)
+        /// <summary>A game act sent as the named player by another client.</summary>
+        internal static JObject Act(string name, string act, Dictionary<string, string> form = null)
         {
             var puinfo = (JObject)Post(Game.Server.PassportUrl + "?act=User.login", new Dictionary<string, string> { ["name"] = name, ["pwd"] = "pw" })["data"];
             form = form ?? new Dictionary<string, string>();
@@ -33,13 +34,26 @@ namespace Hunter.Tests
             return Post(Game.Server.GameUrl + "?act=" + act, form);
         }
 
+        /// <summary>The uids of the players made by Other, by name.</summary>
+        internal static readonly Dictionary<string, string> Uids = new Dictionary<string, string>();
+
+        /// <summary>
+        /// Another player on the server with its character at level 30, VIP 1, rich; returns its name. Made before the game's
+        /// player signs in: the server stand-in answers requests without a puid as the player of the last Index.main.
+        /// </summary>
+        internal static string Other()
+        {
+            string name = "F" + System.Diagnostics.Process.GetCurrentProcess().Id % 1000 + "_" + ++others;
+            Act(name, "Index.main");
+            Uids[name] = (string)Act(name, "User.main", new Dictionary<string, string> { ["name"] = name, ["sex"] = "1" })["data"]["user"]["uid"];
+            Game.Server.SetUser(name, JObject.FromObject(new { lv = 30, viplv = 1, gold = 3000000, diamond = 500 }));
+            return name;
+        }
+
         /// <summary>Another player founds a guild; returns its name.</summary>
         static string FoundGuild()
         {
-            string founder = "F" + System.Diagnostics.Process.GetCurrentProcess().Id % 1000 + "_" + ++guilds, guild = "A" + founder;
-            Act(founder, "Index.main");
-            Act(founder, "User.main", new Dictionary<string, string> { ["name"] = founder, ["sex"] = "1" });
-            Game.Server.SetUser(founder, JObject.FromObject(new { lv = 30, viplv = 1, gold = 3000000, diamond = 500 }));
+            string founder = Other(), guild = "A" + founder;
             Assert.Equal(0, (int)Act(founder, "Sociaty.create", new Dictionary<string, string> { ["name"] = guild })["code"]);
             return guild;
         }

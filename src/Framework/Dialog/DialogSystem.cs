@@ -174,7 +174,7 @@ namespace Galletor.Hunter.Framework.Dialog
 
         public void ShowInputDialog(string tip, string title, int maxLength, Action<string> okFunc, Action cancelFunc = null)
         {
-            throw new NotImplementedException("adventure: team password input dialog");
+            open<InputDialog>().Init(tip, title, maxLength, okFunc, cancelFunc);
         }
 
         public void ShowAllWeaponList(AttrUserInfoVO user, Action<EquipmentPart, PackageInfoVO> onChosen)

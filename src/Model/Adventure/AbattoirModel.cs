@@ -117,10 +117,7 @@ namespace Galletor.Hunter.Model.Adventure
             var form = new WWWForm();
             form.AddField("fightVal", power);
             form.AddField("passwd", pswd);
-            HTTP.JsonAct("?act=Abattoir.create", form, response =>
-            {
-                AbattoirVO = response.data.GetType<AbattoirVO>();
-            });
+            HTTP.JsonAct("?act=Abattoir.create", form, SetTeam, false, true);
         }
 
         public void AddTeam(int teamId, string pswd)
@@ -128,18 +125,19 @@ namespace Galletor.Hunter.Model.Adventure
             var form = new WWWForm();
             form.AddField("teamId", teamId);
             form.AddField("passwd", pswd);
-            HTTP.JsonAct("?act=Abattoir.join", form, response =>
-            {
-                AbattoirVO = response.data.GetType<AbattoirVO>();
-            });
+            HTTP.JsonAct("?act=Abattoir.join", form, SetTeam, false, true);
         }
 
         public void FastAddTeam()
         {
-            HTTP.JsonAct("?act=Abattoir.quickJoin", null, response =>
-            {
+            HTTP.JsonAct("?act=Abattoir.quickJoin", null, SetTeam, false, true);
+        }
+
+        /// <summary>A refused create, join or kick shows the server's message and keeps the team as it was.</summary>
+        private void SetTeam(GameResponse response)
+        {
+            if (!response.IsError)
                 AbattoirVO = response.data.GetType<AbattoirVO>();
-            });
         }
 
         public void ExitTeam()
@@ -154,10 +152,7 @@ namespace Galletor.Hunter.Model.Adventure
         {
             var form = new WWWForm();
             form.AddField("uid", uid);
-            HTTP.JsonAct("?act=Abattoir.kick", form, response =>
-            {
-                AbattoirVO = response.data.GetType<AbattoirVO>();
-            });
+            HTTP.JsonAct("?act=Abattoir.kick", form, SetTeam, false, true);
         }
 
         /// <summary>type 0 = society members, 1 = friends.</summary>
@@ -165,7 +160,7 @@ namespace Galletor.Hunter.Model.Adventure
         {
             var form = new WWWForm();
             form.AddField("type", type);
-            HTTP.JsonAct("?act=Abattoir.teamCall", form, response => { });
+            HTTP.JsonAct("?act=Abattoir.teamCall", form, response => { }, false, true);
         }
 
         public void StartMatch()

@@ -1,6 +1,8 @@
 using System;
 using LitJson;
 using Galletor.Hunter.Framework.Common;
+using Galletor.Hunter.Framework.Net;
+using Galletor.Hunter.Config;
 
 namespace Galletor.Hunter.Model.Society
 {
@@ -34,14 +36,15 @@ namespace Galletor.Hunter.Model.Society
             }
         }
 
+        /// <summary>The leader of the player's territory team (MyTeamVO.leaderId), 0 without a team.</summary>
         public int GetLeaderId()
         {
-            throw new NotImplementedException("guild manor: team matching (GulidFight.getMyTeam)");
+            return MyTeamVO == null ? 0 : (int)MyTeamVO["leaderId"];
         }
 
         public void CancelMatch()
         {
-            throw new NotImplementedException("guild manor: team matching (GulidFight.cancelMatch)");
+            HTTP.JsonAct(UrlConfig.GULIDFIGHT_CANCEL, null, response => { });
         }
     }
 }
