@@ -312,7 +312,7 @@ namespace Galletor.Hunter.Controller.Martial
                 registerAlarm((TimeManager.NowServerMs + (skill_point_ct * 1000L)));
             }
 
-            int[] skillList = UserModel.Instance.Skills;
+            int[] skillList = UserModel.Instance.Skills ?? new int[0];
             for (int i = 0; i < skillList.Length; i++)
 			{
                 SkillVO skill = StaticHttpData.Instance.GetSkill(skillList[i]);
