@@ -18,6 +18,13 @@ namespace GameServer
                 accountsByPuid.Values.First(a => (string)a.User?["uid"] == uid).User[key] = value;
         }
 
+        /// <summary>Sets a field of the god head of the user with that uid (test set-up: stars).</summary>
+        public void SetGodHeadField(string uid, string key, JToken value)
+        {
+            lock (gate)
+                GodHead(accountsByPuid.Values.First(a => (string)a.User?["uid"] == uid))["godHood"][key] = value;
+        }
+
         JObject Act_Skill_bring(Dictionary<string, string> form, Account account)
         {
             int id, pos;
@@ -88,6 +95,10 @@ namespace GameServer
                 return GameError("no artifact");
             if ((int)row["next_id"] == 0)
                 return GameError("top tier");
+            var change = NewChange();
+            string shortage = TakeMaterials(account, new[] { (int)row["item_id"], (int)row["item2_id"] }, (int)row["item_num"], Field(form, "isPadded") == "1", change);
+            if (shortage != null)
+                return GameError(shortage);
             JObject values = ArtifactValues(account);
             int flag = Dice.Next(100) < (int)row["chance"] ? 1 : 2;
             if (flag == 1)
@@ -97,7 +108,7 @@ namespace GameServer
             }
             else
                 values[type + "sch"] = (int)values[type + "sch"] + Dice.Next((int)row["schedule_min"], (int)row["schedule_max"] + 1);
-            return GameReply(new JObject { ["packageChange"] = null, ["advance"] = values.DeepClone(), ["flag"] = flag });
+            return GameReply(new JObject { ["packageChange"] = change, ["advance"] = values.DeepClone(), ["flag"] = flag });
         }
 
         JObject Act_Artifact_diamondAdvance(Dictionary<string, string> form, Account account)
@@ -135,6 +146,10 @@ namespace GameServer
             if ((int)info["lv"] < 1 || (int)info["star"] >= 10)
                 return GameError((int)info["lv"] < 1 ? "god head locked" : "stars full");
             JObject star = Row("godhead_star", "id", ((int)info["lv"] - 1) * 10 + (int)info["star"]);
+            var change = NewChange();
+            string shortage = TakeMaterials(account, new[] { (int)star["item_id"] }, (int)star["num"], Field(form, "isPadded") == "1", change);
+            if (shortage != null)
+                return GameError(shortage);
             info["exp"] = (int)info["exp"] + 10;
             if ((int)info["exp"] >= (int)star["star_exp"])
             {
@@ -142,7 +157,7 @@ namespace GameServer
                 info["star"] = (int)info["star"] + 1;
                 SetGodHeadStats(info);
             }
-            return GameReply(new JObject { ["packageChange"] = null, ["godhood"] = info.DeepClone() });
+            return GameReply(new JObject { ["packageChange"] = change, ["godhood"] = info.DeepClone() });
         }
 
         /// <summary>At ten stars: the next level with the level row's chance (flag true), stars back to 0.</summary>
@@ -153,6 +168,10 @@ namespace GameServer
             JObject up = Row("godhead_up", "id", (int)info["lv"]);
             if ((int)info["star"] < 10 || up == null)
                 return GameError("cannot advance");
+            var change = NewChange();
+            string shortage = TakeMaterials(account, new[] { (int)up["item_id"] }, (int)up["num"], Field(form, "isPadded") == "1", change);
+            if (shortage != null)
+                return GameError(shortage);
             bool ok = Dice.Next(100) < (int)up["chance"];
             if (ok)
             {
@@ -161,7 +180,74 @@ namespace GameServer
                 info["exp"] = 0;
                 SetGodHeadStats(info);
             }
-            return GameReply(new JObject { ["packageChange"] = null, ["godHood"] = info.DeepClone(), ["equip"] = head["equip"].DeepClone(), ["flag"] = ok });
+            return GameReply(new JObject { ["packageChange"] = change, ["godHood"] = info.DeepClone(), ["equip"] = head["equip"].DeepClone(), ["flag"] = ok });
+        }
+
+        /// <summary>Puts a bag piece on the god head: skillPos 1-3 a skill slot, otherwise the weapon, clothe or belt slot by its sub_type; the piece worn before goes back to the bag.</summary>
+        JObject Act_Godhood_fitup(Dictionary<string, string> form, Account account)
+        {
+            if (account?.User == null || (int)GodHead(account)["godHood"]["lv"] < 1)
+                return GameError("god head locked");
+            JObject bag = Bag(account), piece = Stack(bag, Field(form, "userItemId"));
+            int sub = piece == null ? 0 : (int)Item((int)piece["itemId"])["sub_type"];
+            string pos = Field(form, "skillPos"), slot = pos != "" ? "skill" + pos : sub == 9 ? "weapon" : sub == 2 ? "clothe" : sub == 5 ? "belt" : null;
+            var equip = (JObject)GodHead(account)["equip"];
+            if (piece == null || slot == null || !equip.ContainsKey(slot))
+                return GameError("cannot wear");
+            var change = NewChange();
+            TakeItem(bag, piece, null, change);
+            if (equip[slot].Type != JTokenType.Null)
+            {
+                ((JArray)bag["items"]).Add(equip[slot]);
+                ((JArray)change["addItems"]).Add(equip[slot].DeepClone());
+            }
+            equip[slot] = piece;
+            return GameReply(new JObject { ["packageChange"] = change });
+        }
+
+        /// <summary>Buys num of an item at its buy_price in diamonds into the bag.</summary>
+        JObject Act_Mall_doBuyItem(Dictionary<string, string> form, Account account)
+        {
+            int itemId, num;
+            int.TryParse(Field(form, "itemId"), out itemId);
+            int.TryParse(Field(form, "num"), out num);
+            if (account?.User == null)
+                return GameError("not logged in");
+            var change = NewChange();
+            string error = Buy(account, itemId, num, change);
+            return error != null ? GameError(error) : GameReply(new JObject { ["packageChange"] = change, ["user"] = account.User.DeepClone() });
+        }
+
+        string Buy(Account account, int itemId, int num, JObject change)
+        {
+            int price = int.Parse((string)Item(itemId)?["buy_price"] ?? "0");
+            if (num < 1 || price < 1)
+                return "该物品不能购买";
+            if ((int)account.User["diamond"] < price * num)
+                return "钻石不足";
+            account.User["diamond"] = (int)account.User["diamond"] - price * num;
+            AddItems(account, new JArray { new JObject { ["itemId"] = itemId, ["num"] = num } }, change);
+            return null;
+        }
+
+        /// <summary>Takes num of the items, the first ones first; a shortage is bought (of the first item) when padded, otherwise refused. Returns the error or null.</summary>
+        string TakeMaterials(Account account, int[] itemIds, int num, bool padded, JObject change)
+        {
+            JObject bag = Bag(account);
+            int held = itemIds.Sum(id => bag["items"].Where(s => (int)s["itemId"] == id).Sum(s => (int)s["num"]));
+            if (held < num)
+            {
+                string error = padded ? Buy(account, itemIds[0], num - held, change) : "材料不足";
+                if (error != null)
+                    return error;
+            }
+            foreach (int id in itemIds)
+            {
+                int take = Math.Min(num, bag["items"].Where(s => (int)s["itemId"] == id).Sum(s => (int)s["num"]));
+                TakeItemId(bag, id, take, change);
+                num -= take;
+            }
+            return null;
         }
 
         void SetGodHeadStats(JObject info)

@@ -2,13 +2,18 @@
 using System.Linq;
 using Galletor.Hunter.Controller.Attribute;
 using Galletor.Hunter.Controller.Martial;
+using Galletor.Hunter.Framework;
+using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.GameTime;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.User;
+using Galletor.Hunter.Platform;
+using Galletor.Hunter.Platform.VO;
 using Galletor.Hunter.View.Attribute;
 using Galletor.Hunter.View.Dialog;
 using Galletor.Hunter.View.HUD;
 using Galletor.Hunter.View.Martial;
+using Galletor.Hunter.View.Social;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -73,6 +78,7 @@ namespace Hunter.Tests
         public void AnArtifactAdvanceToTheNextTierShowsItsDialog()
         {
             HUDView hud = Game.Login();
+            Game.Server.SetUserField(UserModel.Instance.Uid, "diamond", 100000);
             SetUser("mount", 1001);
             var view = Open<AttributeView>(hud.Btn_Attribut);
             Click(view, "Tabs/mount");
@@ -115,6 +121,72 @@ namespace Hunter.Tests
             Game.Click(god.Btn_StarUp);
             Assert.True(Game.WaitFor(() => god.Txt_Progress.text == "10/100"));
             Assert.Equal(10, GodHeadController.Instance.GodHead.godHood.exp);
+        }
+
+        [Fact]
+        public void AGodHeadAdvanceAtTenStarsShowsItsChanceAndRaisesTheLevel()
+        {
+            HUDView hud = Game.Login();
+            SetUser("diamond", 1000);
+            var view = Open<AttributeView>(hud.Btn_Attribut);
+            Click(view, "Tabs/godhead");
+            Click(view, "GodHead/UnlockBtn");
+            Game.Server.SetGodHeadField(UserModel.Instance.Uid, "star", 10);
+            Click(view, "Tabs/godhead");
+            Assert.True(Game.WaitFor(() => Text(view, "GodHead/Star") == "10星"));
+            var god = Open<GodHeadView>(view.transform.FindChild("GodHead/EnterBtn").GetComponent<Button>());
+            Assert.Equal("进阶成功率100%", god.Txt_AdvanceText.text);
+            Assert.Equal("消耗神将解锁令：0/5", god.Txt_Consume.text);
+            god.Toggle_AutoBuy.isOn = true;
+            Game.Click(god.Btn_Advance);
+            Assert.True(Game.WaitFor(() => Text(view, "GodHead/Level") == "Lv.2" && !god.gameObject.activeSelf));
+            Assert.Equal(750, UserModel.Instance.Diamond);
+        }
+
+        [Fact]
+        public void AnotherPlayersAttributesCoverTheCallersScreenUntilClosed()
+        {
+            string other = "o" + System.Diagnostics.Process.GetCurrentProcess().Id % 1000 + "_" + System.DateTime.Now.Ticks % 100000;
+            Game.Login(other);
+            Game.Server.SetUserField(UserModel.Instance.Uid, "lv", 1000);
+            HUDView hud = Game.Login();
+            var social = Open<SocialView>(hud.Btn_Friends);
+            Game.Click(social.WorshipBtn);
+            WorshipRankDetail row = null;
+            Assert.True(Game.WaitFor(() => Object.FindObjectOfType<WorshipView>() != null && (row = Object.FindObjectOfType<WorshipView>().RankListGrid.GetComponentsInChildren<WorshipRankDetail>().FirstOrDefault(r => r.UserInfoText.text.EndsWith(" " + other))) != null));
+            Player.Wait(0.5f);
+            row.name = "row";
+            Game.Click(row);
+            Galletor.Hunter.View.Dialog.MemberBtnListDialog list = null;
+            Assert.True(Game.WaitFor(() => (list = Object.FindObjectOfType<Galletor.Hunter.View.Dialog.MemberBtnListDialog>()) != null));
+            Player.Wait(0.5f);
+            Game.Click(list.transform.FindChild("Panel/ViewInfo"));
+            AttributeView view = null;
+            Assert.True(Game.WaitFor(() => (view = Object.FindObjectOfType<AttributeView>()) != null && view.gameObject.activeInHierarchy));
+            Assert.Equal(other, Text(view, "Name"));
+            Assert.Equal(GameStatusMode.ShowOtherUser, MpassportController.Instance().CurGameStatusMode);
+            Assert.False(social.gameObject.activeSelf);
+            Assert.False(hud.Btn_Attribut.gameObject.activeInHierarchy);
+            Player.Wait(0.5f);
+            Game.Click(view.Btn_Close);
+            Assert.True(Game.WaitFor(() => view.IsDisposed && social.gameObject.activeSelf && hud.Btn_Attribut.gameObject.activeInHierarchy));
+            Assert.NotEqual(GameStatusMode.ShowOtherUser, MpassportController.Instance().CurGameStatusMode);
+        }
+
+        [Fact]
+        public void TheTitleDialogShowsTheTitlesAndClosesAfterItsCountdown()
+        {
+            Game.Login();
+            var dialog = MonoView.Create<GetTitleDialog>().View;
+            DialogSystem.Instance.Show(dialog);
+            float start = Time.time;
+            dialog.Init(new[] { 1, 2 });
+            Assert.Equal(2, dialog.TitleNameGrid.transform.childCount);
+            Assert.Equal("3秒后关闭", dialog.CountDownText.text);
+            Assert.True(Player.WaitUntil(() => dialog.CountDownText.text == "2秒后关闭", 1.1f));
+            Assert.True(Player.WaitUntil(() => dialog.CountDownText.text == "1秒后关闭", 1.1f));
+            Assert.True(Player.WaitUntil(() => dialog.IsDisposed, 2));
+            Assert.InRange(Time.time - start, 2.9f, 3.2f);
         }
 
         [Fact]

@@ -58,8 +58,8 @@ namespace Galletor.Hunter.Controller.Attribute
             base.OnBind(view);
 
             View.Btn_Advance.onClick.AddListener(ShowArtifactAdvance);
-            // Close restores the previous game status, then runs the caller's callback once and
-            // clears it. Without a callback it closes the panel back to the main screen.
+            // Close restores the previous game status, then runs the caller's callback once, clears
+            // it and closes the panel. Without a callback it closes the panel back to the main screen.
             View.Btn_Close.onClick.AddListener(() => 
             {
 
@@ -69,6 +69,7 @@ namespace Galletor.Hunter.Controller.Attribute
                 {
                     _closeAction();
                     _closeAction = null;
+                    Close();
                 }
                 else
                 {

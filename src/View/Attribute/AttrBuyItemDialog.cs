@@ -5,6 +5,8 @@ using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Model.Package;
+using Galletor.Hunter.Model.User;
+using Galletor.Hunter.Model.VO.User;
 using Galletor.Hunter.Util;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,7 +14,7 @@ using UnityEngine.UI;
 namespace Galletor.Hunter.View.Attribute
 {
 	/// <summary>
-	/// Offers to buy the materials an advance is short of (Mall.doBuyItem); the callback runs after a bought change is applied.
+	/// Offers to buy the materials an advance is short of (Mall.doBuyItem); the bought change and the player's diamonds are applied, then the callback runs.
 	/// </summary>
 	[RequirePrefab ("GUI/Attribute/AttrBuyItemDialog")]
 	public class AttrBuyItemDialog : DialogBase
@@ -53,6 +55,7 @@ namespace Galletor.Hunter.View.Attribute
 					return;
 				if (ret.data ["packageChange"] != null)
 					PackageModel.Instance.ModifyPackage (ret.data ["packageChange"].GetType<PackageChangeVO> ());
+				UserModel.Instance.SetUserVO (ret.data ["user"].GetType<UserVO> ());
 				close ();
 				if (_callback != null)
 					_callback ();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Galletor.Hunter.Controller.Attribute;
 using Galletor.Hunter.Controller.Equipment;
 using Galletor.Hunter.Framework;
@@ -17,6 +18,9 @@ namespace Galletor.Hunter.View.Attribute
 	/// <summary>
 	/// My or another player's attributes, equipment and artifacts. Tabs/&lt;ArtifactType&gt; switch the panel;
 	/// Equips/&lt;part&gt; open the equipment dialog and GodHead/* lead to the god head (own panel only).
+	/// It hides the other scenes (the artifact and god-head screens return here). One's own panel reloads
+	/// the bag (the equipment and material counts read it); another player's panel shows the hidden
+	/// scenes again when it closes.
 	/// </summary>
 	[RequirePrefab ("GUI/Attribute/AttributeView")]
 	public class AttributeView : SceneBase
@@ -31,6 +35,10 @@ namespace Galletor.Hunter.View.Attribute
 
 		private bool _bound;
 
+		private readonly List<GameObject> _covered = new List<GameObject> ();
+
+		private static readonly EquipmentPart[] GodHeadParts = { EquipmentPart.weapon, EquipmentPart.clothe, EquipmentPart.belt };
+
 		private bool IsMine { get { return _info.user.uid == UserModel.Instance.Uid; } }
 
 		public void Show (ArtifactType type, AttrUserInfoVO info)
@@ -40,15 +48,30 @@ namespace Galletor.Hunter.View.Attribute
 			if (IsMine) {
 				UserModel.Instance.SetUserVO (info.user);
 				UserModel.Instance.SetEquips (info.equip);
+				PackageModel.Instance.GetBag ();
 				if (info.godHoodInfo != null && info.godHoodInfo.godHood.lv > 0)
 					GodHeadController.Instance.GodHead = info.godHoodInfo;
 			}
 			Bind ();
+			foreach (Transform scene in CachedTransform.parent)
+				if (scene != CachedTransform && scene.gameObject.activeSelf) {
+					if (!IsMine)
+						_covered.Add (scene.gameObject);
+					scene.gameObject.SetActive (false);
+				}
 			Show ();
 			var camera = FindObjectOfType<UI3DCamera> ();
 			if (camera != null)
 				camera.ShowRole (info.user.sex, this);
 			Redraw ();
+		}
+
+		public override void Close ()
+		{
+			foreach (var scene in _covered)
+				if (scene != null)
+					scene.SetActive (true);
+			base.Close ();
 		}
 
 		public void UpdateGodHead ()
@@ -67,11 +90,23 @@ namespace Galletor.Hunter.View.Attribute
 				Child ("Tabs/" + type).GetComponent<Button> ().onClick.AddListener (() => {
 					CurType = type;
 					Redraw ();
+					if (type == ArtifactType.godhead && IsMine && _info.godHoodInfo != null && _info.godHoodInfo.godHood.lv > 0)
+						AttributeController.Instance.RequestGodHeadInfo (data => {
+							GodHeadController.Instance.GodHead = data.GetType<GodHeadVO> ();
+							UpdateGodHead ();
+						});
 				});
 			}
 			for (int i = 0; i < 10; i++) {
 				var part = (EquipmentPart)i;
 				Child ("Equips/" + part).GetComponent<Button> ().onClick.AddListener (() => OnEquipClick (part));
+			}
+			foreach (var p in GodHeadParts) {
+				var part = p;
+				Child ("GodHead/Equips/" + part).GetComponent<Button> ().onClick.AddListener (() => {
+					if (IsMine && _info.godHoodInfo.godHood.lv > 0)
+						DialogSystem.Instance.Show (EquipmentDialog.CreateEquip (part, vo => AttributeController.Instance.EquipGodHead (vo.PackageInfo, 0)));
+				});
 			}
 			Child ("GodHead/UnlockBtn").GetComponent<Button> ().onClick.AddListener (() =>
 				AttributeController.Instance.UnlockGodHead (data => AttributeController.Instance.Show (ArtifactType.godhead)));
@@ -121,6 +156,10 @@ namespace Galletor.Hunter.View.Attribute
 			Text ("GodHead/Level", locked ? LanguageSystem.Instance.getText ("attribute", "godhead locked") : string.Format ("Lv.{0}", head.godHood.lv));
 			Text ("GodHead/Star", locked ? "" : LanguageSystem.Instance.getReplaceTxt ("attribute", "stars", head.godHood.star));
 			Text ("GodHead/Power", head.Power.ToString ());
+			foreach (var part in GodHeadParts) {
+				var piece = head.equip == null ? null : (PackageInfoVO)typeof(GodHeadVO.GodHeadEquips).GetField (part.ToString ()).GetValue (head.equip);
+				Text ("GodHead/Equips/" + part + "/Name", piece == null || piece.ItemVO == null ? LanguageSystem.Instance.getText ("attribute", "empty") : piece.ItemVO.name);
+			}
 			Child ("GodHead/UnlockBtn").gameObject.SetActive (locked && IsMine);
 			Child ("GodHead/EnterBtn").gameObject.SetActive (!locked && IsMine);
 		}

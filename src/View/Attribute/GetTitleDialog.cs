@@ -64,7 +64,7 @@ namespace Galletor.Hunter.View.Attribute
 			CountDownText.text = Singleton<LanguageSystem>.Instance.getReplaceTxt("common", "jump countdown", countdownTime);
 			
 			// 注册倒计时单例
-            _alarm = new Alarm((TimeManager.NowServer+1) * 1000, () =>
+            _alarm = new Alarm((TimeManager.NowServer+1) * 1000L, () =>
 			{
 				// This runs on the alarm and re-enters RegisterAlarm, which redraws the text with
 				// the lowered count.

@@ -256,8 +256,8 @@ namespace Galletor.Hunter.View.Attribute
 
         void SetAdvanceInfo()
         {
-            // Advancing reads the row for the next level, lv + 1.
-            GodHeadUP levelVO = Singleton<StaticHttpData>.Instance.GetGodHeadLvById(_godHead.godHood.lv +1);
+            // The row of the current level, as the shortage check (GodHeadController) reads it.
+            GodHeadUP levelVO = Singleton<StaticHttpData>.Instance.GetGodHeadLvById(_godHead.godHood.lv);
             // 升级消耗
             ItemVO ItemVO = Singleton<StaticHttpData>.Instance.GetItem(ItemIdEnum.GodHeadUnlock);
             Txt_Consume.text = Singleton<LanguageSystem>.Instance.getReplaceTxt("GodHeadView", "consume", ItemVO.name, Singleton<PackageModel>.Instance.GetItemNumById(ItemVO.itemId), levelVO.num);
