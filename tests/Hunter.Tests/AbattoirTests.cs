@@ -23,12 +23,13 @@ namespace Hunter.Tests
 {
     public class AbattoirTests
     {
-        /// <summary>Logs in and opens the abattoir tab while it is open (initGame's window and chat join stop earlier in this branch; the tab's level gate is the adventure screen's).</summary>
+        /// <summary>Logs in and opens the abattoir tab while it is open (the window set and the chat joined here; the tab's level gate is the adventure screen's).</summary>
         static AbattoirView OpenAbattoir()
         {
             Game.Login();
             AbattoirModel.Instance.InitAbattoir((int)TimeManager.NowServer - 60, (int)TimeManager.NowServer + 3600);
             ChatManager.Instance.JoinWorldChannel();
+            System.Threading.Thread.Sleep(300);
             AdventureController.Instance.Show(ModuleEnum.Abattoir);
             AbattoirView view = null;
             Assert.True(Game.WaitFor(() => (view = Object.FindObjectOfType<AbattoirView>()) != null));

@@ -148,7 +148,7 @@ namespace Hunter.Tests
         {
             string other = "o" + System.Diagnostics.Process.GetCurrentProcess().Id % 1000 + "_" + System.DateTime.Now.Ticks % 100000;
             Game.Login(other);
-            Game.Server.SetUserField(UserModel.Instance.Uid, "lv", 1000);
+            Game.Server.SetUserField(UserModel.Instance.Uid, "lv", 98);
             HUDView hud = Game.Login();
             var social = Open<SocialView>(hud.Btn_Friends);
             Game.Click(social.WorshipBtn);

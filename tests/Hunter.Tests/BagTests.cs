@@ -177,6 +177,7 @@ namespace Hunter.Tests
         static ForgeView OpenForge(int level)
         {
             var bag = OpenBag(LoginAt(level));
+            Game.StopIdleFights();
             Game.Click(bag.buildBtn);
             ForgeView forge = null;
             Assert.True(Game.WaitFor(() => (forge = Object.FindObjectOfType<ForgeView>()) != null && forge.IsVisible));

@@ -59,7 +59,9 @@ namespace Hunter.Tests
         public void CombatScreenPlaysFightsAndAddsAwards()
         {
             var hud = Game.Login();
-            Player.Wait(0.5f);
+            var bag = Singleton<PackageModel>.Instance;
+            Assert.True(Game.WaitFor(() => bag.GetItemNumById(30001) > 0));
+            int stones = bag.GetItemNumById(30001);
             Game.Click(hud.Btn_Index);
             Assert.True(Game.WaitFor(() => CombatUIController.Instance.IsShowingCombat));
             var user = Singleton<UserModel>.Instance;
@@ -67,7 +69,7 @@ namespace Hunter.Tests
             int gold = CombatUIController.Instance.LastLog.award.gold;
             Assert.True(Game.WaitFor(() => user.Gold == 1000 + gold));
             Assert.Equal(user.Gold.ToString(), hud.Txt_Gold.text);
-            Assert.True(Game.WaitFor(() => Singleton<PackageModel>.Instance.GetItemNumById(30001) == 1, 15));
+            Assert.True(Game.WaitFor(() => bag.GetItemNumById(30001) == stones + 1, 15));
         }
     }
 }

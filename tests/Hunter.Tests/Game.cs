@@ -6,6 +6,7 @@ using GameServer;
 using Galletor.Hunter;
 using Galletor.Hunter.Model.Login;
 using Galletor.Hunter.Platform;
+using Galletor.Hunter.View.Dialog;
 using Galletor.Hunter.View.HUD;
 using Galletor.Hunter.View.Login;
 using UnityEngine;
@@ -47,7 +48,27 @@ namespace Hunter.Tests
             Click(nick.btn_create);
             HUDView hud = null;
             WaitFor(() => (hud = Object.FindObjectOfType<HUDView>()) != null);
+            CloseOffLineFight();
             return hud;
+        }
+
+        /// <summary>Stops the idle fights that run after login, for tests that count items or let game time run far ahead of the server's clock.</summary>
+        public static void StopIdleFights()
+        {
+            Galletor.Hunter.Controller.CombatUI.CombatUIController.Instance.Clear();
+            Player.Wait(0.5f);
+        }
+
+        /// <summary>Taps away the off-line fight gains that the start-of-game data opens.</summary>
+        public static void CloseOffLineFight()
+        {
+            OffLineFightDialog gains = null;
+            if (WaitFor(() => (gains = Object.FindObjectOfType<OffLineFightDialog>()) != null, 3))
+            {
+                Player.Wait(0.3f);
+                Player.Click(Path(gains.transform.Find("BackMask")));
+                Player.Wait(0.3f);
+            }
         }
 
         /// <summary>A pointer click on a component's object through the EventSystem.</summary>

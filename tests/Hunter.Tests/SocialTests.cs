@@ -64,7 +64,7 @@ namespace Hunter.Tests
             Game.Click(login.loginBtn);
             HUDView hud = null;
             Assert.True(Game.WaitFor(() => (hud = Object.FindObjectOfType<HUDView>()) != null && hud.Txt_Name.text == name && UserModel.Instance.UserName == name));
-            Player.Wait(0.5f);
+            Game.CloseOffLineFight();
             return hud;
         }
 
@@ -152,6 +152,7 @@ namespace Hunter.Tests
         {
             string b = Other(), me = Other(new { lv = 10 });
             HUDView hud = SignIn(me);
+            Game.StopIdleFights();
             GameObject dot = hud.Btn_Leaderboard.transform.Find("HUD_LeaderBoardBtn/Tips").gameObject;
             Assert.True(Game.WaitFor(() => dot.activeSelf));
             var view = Open<LeaderboardView>(hud.Btn_Leaderboard);
