@@ -243,10 +243,5 @@ namespace Galletor.Hunter.Controller.CombatUI
             if (log.award != null && (log.award.exp != 0 || log.award.gold != 0 || log.award.smelting != 0))
                 Singleton<UserModel>.Instance.RequestUserInfo();
         }
-
-        public IEnumerator GiveArenaData(CombatLog log, Action callback)
-        {
-            throw new NotImplementedException("combat playback: arena fight");
-        }
     }
 }

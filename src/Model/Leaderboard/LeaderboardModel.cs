@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LitJson;
 using UnityEngine;
-using Galletor.Hunter.Combat.Data;
 using Galletor.Hunter.Config;
-using Galletor.Hunter.Controller.CombatUI;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.GameTime;
 using Galletor.Hunter.Framework.Net;
@@ -85,10 +83,9 @@ namespace Galletor.Hunter.Model.Leaderboard
             HTTP.JsonAct(UrlConfig.ARENA_BATTLE, form, ret =>
             {
                 if (ret.IsError) return;
-                // The battle moved ranks and used a try: the opponents are fetched again while the fight replays.
+                // The battle moved ranks and used a try: the opponents are fetched again.
                 IsChallengeDirty = true;
                 RequestChallengeList(null);
-                M6Main.Instance.StartCoroutine(CombatUIController.Instance.GiveArenaData(ret.data["fightResult"].GetType<CombatLog>(), null));
             }, true, true);
         }
 

@@ -34,7 +34,7 @@ namespace Galletor.Hunter.Platform.Branch
 
 		public void LoginPlat (WWWForm form) { throw new NotSupportedException(NoSdk); }
 
-		public void PayPlat (WWWForm form, RechargeVO goods) { throw new NotImplementedException("recharge: desktop pay order"); }
+		public void PayPlat (WWWForm form, RechargeVO goods) { throw new NotSupportedException(NoSdk); }
 
 		public allSdk.IPlatform GetUserCenterVO () { throw new NotSupportedException(NoSdk); }
 
@@ -46,7 +46,7 @@ namespace Galletor.Hunter.Platform.Branch
 
 		public string getOrderPath { get { return null; } }
 
-		public allSdk.IPlatform GetRechargeVO (RechargeVO goods, JsonData orderData = null) { throw new NotImplementedException("recharge: desktop pay order"); }
+		public allSdk.IPlatform GetRechargeVO (RechargeVO goods, JsonData orderData = null) { throw new NotSupportedException(NoSdk); }
 
 		/// <summary>
 		/// With no SDK to tell, the status goes to the log.
