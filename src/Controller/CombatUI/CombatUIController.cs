@@ -14,6 +14,7 @@ using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Net;
+using Galletor.Hunter.Model.Adventure.SenceCopy;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Model.VO.Common;
@@ -144,7 +145,8 @@ namespace Galletor.Hunter.Controller.CombatUI
 
         public void SetInfoPanel(string title, string info)
         {
-            View.SetInfoPanel(title, info);
+            if (IsViewAlive)
+                View.SetInfoPanel(title, info);
         }
 
         public void ShowRankActiviBtn(bool show)
@@ -173,7 +175,8 @@ namespace Galletor.Hunter.Controller.CombatUI
         }
 
         /// <summary>
-        /// isContinue: more fights of the dungeon follow, so the info panel stays; the model's ShowFight(true) plays the next.
+        /// isContinue: more fights of the dungeon follow, so the info panel stays, moves on one NPC and the model's ShowFight(true)
+        /// plays the next; only the last fight calls back.
         /// </summary>
         public IEnumerator GiveSenceCopyBossData(CombatLog log, bool isContinue, Action callback)
         {
@@ -198,6 +201,12 @@ namespace Galletor.Hunter.Controller.CombatUI
             CurCombatType = CombatType.None;
             if (!keepInfo && IsViewAlive)
                 View.InfoPanel.SetActive(false);
+            if (type == CombatType.SenceCopyBoss && keepInfo)
+            {
+                Singleton<SenceCopyModel>.Instance.SetSenceCopyInfo();
+                Singleton<SenceCopyModel>.Instance.ShowFight(true);
+                yield break;
+            }
             if (callback != null)
                 callback();
         }
@@ -209,7 +218,7 @@ namespace Galletor.Hunter.Controller.CombatUI
                 while (CurCombatType != CombatType.None)
                     yield return null;
                 yield return new WaitForSeconds(AutoCombatInterval);
-                if (CurCombatType != CombatType.None)
+                if (CurCombatType != CombatType.None || Singleton<SenceCopyModel>.Instance.ShowFight())
                     continue;
                 CurCombatType = CombatType.AutoCombat;
                 GameResponse reply = null;

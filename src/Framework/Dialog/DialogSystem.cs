@@ -207,7 +207,7 @@ namespace Galletor.Hunter.Framework.Dialog
 
         public void ShowSenceCopyEndDlg(string name, int exp, int gold)
         {
-            throw new NotImplementedException("adventure: scene copy end dialog");
+            open<Galletor.Hunter.View.Adventure.SenceCopy.SenceCopyEndDialog>().Init(name, exp, gold);
         }
 
         public void ShowVipDialog()
