@@ -42,6 +42,7 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
         /// Set from the fight being dequeued and read when that fight's replay response arrives.
         /// </summary>
         private bool _isContinue;
+        private bool _replayPending;
         private readonly Queue<FightIdEntity> _fightQueue = new Queue<FightIdEntity>();
         private readonly List<NpcVO> _FightNpcs = new List<NpcVO>(); 
 
@@ -51,6 +52,7 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
         public void Clear()
         {
             _isContinue = false;
+            _replayPending = false;
             _fightQueue.Clear();
         }
 
@@ -104,16 +106,19 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
 
             var type = CombatUIController.Instance.CurCombatType;
 
-            if (type == CombatType.None || force)
+            // A replay still being fetched counts as running, so a fight pushed meanwhile waits for it.
+            if (type == CombatType.None && !_replayPending || force)
             {
                 var form = new WWWForm();
                 FightIdEntity vo = _fightQueue.Dequeue();
+                _replayPending = true;
 
                 _isContinue = vo.IsContinue;
 
                 form.AddField("fid", vo.FightId);
                 HTTP.JsonAct("?act=Fight.replay", form, ret =>
                 {
+                    _replayPending = false;
                     var toback = ret.Data["fightResult"].GetType<CombatLog>();
                     M6Main.Instance.StartCoroutine(CombatUIController.Instance.GiveSenceCopyBossData(toback, _isContinue, _callback));
                 });
