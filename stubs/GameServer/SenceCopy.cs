@@ -118,13 +118,16 @@ namespace GameServer
             return GameReply(new JObject { ["memberList"] = SenceMembers(team) });
         }
 
-        /// <summary>Invites every other player online: a notice over the chat channel.</summary>
+        /// <summary>Invites every other player: a notice (the chat message form) over the chat channel.</summary>
         JObject Act_SenceCopy_teamCall(Dictionary<string, string> form, Account account)
         {
             SenceTeam team = SenceTeamOf(account);
             if (team == null)
                 return GameError("不在队伍中");
-            string text = account.User["name"] + "邀请你加入副本空间" + Row("sence_copy", "sid", team.Sid)["name"] + "的队伍";
+            string text = new JObject
+            {
+                ["UName"] = account.User["name"], ["SocietyName"] = account.User["sociatyName"], ["Content"] = "邀请你加入副本空间" + Row("sence_copy", "sid", team.Sid)["name"] + "的队伍"
+            }.ToString(Newtonsoft.Json.Formatting.None);
             foreach (Account other in accountsByPuid.Values.Where(a => a.User != null && !team.Members.Contains(a)))
                 Push((string)other.User["uid"], new JObject { ["type"] = "chat", ["channel"] = "world", ["msg"] = text });
             return GameReply(new JObject());
