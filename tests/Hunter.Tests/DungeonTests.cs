@@ -68,7 +68,7 @@ namespace Hunter.Tests
         [Fact]
         public void CreatingATeamShowsItWithYouInIt()
         {
-            string other = GuildApplyTests.Other();
+            string other = GuildApplyTests.Other(), third = GuildApplyTests.Other();
             SenceCopyView view = Open();
             SenceCopyMemberItem me = CreateTeam(view).Single();
             Assert.Equal("落日峡谷-队伍", view.Txt_MemberTitle.text);
@@ -80,6 +80,10 @@ namespace Hunter.Tests
             Assert.True(Game.WaitFor(() => view.Tf_MemberList.childCount == 2));
             Player.Wait(0.5f);
             Assert.Equal(other, view.Tf_MemberList.GetComponentsInChildren<SenceCopyMemberItem>().Last().Txt_Name.text);
+            // The third fills the team: the leader is offered to start.
+            Assert.Equal(0, (int)GuildApplyTests.Act(third, "SenceCopy.join", new Dictionary<string, string> { ["teamId"] = teamId.ToString(), ["passwd"] = "" })["code"]);
+            Assert.Equal("副本空间成员已满，是否前去开始战斗？", Dialog<AffirmDialog>().txt_content.text);
+            Assert.True(Game.WaitFor(() => view.Tf_MemberList.childCount == 3));
         }
 
         [Fact]
