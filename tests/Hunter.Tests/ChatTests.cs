@@ -16,11 +16,10 @@ namespace Hunter.Tests
 {
     public class ChatTests
     {
-        /// <summary>Logs in and joins the world channel (initGame, which joins it, stops earlier in this branch).</summary>
+        /// <summary>Logs in; the start-of-game data joins the world channel.</summary>
         static HUDView LoginToChat()
         {
             HUDView hud = Game.Login();
-            ChatManager.Instance.JoinWorldChannel();
             System.Threading.Thread.Sleep(300);
             Player.Wait(0.5f);
             return hud;
