@@ -154,6 +154,11 @@ namespace Galletor.Hunter.Util
 			return Table<WorldBossVO> ("world_boss");
 		}
 
+		public QuestionConfig GetQuestion (int sid)
+		{
+			return Table<QuestionConfig> ("question").FirstOrDefault (v => v.sid == sid);
+		}
+
 		public SenceCopyConfig GetSenceCopy (int sid)
 		{
 			return Table<SenceCopyConfig> ("sence_copy").FirstOrDefault (v => v.sid == sid);

@@ -68,7 +68,7 @@ namespace GameServer
                     string dir = Dir("data");
                     if (Directory.Exists(dir))
                         foreach (string file in Directory.GetFiles(dir, "*.json").OrderBy(f => f, StringComparer.Ordinal))
-                            tables[Path.GetFileNameWithoutExtension(file)] = JToken.Parse(File.ReadAllText(file));
+                            tables[Path.GetFileNameWithoutExtension(file)] = Path.GetFileName(file) == "world_boss.json" ? BossTable().DeepClone() : JToken.Parse(File.ReadAllText(file));
                     return GameReply(tables);
                 }
                 default:

@@ -8,7 +8,7 @@ namespace GameServer
     {
         static readonly string[] Guides = { "equip_levelup", "inlay_guide", "artifact_advance", "arena_guide", "huanjing_guide", "sociaty_guide" };
 
-        /// <summary>acts/User.initGame.json with guide.* = 1 for each guide the account has finished (0: still to show), the arena's battles left and cooldown, today's login gifts (1 claimable, 2 claimed).</summary>
+        /// <summary>acts/User.initGame.json with guide.* = 1 for each guide the account has finished (0: still to show), the arena's battles left and cooldown, today's login gifts (1 claimable, 2 claimed), the quiz.</summary>
         JObject Act_User_initGame(Dictionary<string, string> form, Account account)
         {
             JObject reply = ActFile("User.initGame", form);
@@ -23,6 +23,7 @@ namespace GameServer
                 data["cdtime"] = System.Math.Max(0, (long)arena["cdEnd"] - Now);
                 data["login_week_status"] = GiftStatus(account, 1, LoginDay(account));
                 data["login_month_status"] = GiftStatus(account, 2, System.DateTime.Now.Day);
+                data["questions"] = QuizVO(account);
             }
             return reply;
         }
