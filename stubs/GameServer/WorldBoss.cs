@@ -143,7 +143,7 @@ namespace GameServer
                 ["per_questeon_sec"] = QuizPerSec, ["signUp"] = quiz["signUp"], ["rewards"] = new JArray(),
                 ["rankList"] = new JArray(players.Take(10).Select((a, i) => new JObject
                 {
-                    ["uid"] = a.User["uid"], ["name"] = a.User["name"], ["rank"] = i + 1, ["score"] = a.State["quiz"]["score"]
+                    ["uid"] = (int)a.User["uid"], ["name"] = a.User["name"], ["rank"] = i + 1, ["score"] = a.State["quiz"]["score"]
                 })),
                 ["rank"] = players.IndexOf(account) + 1, ["score"] = quiz["score"]
             };

@@ -251,7 +251,7 @@ namespace Galletor.Hunter.Model.Adventure
                 int end_stamp = TimeUtil.DateTimeToTimestamp(end_dtime);
 
                 //一个世界BOSS活动开启时间已过的跳过开启提示
-                if (start_stamp >= TimeManager.NowServer || end_stamp >= TimeManager.NowServer)
+                if (start_stamp >= TimeManager.NowServer)
                 {
                     // Fires at the window start. Level and kill state are checked again when it
                     // fires, since they may have changed in the meantime.

@@ -32,6 +32,8 @@ namespace Galletor.Hunter.View.Adventure
         // 0 no quiz, 1 before it, 2 during it, 3 over; the view redraws when the server clock moves it on.
         private int _phase = -1;
         private bool _asking;
+        // The server may not have opened the (next) question yet by its own clock: asked again a second later.
+        private int _retryAt;
 
         void Start()
         {
@@ -53,13 +55,15 @@ namespace Galletor.Hunter.View.Adventure
                 return;
             }
             QuestionRecord rec = _model.Questioning == null ? null : _model.Questioning.CurQuestion;
+            int now = TimeManager.NowServer;
+            if (_phase == 2 && rec == null && _model.QuestionsVO.signUp && !_asking && now >= _retryAt)
+                requestQuestion();
             if (_phase != 2 || rec == null)
                 return;
-            int now = TimeManager.NowServer;
             Txt_Countdown.text = System.Math.Max(0, rec.end - now) + "秒";
             if (now >= rec.end)
                 setAnswerable(false);
-            if (now >= rec.showEnd && rec.seq < _model.QuestionsVO.total && !_asking)
+            if (now >= rec.showEnd && rec.seq < _model.QuestionsVO.total && !_asking && now >= _retryAt)
                 requestQuestion();
         }
 
@@ -132,16 +136,18 @@ namespace Galletor.Hunter.View.Adventure
             HTTP.JsonAct(UrlConfig.QUESTIONS_GET, null, ret =>
             {
                 _asking = false;
+                _retryAt = TimeManager.NowServer + 1;
                 if (ret.IsError)
                     return;
                 int seq = (int)ret.data["seq"];
                 _model.Questioning.SetSid(seq, (int)ret.data["sid"], ret.data["answers"].GetType<int[]>(), (int)ret.data["score"]);
                 showQuestion();
-            }, false, true);
+            });
         }
 
         private void showQuestion()
         {
+            show();
             QuestionRecord rec = _model.Questioning.CurQuestion;
             QuestionConfig cfg = StaticHttpData.Instance.GetQuestion(rec.sid);
             string[] texts = { cfg.answer_1, cfg.answer_2, cfg.answer_3, cfg.answer_4 };
@@ -150,7 +156,6 @@ namespace Galletor.Hunter.View.Adventure
                 Btn_Answers[i].GetComponentInChildren<Text>().text = texts[rec.answers[i] - 1];
             Txt_Result.text = "";
             setAnswerable(rec.index == 0 && TimeManager.NowServer < rec.end);
-            show();
         }
 
         private void setAnswerable(bool on)

@@ -1,5 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Galletor.Hunter.Config;
+using Galletor.Hunter.Controller.Adventure;
 using Galletor.Hunter.Controller.CombatUI;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Common;
@@ -11,7 +13,7 @@ namespace Galletor.Hunter.View.Adventure
 {
     /// <summary>
     /// World boss tab of the adventure screen: the boss and its hp, the player's damage and rank, the damage ranks,
-    /// the boost, and whether the boss is open now by the boss table's hours.
+    /// the boost, and whether the boss is open now by the boss table's hours. After a fight the tab opens again, refreshed.
     /// </summary>
     public class WorldBossView : MonoBehaviour
     {
@@ -67,7 +69,7 @@ namespace Galletor.Hunter.View.Adventure
                 DialogSystem.Instance.ShowConfirmDialog("世界BOSS未开启");
             else if (CombatUIController.Instance.CanCombatSpecial)
                 DialogSystem.Instance.CombatJumpDialog("世界BOSS挑战", () => _model.RequestFight(log =>
-                    M6Main.Instance.StartCoroutine(CombatUIController.Instance.GiveWorldBossData(log, UpdateView))));
+                    M6Main.Instance.StartCoroutine(CombatUIController.Instance.GiveWorldBossData(log, () => AdventureController.Instance.Show(ModuleEnum.WorldBoss)))));
         }
 
         private void clickInspire()
