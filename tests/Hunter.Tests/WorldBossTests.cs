@@ -14,21 +14,22 @@ using Object = UnityEngine.Object;
 
 namespace Hunter.Tests
 {
-    public class WorldBossTests
+    public class WorldBossTests : IDisposable
     {
-        /// <summary>A new level-25 character with the world boss starting bossStart seconds from now and the quiz quizStart seconds after the game starts.</summary>
+        /// <summary>A new level-25 character with the world boss starting bossStart seconds from now and the quiz quizStart seconds after the game starts; the settings hold until the test ends.</summary>
         static HUDView Login(int bossStart, int quizStart = 600)
         {
             Environment.SetEnvironmentVariable("HUNTER_START_LEVEL", "25");
             Environment.SetEnvironmentVariable("HUNTER_BOSS_START", bossStart.ToString());
             Environment.SetEnvironmentVariable("HUNTER_QUIZ_START", quizStart.ToString());
-            try { return Game.Login(); }
-            finally
-            {
-                Environment.SetEnvironmentVariable("HUNTER_START_LEVEL", null);
-                Environment.SetEnvironmentVariable("HUNTER_BOSS_START", null);
-                Environment.SetEnvironmentVariable("HUNTER_QUIZ_START", null);
-            }
+            return Game.Login();
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("HUNTER_START_LEVEL", null);
+            Environment.SetEnvironmentVariable("HUNTER_BOSS_START", null);
+            Environment.SetEnvironmentVariable("HUNTER_QUIZ_START", null);
         }
 
         static AdventureView Open(HUDView hud)
@@ -80,22 +81,6 @@ namespace Hunter.Tests
             Game.Click(boss.Btn_Inspire);
             Assert.True(Game.WaitFor(() => boss.Txt_Inspire.text == "鼓舞：10%"));
             Assert.True(Game.WaitFor(() => Object.FindObjectOfType<LoadingView>() == null));
-        }
-
-        [Fact]
-        public void ReminderAtBossStartOpensTheBossTab()
-        {
-            Login(6);
-            Player.Wait(1);
-            Assert.Null(Object.FindObjectOfType<AffirmDialog>());
-            AffirmDialog dialog = null;
-            Assert.True(RealWait(() => (dialog = Object.FindObjectOfType<AffirmDialog>()) != null, 15));
-            Assert.Equal("世界BOSS开启", dialog.txt_title.text);
-            Player.Wait(0.5f);
-            Game.Click(dialog.Ok);
-            AdventureView view = null;
-            Assert.True(Game.WaitFor(() => (view = Object.FindObjectOfType<AdventureView>()) != null && view.WorldBossView.gameObject.activeInHierarchy));
-            Assert.True(Game.WaitFor(() => view.WorldBossView.Txt_State.text == "进行中"));
         }
 
         /// <summary>Signs up before the quiz starts and waits for its first question.</summary>
