@@ -1,7 +1,10 @@
 using System;
 using System.Linq;
 using System.Threading;
+using Galletor.Hunter.Framework.GameTime;
+using Galletor.Hunter.Framework.Util;
 using Galletor.Hunter.Model.User;
+using Galletor.Hunter.Util;
 using Galletor.Hunter.View.Adventure;
 using Galletor.Hunter.View.Common;
 using Galletor.Hunter.View.Dialog;
@@ -81,6 +84,25 @@ namespace Hunter.Tests
             Game.Click(boss.Btn_Inspire);
             Assert.True(Game.WaitFor(() => boss.Txt_Inspire.text == "鼓舞：10%"));
             Assert.True(Game.WaitFor(() => Object.FindObjectOfType<LoadingView>() == null));
+        }
+
+        [Fact]
+        public void ReminderAtBossStartOpensTheBossTab()
+        {
+            Login(8);
+            Player.Wait(1);
+            Assert.Null(Object.FindObjectOfType<AffirmDialog>());
+            AffirmDialog dialog = null;
+            Assert.True(RealWait(() => (dialog = Object.FindObjectOfType<AffirmDialog>()) != null, 20));
+            string start = StaticHttpData.Instance.GetWorldBoss(1).start_time;
+            Assert.Equal(start, TimeUtil.TimestampDateTime(TimeManager.NowServer).ToString("HH:mm:ss"));
+            Assert.Equal("世界BOSS开启", dialog.txt_title.text);
+            Player.Wait(0.5f);
+            Game.Click(dialog.Ok);
+            AdventureView view = null;
+            Assert.True(Game.WaitFor(() => (view = Object.FindObjectOfType<AdventureView>()) != null && view.WorldBossView.gameObject.activeInHierarchy));
+            Assert.True(Game.WaitFor(() => view.WorldBossView.Txt_Name.text == "混沌魔君"));
+            Assert.StartsWith(start + "-", view.WorldBossView.Txt_Time.text);
         }
 
         /// <summary>Signs up before the quiz starts and waits for its first question.</summary>
