@@ -47,7 +47,7 @@ namespace GameServer
             user["gold"] = (long)user["gold"] + gold;
             user["smelting"] = (int)user["smelting"] + smelting;
             long total = (long)user["exp"] + exp;
-            JArray levels = JArray.Parse(File.ReadAllText(Dir(Path.Combine("data", "role_exp.json"))));
+            JArray levels = Table("role_exp");
             int lv = (int)user["lv"];
             JToken need;
             while ((need = levels.FirstOrDefault(l => (int)l["lv"] == lv)) != null && total >= (double)need["exp"] && lv < levels.Count)

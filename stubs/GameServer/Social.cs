@@ -311,7 +311,7 @@ namespace GameServer
         {
             JToken bought;
             account.State.TryGetValue("excShop", out bought);
-            var rows = JArray.Parse(File.ReadAllText(Dir(Path.Combine("data", "exc_shop.json"))));
+            var rows = Table("exc_shop");
             return GameReply(new JObject
             {
                 ["goodsList"] = new JArray(rows.Select(r => new JObject { ["id"] = r["id"], ["remainNum"] = (int)r["limit_num"] - ((int?)bought?[(string)r["id"]] ?? 0) }))
