@@ -159,11 +159,14 @@ namespace Hunter.Tests
             {
                 var stream = tcp.GetStream();
                 var writer = new StreamWriter(stream) { AutoFlush = true };
-                writer.WriteLine(new JObject { ["type"] = "join", ["channel"] = "world", ["uid"] = GuildApplyTests.Uids[friend] }.ToString(Formatting.None));
-                Player.Wait(0.5f);
-                Game.Click(view.MemberGrid.transform.GetChild(1).GetComponent<AbattoirMemberView>().Btn_InviteFriend);
+                var reader = new StreamReader(stream);
                 stream.ReadTimeout = 5000;
-                JObject push = JObject.Parse(new StreamReader(stream).ReadLine());
+                writer.WriteLine(new JObject { ["type"] = "join", ["channel"] = "probe", ["uid"] = GuildApplyTests.Uids[friend] }.ToString(Formatting.None));
+                writer.WriteLine(new JObject { ["type"] = "chat", ["channel"] = "probe", ["msg"] = "" }.ToString(Formatting.None));
+                reader.ReadLine();
+                Game.Click(view.MemberGrid.transform.GetChild(1).GetComponent<AbattoirMemberView>().Btn_InviteFriend);
+                Assert.True(Game.WaitFor(() => stream.DataAvailable));
+                JObject push = JObject.Parse(reader.ReadLine());
                 Assert.Equal("abattoirInvite", (string)push["type"]);
                 Assert.Equal(AbattoirModel.Instance.AbattoirVO.teamId, (int)push["teamId"]);
             }
