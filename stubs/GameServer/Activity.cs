@@ -97,10 +97,13 @@ namespace GameServer
         static readonly string[] ArtifactFields = { null, "likewise", "eternal", "mount" };
         const int ArtifactRewardType = 3;
 
+        /// <summary>The level of the rewarded artifact the user holds (its field holds the artifact's sid), 0 without one.</summary>
+        static int ArtifactLevel(Account account) => (int?)Row("artifact", "sid", (int)(account.User[ArtifactFields[ArtifactRewardType]] ?? 0))?["level"] ?? 0;
+
         JObject Act_ArtifactReward_main(Dictionary<string, string> form, Account account)
         {
             JObject claimed = Claims(account, "artifactReward");
-            int level = (int)(account.User[ArtifactFields[ArtifactRewardType]] ?? 0);
+            int level = ArtifactLevel(account);
             var list = new JArray(Table("artifact_reward").Where(r => (int)r["type"] == ArtifactRewardType).Select(r => new JObject
             {
                 ["sid"] = r["sid"], ["status"] = claimed[(string)r["sid"]] != null ? 2 : level >= (int)r["level"] ? 1 : 0
@@ -116,7 +119,7 @@ namespace GameServer
                 return GameError("no such reward");
             if (claimed[(string)row["sid"]] != null)
                 return GameError("already claimed");
-            if ((int)(account.User[ArtifactFields[ArtifactRewardType]] ?? 0) < (int)row["level"])
+            if (ArtifactLevel(account) < (int)row["level"])
                 return GameError("level not reached");
             claimed[(string)row["sid"]] = Now;
             return GameReply(new JObject { ["award"] = Award(account, (string)row["item_id"], 0, 0, 0) });

@@ -83,6 +83,7 @@ namespace GameServer
                 ((JArray)bag["items"]).Add(old);
                 ((JArray)change["addItems"]).Add(old.DeepClone());
             }
+            CountWorn(account);
             return GameReply(new JObject { ["packageChange"] = change, ["equip"] = equips.DeepClone() });
         }
 
@@ -270,6 +271,39 @@ namespace GameServer
                 account.State["godhead"] = t = new JObject { ["godHood"] = info, ["equip"] = new JObject { ["weapon"] = null, ["clothe"] = null, ["belt"] = null, ["skill1"] = null, ["skill2"] = null, ["skill3"] = null } };
             }
             return (JObject)t;
+        }
+
+        /// <summary>Each artifact's first tier, given when the level reaches its module's unlock_lv (eternal: 领悟, as the client gates it).</summary>
+        static readonly (string Field, int Module, int First)[] Artifacts = { ("mount", 2, 1001), ("likewise", 6, 2001), ("eternal", 10, 3001) };
+
+        /// <summary>Gives the user each artifact not yet held whose unlock level the user has reached; returns the user.</summary>
+        static JObject GrantArtifacts(JObject user)
+        {
+            foreach (var a in Artifacts)
+                if ((int)user[a.Field] == 0 && (int)user["lv"] >= (int)Row("unlock_system", "id", a.Module)["unlock_lv"])
+                    user[a.Field] = a.First;
+            return user;
+        }
+
+        static readonly string[] StatKeys = { "hp", "mp", "attack", "armor", "hit", "dodge", "crit", "uncrit" };
+
+        /// <summary>Counts the worn pieces' equip-table stats, raised by a tenth a strengthening level, into the user's stats in place of those counted before.</summary>
+        void CountWorn(Account account)
+        {
+            JToken before;
+            account.State.TryGetValue("worn", out before);
+            var worn = new JObject();
+            foreach (string k in StatKeys)
+                worn[k] = 0;
+            foreach (JObject piece in Equips(account).Values().OfType<JObject>())
+            {
+                JObject row = Row("equip", "item_id", (int)piece["itemId"]);
+                foreach (string k in StatKeys)
+                    worn[k] = (int)worn[k] + (row == null ? 0 : (int)row[k] * (10 + (int)piece["level"]) / 10);
+            }
+            foreach (string k in StatKeys)
+                account.User[k] = (int)account.User[k] - (int)(before?[k] ?? 0) + (int)worn[k];
+            account.State["worn"] = worn;
         }
 
         JObject ArtifactRow(Account account, string type) =>

@@ -31,6 +31,7 @@ namespace GameServer
                 equip[part] = null;
             equip["weapon"] = NewStack(b, 20901, 1, 2);
             equip["clothe"] = NewStack(b, 20201, 1, 10);
+            CountWorn(account);
             return b;
         }
 
@@ -219,6 +220,7 @@ namespace GameServer
                 piece["failedAt"] = level;
             else
                 piece["level"] = level + 1;
+            CountWorn(account);
             return GameReply(new JObject { ["flag"] = fail ? 2 : 1, ["packageChange"] = change });
         }
 
@@ -234,7 +236,10 @@ namespace GameServer
             var change = NewChange();
             bool ok = row != null && (int)row["next_id"] != 0 && (int)piece["level"] >= 10 && TakeItemId(bag, (int)row["item_id"], (int)row["item_num"], change);
             if (ok)
+            {
                 piece["itemId"] = row["next_id"];
+                CountWorn(account);
+            }
             return GameReply(new JObject { ["flag"] = ok ? 1 : 2, ["packageChange"] = change });
         }
 

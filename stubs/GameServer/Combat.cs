@@ -57,6 +57,7 @@ namespace GameServer
             }
             user["exp"] = total;
             user["lv"] = lv;
+            GrantArtifacts(user);
         }
     }
 }

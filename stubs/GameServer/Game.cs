@@ -60,6 +60,7 @@ namespace GameServer
                         return GameError("name exists");
                     nicknames.Add(name);
                     account.User = NewUser(name, sex);
+                    Bag(account); // the starting kit: its worn pieces count in the stats from the start
                     return GameReply(new JObject { ["user"] = account.User.DeepClone() });
                 }
                 case "StaticData.getConf":
@@ -121,7 +122,7 @@ namespace GameServer
             int[] s = StartStats[career - 1];
             long today = Now / 86400;
             int regct = 1 + accountsByPuid.Values.Count(a => a.User != null && (long)a.User["joinTime"] / 86400 == today);
-            return new JObject
+            return GrantArtifacts(new JObject
             {
                 ["uid"] = (nextUid++).ToString(), ["name"] = name, ["lv"] = StartSetting("HUNTER_START_LEVEL", 1), ["exp"] = 0, ["career"] = career,
                 ["hp"] = s[0], ["mp"] = s[1], ["attack"] = s[2], ["armor"] = s[3], ["hit"] = s[4], ["dodge"] = s[5], ["crit"] = s[6], ["uncrit"] = s[7],
@@ -130,7 +131,7 @@ namespace GameServer
                 ["sociatyId"] = 0, ["sociatyName"] = "", ["contribution"] = 0, ["totalContribution"] = 0, ["sign"] = 0, ["sex"] = career,
                 ["teamId"] = 0, ["mailNum"] = StartMails.Length, ["currStage"] = 0, ["newHand"] = 0, ["vipPoint"] = 0, ["joinTime"] = Now,
                 ["continueDays"] = 1, ["currTitle"] = 0
-            };
+            });
         }
 
         static string Escape(string value)

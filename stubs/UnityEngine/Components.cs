@@ -68,6 +68,8 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, transform.rotation * Vector3.forward); }
     }
 
+    public class Light : Behaviour { public Color color = Color.white; }
+
     public class Collider : Component { }
     public class CapsuleCollider : Collider { public Vector3 center; public float radius = 0.5f, height = 2; }
 

@@ -60,18 +60,20 @@ namespace Hunter.Tests
         }
 
         [Fact]
-        public void WearingAChosenPieceShowsItWorn()
+        public void WearingAChosenPieceShowsItWornAndRaisesThePower()
         {
             HUDView hud = Game.Login();
             PackageModel.Instance.GetBag();
             Assert.True(Game.WaitFor(() => PackageModel.Instance.GetItemByItemId(20101) != null));
             var view = Open<AttributeView>(hud.Btn_Attribut);
+            string power = Text(view, "Power");
             Click(view, "Equips/helmet");
             var item = Object.FindObjectOfType<Galletor.Hunter.View.Equipment.EquipmentDialog>().Tf_Grid.GetComponentsInChildren<Galletor.Hunter.View.Equipment.EquipmentDialogItem>().Single(i => i.Go_Recommend.activeSelf);
             item.name = "Recommended";
             Game.Click(item.Btn_Select);
             Assert.True(Game.WaitFor(() => Text(view, "Equips/helmet/Name").StartsWith("青铜头盔")));
             Assert.Null(PackageModel.Instance.GetItemByItemId(20101));
+            Assert.True(int.Parse(Text(view, "Power")) > int.Parse(power));
         }
 
         [Fact]
@@ -90,6 +92,29 @@ namespace Hunter.Tests
             Assert.NotNull(dialog);
             Assert.Equal("坐骑2阶 Lv.2", dialog.Txt_Name.text);
             Assert.True(Game.WaitFor(() => Text(view, "Artifact/Name") == "坐骑2阶"));
+        }
+
+        [Fact]
+        public void AtItsUnlockLevelTheMountAdvancesFromItsTabWithTheBagsMaterialsUntilTheyRunOut()
+        {
+            System.Environment.SetEnvironmentVariable("HUNTER_START_LEVEL", "20");
+            HUDView hud;
+            try { hud = Game.Login(); }
+            finally { System.Environment.SetEnvironmentVariable("HUNTER_START_LEVEL", null); }
+            var view = Open<AttributeView>(hud.Btn_Attribut);
+            Click(view, "Tabs/mount");
+            Assert.Equal("坐骑1阶", Text(view, "Artifact/Name"));
+            var artifact = Open<ArtifactView>(view.Btn_Advance);
+            Assert.Equal("消耗坐骑进阶丹：5/5", artifact.Txt_Consume.text);
+            Game.Click(artifact.Btn_Advance);
+            // A tier-up (a 30% chance) goes back to the attribute panel; otherwise the progress grows.
+            Assert.True(Game.WaitFor(() => PackageModel.Instance.GetItemNumById(31000, true) == 0
+                && (artifact.Txt_Progress.text != "进阶进度：0" || Text(view, "Artifact/Name") == "坐骑2阶")));
+            if (!artifact.gameObject.activeSelf)
+                artifact = Open<ArtifactView>(view.Btn_Advance);
+            Game.Click(artifact.Btn_Advance);
+            Assert.True(Game.WaitFor(() => Object.FindObjectOfType<AttrBuyItemDialog>() != null));
+            Assert.StartsWith("缺少坐骑进阶丹×", Object.FindObjectOfType<AttrBuyItemDialog>().Txt_Content.text);
         }
 
         static GodHeadView OpenGodHead(HUDView hud)

@@ -1,4 +1,4 @@
-using System;
+using System.Collections.Generic;
 using DG.Tweening;
 using Galletor.Hunter.Util;
 using UnityEngine;
@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Galletor.Hunter.View.Attribute
 {
 	/// <summary>
-	/// Holds the hero model shown by UI3DCamera (sex 1 man, 2 woman); each model is loaded on first use.
+	/// Holds the hero model shown by UI3DCamera (sex 1 man, 2 woman), each loaded on first use, and its light.
 	/// </summary>
 	public class RoleParent : MonoBehaviour
 	{
@@ -18,26 +18,61 @@ namespace Galletor.Hunter.View.Attribute
 
 		private GameObject _woman;
 
+		private const string EternalPath = "Models/Eternal/{0}";
+
+		private const string LikewisePath = "Models/Likewise/{0}";
+
+		private const string WeaponPath = "Models/Weapons/{0}";
+
+		private const string EffectPath = "VFX/u_jinjiechenggong";
+
+		private readonly List<GameObject> _extras = new List<GameObject> ();
+
+		/// <summary>
+		/// The hero of that sex, or its eternal form in its place; the likewise figure, and the weapon and effect
+		/// on the shown one, are loaded anew at each show.
+		/// </summary>
 		public void ShowRole (int sex, int eternal, int likewise, int weaponId, bool inactiveOther, bool tween, bool showEffect)
 		{
-			if (eternal != -1 || likewise != -1 || weaponId != 0 || showEffect)
-				throw new NotImplementedException ("attribute: show the hero with artifacts and weapon");
-			var role = sex == 2 ? (_woman ?? (_woman = DisplayUtils.CreateUiToParent (WomanPath, transform))) : (_man ?? (_man = DisplayUtils.CreateUiToParent (ManPath, transform)));
+			DropExtras ();
+			var hero = sex == 2 ? (_woman ?? (_woman = DisplayUtils.CreateUiToParent (WomanPath, transform))) : (_man ?? (_man = DisplayUtils.CreateUiToParent (ManPath, transform)));
 			if (inactiveOther) {
 				var other = sex == 2 ? _man : _woman;
 				if (other != null)
 					other.SetActive (false);
 			}
-			role.SetActive (true);
+			hero.SetActive (eternal == -1);
+			var role = eternal == -1 ? hero : Extra (string.Format (EternalPath, eternal), transform);
+			if (likewise != -1)
+				Extra (string.Format (LikewisePath, likewise), transform);
+			if (weaponId != 0)
+				Extra (string.Format (WeaponPath, weaponId), role.transform);
+			if (showEffect)
+				Extra (EffectPath, role.transform);
 			if (tween) {
 				role.transform.localScale = Vector3.zero;
 				role.transform.DOScale (Vector3.one, 0.5f);
 			}
 		}
 
+		private void DropExtras ()
+		{
+			foreach (var shown in _extras)
+				if (shown != null)
+					Destroy (shown);
+			_extras.Clear ();
+		}
+
+		private GameObject Extra (string path, Transform parent)
+		{
+			var go = DisplayUtils.CreateUiToParent (path, parent);
+			_extras.Add (go);
+			return go;
+		}
+
 		public void ChangeLightColor (Color color)
 		{
-			throw new NotImplementedException ("attribute: light the shown hero");
+			transform.FindChild ("Light").GetComponent<Light> ().color = color;
 		}
 
 		/// <summary> The god head is shown as the hero of that sex, placed at pos. </summary>
@@ -55,6 +90,7 @@ namespace Galletor.Hunter.View.Attribute
 			if (_woman != null)
 				Destroy (_woman);
 			_man = _woman = null;
+			DropExtras ();
 		}
 	}
 }
