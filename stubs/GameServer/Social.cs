@@ -264,6 +264,8 @@ namespace GameServer
                 ["members"] = new JArray(u["uid"])
             };
             guilds.Add(guild);
+            u["gold"] = Int(u, "gold") - 3000000;
+            u["diamond"] = Int(u, "diamond") - 500;
             u["sociatyId"] = guild["id"];
             u["sociatyName"] = name;
             return GameReply(new JObject { ["sociatyInfo"] = GuildInfo(guild), ["user"] = u.DeepClone() });

@@ -302,6 +302,8 @@ namespace Hunter.Tests
             Assert.Equal(me, panel.LeaderText.text);
             Assert.Equal("1", panel.MemberNumText.text);
             Assert.NotEqual(0, UserModel.Instance.SocietyId);
+            Assert.Equal(0, UserModel.Instance.Diamond);
+            Assert.True(UserModel.Instance.Gold < 3000000);
         }
 
         [Fact]
