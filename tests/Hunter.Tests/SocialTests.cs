@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net.Http;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Model.User;
+using Galletor.Hunter.View.Attribute;
 using Galletor.Hunter.View.Dialog;
 using Galletor.Hunter.View.HUD;
 using Galletor.Hunter.View.Leaderboard;
@@ -272,6 +273,29 @@ namespace Hunter.Tests
             Assert.Equal("今日膜拜次数已用完", DialogText());
             list = (JArray)Act(me, "Ranking.main", new Dictionary<string, string> { ["type"] = "lv" })["data"]["list"];
             Assert.Equal(0, (int)list.First(e => (string)e["name"] == others[10])["worship"]);
+        }
+
+        [Fact]
+        public void ClosingAProfileFromTheWorshipRankingReturnsToIt()
+        {
+            string me = Other(new { attack = 100000 });
+            var view = OpenWorship(me);
+            Game.Click(view.BattleNumBtn);
+            WorshipRankDetail row = null;
+            Assert.True(Game.WaitFor(() => (row = Rows<WorshipRankDetail>(view.RankListGrid.transform).FirstOrDefault(r => r.UserInfoText.text.EndsWith(" " + me) && r.UserBattleNumGO.activeSelf)) != null));
+            ClickIn(row, row);
+            MemberBtnListDialog list = null;
+            Assert.True(Game.WaitFor(() => (list = Object.FindObjectOfType<MemberBtnListDialog>()) != null));
+            Player.Wait(0.5f);
+            Game.Click(list.transform.Find("Panel/ViewInfo"));
+            AttributeView profile = null;
+            Assert.True(Game.WaitFor(() => (profile = Object.FindObjectOfType<AttributeView>()) != null && profile.gameObject.activeInHierarchy));
+            Player.Wait(0.5f);
+            Game.Click(profile.Btn_Close);
+            WorshipView back = null;
+            Assert.True(Game.WaitFor(() => profile.IsDisposed && (back = Object.FindObjectOfType<WorshipView>()) != null && back != view && back.gameObject.activeInHierarchy
+                && Rows<WorshipRankDetail>(back.RankListGrid.transform).Any(r => r.UserBattleNumGO.activeSelf)));
+            Assert.True(back.BattleNumBtn.transform.Find("Select").gameObject.activeSelf);
         }
 
         static readonly object Founder = new { lv = 30, viplv = 1, gold = 3000000, diamond = 500 };

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Galletor.Hunter.Controller.Attribute;
 using Galletor.Hunter.Controller.HUD;
+using Galletor.Hunter.Controller.Social;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
@@ -177,7 +178,7 @@ namespace Galletor.Hunter.View.Social
                         AttributeController.Instance.ShowUser(worshipInfo.uid.ToString(), () =>
                         {
                             // Closing the profile goes back to the ranking on the same category.
-                            _view.ShowFirstPage(worshipType);
+                            SocialController.Instance.Init(SocialController.SocialType.Worship, worshipType);
                         });
                         break;
                     case MemberBtnListDialog.ButtonName.AddFriend:
