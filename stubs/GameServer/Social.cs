@@ -82,7 +82,9 @@ namespace GameServer
         {
             int page;
             int.TryParse(Field(form, "page"), out page);
-            return GameReply(new JObject { ["list"] = new JArray(page < 0 ? new JObject[0] : Ladder().Skip(page * 10).Take(10).Select(Enemy)) });
+            if (page < 0 || page > 0 && page * 10 >= Ladder().Count)
+                return GameError(page < 0 ? "已经是第一页" : "已经是最后一页");
+            return GameReply(new JObject { ["list"] = new JArray(Ladder().Skip(page * 10).Take(10).Select(Enemy)) });
         }
 
         JObject Act_Arena_battle(Dictionary<string, string> form, Account account)

@@ -47,8 +47,9 @@ namespace Galletor.Hunter.Model.Leaderboard
             form.AddField("page", page);
             HTTP.JsonAct(UrlConfig.ARENA_TOTALRANK, form, ret =>
             {
+                if (ret.IsError) return;
                 callback(ret.data["list"].GetType<LeaderChallengeEnemyVO[]>().ToList());
-            }, true, false);
+            }, true, true);
         }
 
         /// <summary>flag is 1 when the outbreak succeeded, 0 when it failed.</summary>
