@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net.Http;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Model.User;
+using Galletor.Hunter.View.Attribute;
 using Galletor.Hunter.View.Dialog;
 using Galletor.Hunter.View.HUD;
 using Galletor.Hunter.View.Leaderboard;
@@ -274,6 +275,29 @@ namespace Hunter.Tests
             Assert.Equal(0, (int)list.First(e => (string)e["name"] == others[10])["worship"]);
         }
 
+        [Fact]
+        public void ClosingAProfileFromTheWorshipRankingReturnsToIt()
+        {
+            string me = Other(new { attack = 100000 });
+            var view = OpenWorship(me);
+            Game.Click(view.BattleNumBtn);
+            WorshipRankDetail row = null;
+            Assert.True(Game.WaitFor(() => (row = Rows<WorshipRankDetail>(view.RankListGrid.transform).FirstOrDefault(r => r.UserInfoText.text.EndsWith(" " + me) && r.UserBattleNumGO.activeSelf)) != null));
+            ClickIn(row, row);
+            MemberBtnListDialog list = null;
+            Assert.True(Game.WaitFor(() => (list = Object.FindObjectOfType<MemberBtnListDialog>()) != null));
+            Player.Wait(0.5f);
+            Game.Click(list.transform.Find("Panel/ViewInfo"));
+            AttributeView profile = null;
+            Assert.True(Game.WaitFor(() => (profile = Object.FindObjectOfType<AttributeView>()) != null && profile.gameObject.activeInHierarchy));
+            Player.Wait(0.5f);
+            Game.Click(profile.Btn_Close);
+            WorshipView back = null;
+            Assert.True(Game.WaitFor(() => profile.IsDisposed && (back = Object.FindObjectOfType<WorshipView>()) != null && back != view && back.gameObject.activeInHierarchy
+                && Rows<WorshipRankDetail>(back.RankListGrid.transform).Any(r => r.UserBattleNumGO.activeSelf)));
+            Assert.True(back.BattleNumBtn.transform.Find("Select").gameObject.activeSelf);
+        }
+
         static readonly object Founder = new { lv = 30, viplv = 1, gold = 3000000, diamond = 500 };
 
         [Fact]
@@ -302,6 +326,8 @@ namespace Hunter.Tests
             Assert.Equal(me, panel.LeaderText.text);
             Assert.Equal("1", panel.MemberNumText.text);
             Assert.NotEqual(0, UserModel.Instance.SocietyId);
+            Assert.Equal(0, UserModel.Instance.Diamond);
+            Assert.True(UserModel.Instance.Gold < 3000000);
         }
 
         [Fact]
