@@ -77,6 +77,32 @@ namespace Hunter.Tests
             Settle();
         }
 
+        /// <summary>The endless tab shows the floor, and its challenge ends in the dialog T once played.</summary>
+        static T EndlessFight<T>(AdventureView view, int floor) where T : Object
+        {
+            Game.Click(view.SBar.transform.Find("Endless"));
+            Assert.True(Game.WaitFor(() => view.EndlessView.Txt_Title.text == "无尽试炼 第" + floor + "层"));
+            Game.Click(view.EndlessView.Btn_Challenge);
+            Game.Click(Confirm().Ok);
+            T dialog = null;
+            Assert.True(Game.WaitFor(() => (dialog = Object.FindObjectOfType<T>()) != null, 15));
+            return dialog;
+        }
+
+        [Fact]
+        public void EndlessClearsFloorOneAndLosesAboveThePlayersPower()
+        {
+            var win = EndlessFight<TowerWinDialog>(Open(20), 1);
+            Assert.Equal("获得经验：<color=#4FDD09>100</color>\n累积获得经验：<color=#4FDD09>100</color>\n获得金钱：<color=#4FDD09>200</color>\n累积获得金钱：<color=#4FDD09>200</color>", win.Txt_Endless.text);
+            Game.Click(win.Btn_Close);
+            Game.Click(Object.FindObjectOfType<HUDView>().Btn_Adventure);
+            AdventureView view = null;
+            Assert.True(Game.WaitFor(() => (view = Object.FindObjectOfType<AdventureView>()) != null));
+            var loss = EndlessFight<TowerLosDialog>(view, 2);
+            Assert.Equal("惜败与名人堂第2名妖狼", loss.Txt_Name.text);
+            Settle();
+        }
+
         [Fact]
         public void VipStageFightCountsARunUntilNoneLeft()
         {

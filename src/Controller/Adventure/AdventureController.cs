@@ -97,6 +97,9 @@ namespace Galletor.Hunter.Controller.Adventure
                 case ModuleEnum.Tower:
                     Singleton<TowerModel>.Instance.RequestMain(() => View.TowerView.SetData(Singleton<TowerModel>.Instance.CurTowerVO));
                     break;
+                case ModuleEnum.Endless:
+                    View.EndlessView.UpdateView();
+                    break;
                 case ModuleEnum.SenceCopy:
                     Singleton<SenceCopyModel>.Instance.RequestMain(vo => View.SenceCopyView.SetData(vo));
                     break;
