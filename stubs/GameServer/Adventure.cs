@@ -1,4 +1,4 @@
-// Stand-in for the game server: the adventure acts (tower floors and their ranks, VIP stages and their runs per day).
+// Stand-in for the game server: the adventure acts (tower floors and their ranks, VIP stages and their cleared runs per day).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -79,6 +79,7 @@ namespace GameServer
             });
         }
 
+        /// <summary>Won when the player's power reaches the stage's; only a won run counts toward the day's limit, as the client counts.</summary>
         JObject Act_Fight_fightVipSence(Dictionary<string, string> form, Account account)
         {
             if (account?.User == null)
@@ -93,12 +94,14 @@ namespace GameServer
                 return GameError("no runs left today");
             if ((int)account.User["viplv"] < (int)stage["vip_lv"])
                 return GameError("vip level too low");
-            runs[sid.ToString()] = ((int?)runs[sid.ToString()] ?? 0) + 1;
+            bool win = Power(account.User) >= (int)stage["power"];
+            if (win)
+                runs[sid.ToString()] = ((int?)runs[sid.ToString()] ?? 0) + 1;
             JObject npc = Row("npc", "npc_id", int.Parse((string)stage["npc_id"]));
-            return GameReply(Fight("tower_win", account, new Dictionary<string, string>
+            return GameReply(Fight(win ? "tower_win" : "tower_lose", account, new Dictionary<string, string>
             {
                 ["npcName"] = (string)npc["name"], ["npcHp"] = npc["hp"].ToString(), ["npcLv"] = npc["lv"].ToString(), ["npcModel"] = (string)npc["model"],
-                ["half"] = ((int)npc["hp"] / 2).ToString(), ["exp"] = npc["exp"].ToString(), ["gold"] = npc["gold"].ToString()
+                ["half"] = ((int)npc["hp"] / 2).ToString(), ["exp"] = win ? npc["exp"].ToString() : "0", ["gold"] = win ? npc["gold"].ToString() : "0"
             }));
         }
     }

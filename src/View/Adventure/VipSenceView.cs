@@ -21,6 +21,7 @@ namespace Galletor.Hunter.View.Adventure
 			HTTP.JsonAct("?act=Fight.showVipSence" , null , delegate(GameResponse ret)
 			{
 				// Each entry carries a sid and today's count, and one row is created per entry.
+				DisplayUtils.DestoryAllChildren(SenceGrid.transform);
 				List<JsonData> list = ret.data["senceCount"].asList();
 				for (int i = 0; i < list.Count; i++)
 				{
