@@ -80,6 +80,10 @@ namespace Galletor.Hunter.View.Adventure
             show();
             if (_phase == 0)
                 return;
+            // Update alone asks for the question (a second reply could turn the answers back on after answering);
+            // a reopened screen shows the one already asked.
+            if (_phase == 2 && _model.Questioning.CurQuestion != null)
+                showQuestion();
             HTTP.JsonAct(UrlConfig.QUESTIONS_MAIN, null, ret =>
             {
                 if (ret.IsError)
@@ -91,8 +95,6 @@ namespace Galletor.Hunter.View.Adventure
                 vo.rank = main.rank;
                 vo.score = main.score;
                 show();
-                if (_phase == 2 && vo.signUp)
-                    requestQuestion();
             });
         }
 
