@@ -21,21 +21,24 @@ namespace GameServer
         };
 
         readonly HashSet<string> nicknames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-        Account lastIndexAccount;
         int nextUid = 100001;
 
-        JObject Game(string act, Dictionary<string, string> form)
+        /// <summary>The account of the game request being answered (one at a time, under gate).</summary>
+        Account current;
+
+        /// <summary>A game request, answered as the account of its session; Index.main binds the session to its puid's account.</summary>
+        JObject Game(string act, Dictionary<string, string> form, string session)
         {
+            Account account = current = sessions[session];
             switch (act)
             {
                 case "Index.main":
                 {
-                    Account account;
                     if (!accountsByPuid.TryGetValue(Field(form, "puid"), out account))
                         return GameError("not logged in");
                     if (Field(form, "sign").Length > 0 && Field(form, "sign") != account.Sign)
                         return GameError("bad sign");
-                    lastIndexAccount = account;
+                    sessions[session] = current = account;
                     return GameReply(new JObject
                     {
                         ["isCreate"] = account.User == null ? 1 : 0, ["user"] = account.User?.DeepClone(),
@@ -44,7 +47,6 @@ namespace GameServer
                 }
                 case "User.main":
                 {
-                    Account account = CurrentAccount(form);
                     string name = Field(form, "name").Trim();
                     int sex;
                     int.TryParse(Field(form, "sex"), out sex);
@@ -76,7 +78,7 @@ namespace GameServer
                     // Acts that keep state for the run: a method Act_<Controller>_<method>(form, account) in any part of this class.
                     var handler = GetType().GetMethod("Act_" + act.Replace('.', '_'), BindingFlags.NonPublic | BindingFlags.Instance);
                     if (handler != null && Regex.IsMatch(act, @"^\w+\.\w+$"))
-                        return (JObject)handler.Invoke(this, new object[] { form, CurrentAccount(form) });
+                        return (JObject)handler.Invoke(this, new object[] { form, account });
                     return ActFile(act, form);
                 }
             }
@@ -88,7 +90,7 @@ namespace GameServer
             string file = Dir(Path.Combine("acts", act + ".json"));
             if (!Regex.IsMatch(act, @"^\w+\.\w+$") || !File.Exists(file))
                 return GameError("no answer for " + act);
-            JObject user = CurrentAccount(form)?.User;
+            JObject user = current?.User;
             var missing = new List<string>();
             string text = Regex.Replace(File.ReadAllText(file), @"\{(\w+)\}", m =>
             {
@@ -108,12 +110,6 @@ namespace GameServer
             {
                 return GameError("bad answer for " + act + (missing.Count > 0 ? ", no value for " + string.Join(",", missing) : ": " + e.Message));
             }
-        }
-
-        Account CurrentAccount(Dictionary<string, string> form)
-        {
-            Account account;
-            return accountsByPuid.TryGetValue(Field(form, "puid"), out account) ? account : lastIndexAccount;
         }
 
         JObject NewUser(string name, int career)

@@ -22,7 +22,10 @@ namespace GameServer
         readonly Dictionary<string, Account> accountsByPuid = new Dictionary<string, Account>();
         int nextPuid = 10001;
 
-        JObject Passport(string act, Dictionary<string, string> form)
+        /// <summary>The channel user that a channel SDK signed in on a session (its tgt), by session.</summary>
+        readonly Dictionary<string, string> channelUsers = new Dictionary<string, string>();
+
+        JObject Passport(string act, Dictionary<string, string> form, string session)
         {
             switch (act)
             {
@@ -40,17 +43,17 @@ namespace GameServer
                         account.Password = Field(form, "pwd");
                     else if (account.Password != Field(form, "pwd"))
                         return SppError("wrong password");
-                    return SppReply(Puinfo(account));
+                    return SignIn(session, account);
                 }
                 case "User.loginForce":
                 {
                     string name = Field(form, "name").Trim();
                     Account account;
                     if (name.Length == 0 && accountsByPuid.TryGetValue(Field(form, "puid"), out account))
-                        return SppReply(Puinfo(account));
+                        return SignIn(session, account);
                     if (name.Length == 0)
                         return SppError("empty name");
-                    return SppReply(Puinfo(accountsByName.TryGetValue(name, out account) ? account : Register(name, null, "")));
+                    return SignIn(session, accountsByName.TryGetValue(name, out account) ? account : Register(name, null, ""));
                 }
                 case "User.loginPlat":
                 {
@@ -58,17 +61,35 @@ namespace GameServer
                     foreach (string key in PlatIdFields)
                         if (platUid.Length == 0)
                             platUid = Field(form, key);
+                    // A channel that sends no user (Qianbao) signed its user in on this session.
                     if (platUid.Length == 0)
+                        channelUsers.TryGetValue(session, out platUid);
+                    if (string.IsNullOrEmpty(platUid))
                         return SppError("no platform user");
                     Account account;
                     string name = "plat:" + Field(form, "plat") + ":" + platUid;
-                    return SppReply(Puinfo(accountsByName.TryGetValue(name, out account) ? account : Register(name, null, platUid)));
+                    return SignIn(session, accountsByName.TryGetValue(name, out account) ? account : Register(name, null, platUid));
+                }
+                case "User.tgtLogin":
+                {
+                    // From the channel's side (the SDK stand-in): its user signed in on the session whose cookie value is tgt.
+                    string tgt = Field(form, "tgt"), user = Field(form, "userId");
+                    if (!sessions.ContainsKey(tgt) || user.Length == 0)
+                        return SppError("bad tgt");
+                    channelUsers[tgt] = user;
+                    return SppReply(new JObject());
                 }
                 case "User.anySdkStat":
                     return SppReply(new JObject());
                 default:
                     return SppError("no answer for " + act);
             }
+        }
+
+        JObject SignIn(string session, Account account)
+        {
+            sessions[session] = account;
+            return SppReply(Puinfo(account));
         }
 
         Account Register(string name, string password, string platUid)

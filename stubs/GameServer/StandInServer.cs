@@ -15,6 +15,11 @@ namespace GameServer
     {
         readonly HttpListener listener;
         readonly object gate = new object();
+        const string SessionCookie = "HSID";
+
+        /// <summary>Each client's session (the value of its HSID cookie, set on the first reply to a client that sends none):
+        /// the account it signed in, null before that. Every game request is answered as its session's account.</summary>
+        readonly Dictionary<string, Account> sessions = new Dictionary<string, Account>();
 
         public int Port { get; }
 
@@ -112,12 +117,19 @@ namespace GameServer
                 form.TryGetValue("act", out act);
                 lock (gate)
                 {
+                    string session = ctx.Request.Cookies[SessionCookie]?.Value;
+                    if ((path == "spp" || path == "game") && (session == null || !sessions.ContainsKey(session)))
+                    {
+                        session = Guid.NewGuid().ToString("N");
+                        sessions[session] = null;
+                        ctx.Response.AppendHeader("Set-Cookie", SessionCookie + "=" + session + "; Path=/");
+                    }
                     if (path == "ping")
                         body = "\"pong\"";
                     else if (path == "spp")
-                        body = Passport(act ?? "", form).ToString(Formatting.None);
+                        body = Passport(act ?? "", form, session).ToString(Formatting.None);
                     else if (path == "game")
-                        body = Game(act ?? "", form).ToString(Formatting.None);
+                        body = Game(act ?? "", form, session).ToString(Formatting.None);
                     else
                     {
                         status = 404;

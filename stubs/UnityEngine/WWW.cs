@@ -15,12 +15,14 @@ namespace UnityEngine
         public void AddField(string fieldName, string value) { mFields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
         public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", mFields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value)))); } }
+        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
     }
 
-    /// <summary>GET without a form, else the form POSTed as application/x-www-form-urlencoded; the reply arrives on a worker thread.</summary>
+    /// <summary>GET without post data, else a POST with the given headers (a form: as application/x-www-form-urlencoded); the reply
+    /// arrives on a worker thread. Cookies are not kept: a request carries only the headers it is given.</summary>
     public class WWW
     {
-        static readonly HttpClient sClient = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        static readonly HttpClient sClient = new HttpClient(new SocketsHttpHandler { UseCookies = false }) { Timeout = TimeSpan.FromSeconds(30) };
         static int sPending;
         internal static bool Busy { get { return Volatile.Read(ref sPending) > 0; } }
         volatile bool mDone;
@@ -30,16 +32,18 @@ namespace UnityEngine
         public readonly string url;
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
-        public WWW(string url) : this(url, null) { }
-        public WWW(string url, WWWForm form)
+        public WWW(string url) : this(url, null, null) { }
+        public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data, form == null ? null : form.headers) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            var req = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
-            if (form != null)
-            {
-                req.Content = new ByteArrayContent(form.data);
-                req.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-            }
+            var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+            if (postData != null)
+                req.Content = new ByteArrayContent(postData);
+            if (headers != null)
+                foreach (var h in headers)
+                    if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value) && req.Content != null)
+                        req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
             Interlocked.Increment(ref sPending);
             Send(req);
         }

@@ -3,6 +3,7 @@
 // HUNTER_SDK_USER (unset: sign-in fails); every pay request answers unpaid.
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
@@ -59,6 +60,8 @@ namespace allSdk
 				onFail ("SDK not initialised");
 			else if (string.IsNullOrEmpty (id))
 				onFail ("no channel account: HUNTER_SDK_USER is not set");
+			else if (SignIn (id) is string refused)
+				onFail (refused);
 			else {
 				user = id;
 				// A stable session token, so a server that only gets the token still knows the account.
@@ -78,6 +81,12 @@ namespace allSdk
 		}
 
 		protected abstract Dictionary<string, string> LoginReply (string id, string token);
+
+		/// <summary>What the channel's own service does at a sign-in; a text when it refuses.</summary>
+		protected virtual string SignIn (string id)
+		{
+			return null;
+		}
 
 		protected void Send ()
 		{
@@ -225,6 +234,28 @@ namespace allSdk
 		public void setLoginParameter (string tgt)
 		{
 			loginParameter ["tgt"] = tgt;
+		}
+
+		/// <summary>
+		/// Qianbao signs its user in on the passport session whose cookie value the game passed as tgt: it tells the
+		/// passport at HUNTER_SPP_URL (act User.tgtLogin), as the channel's server would, and the game's sign-in then
+		/// sends no user of its own.
+		/// </summary>
+		protected override string SignIn (string id)
+		{
+			string spp = Environment.GetEnvironmentVariable ("HUNTER_SPP_URL");
+			if (!loginParameter.ContainsKey ("tgt") || string.IsNullOrEmpty (spp))
+				return "no passport session to sign in on";
+			try {
+				using (var client = new HttpClient ()) {
+					var form = new FormUrlEncodedContent (new Dictionary<string, string> { { "tgt", (string)loginParameter ["tgt"] }, { "userId", id } });
+					string reply = client.PostAsync (spp + "?act=User.tgtLogin", form).Result.Content.ReadAsStringAsync ().Result;
+					JsonElement root = JsonDocument.Parse (reply).RootElement;
+					return root.GetProperty ("retcode").GetInt32 () == 0 ? null : root.GetProperty ("message").GetString ();
+				}
+			} catch (Exception e) {
+				return e.Message;
+			}
 		}
 
 		public void setPayParameter (string outOrderNo, string payCode, string payNotifyUrl, string signMsg)

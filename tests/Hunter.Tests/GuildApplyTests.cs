@@ -38,8 +38,8 @@ namespace Hunter.Tests
         internal static readonly Dictionary<string, string> Uids = new Dictionary<string, string>();
 
         /// <summary>
-        /// Another player on the server with its character at level 30, VIP 1, rich; returns its name. Made before the game's
-        /// player signs in: the server stand-in answers requests without a puid as the player of the last Index.main.
+        /// Another player on the server with its character at level 30, VIP 1, rich; returns its name. Its acts go in this
+        /// client's own session (its cookie), signed in as that player.
         /// </summary>
         internal static string Other()
         {

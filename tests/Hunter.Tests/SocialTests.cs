@@ -259,7 +259,7 @@ namespace Hunter.Tests
             string me = Other();
             JArray list = (JArray)Act(me, "Ranking.main", new Dictionary<string, string> { ["type"] = "lv" })["data"]["list"];
             var uids = others.Select(n => (string)list.First(e => (string)e["name"] == n)["uid"]).ToList();
-            // Sent as the player who called Index.main last: the act's puid field names the player worshipped.
+            // Sent in the session me signed in on: the act's puid field names the player worshipped.
             Act(me, "Index.main");
             foreach (string uid in uids.Take(10))
                 Post(Game.Server.GameUrl + "?act=Ranking.worShipOpt", new Dictionary<string, string> { ["puid"] = uid });

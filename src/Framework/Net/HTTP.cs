@@ -14,7 +14,7 @@ namespace Galletor.Hunter.Framework.Net
     /// Game server requests: the form is POSTed (GET when it is null), the JSON reply is read into a
     /// GameResponse and handed to the callback, errors included (code != 0, msg = the error).
     /// showLoading puts up the loading overlay while the request runs; showError shows an error's msg as
-    /// a top message.
+    /// a top message. Every request carries the cookies its host has set (the passport's requests too).
     /// </summary>
     public class HTTP
     {
@@ -27,12 +27,12 @@ namespace Galletor.Hunter.Framework.Net
         /// </summary>
         private readonly Dictionary<string, Dictionary<string, string>> mCookies = new Dictionary<string, Dictionary<string, string>>();
 
-        public static void JsonAct(string act, WWWForm form, Action<GameResponse> callback, bool showLoading = false, bool showError = false)
+        public static void JsonAct(string act, WWWForm form, Action<GameResponse> callback, bool showLoading = false, bool showError = true)
         {
             json(Config.Config.HTTPROOT + act, form, callback, showLoading, showError);
         }
 
-        public static void json(string url, WWWForm form, Action<GameResponse> callback, bool showLoading = false, bool showError = false)
+        public static void json(string url, WWWForm form, Action<GameResponse> callback, bool showLoading = false, bool showError = true)
         {
             M6Main.Instance.StartCoroutine(mInstance.request(url, form, callback, showLoading, showError));
         }
@@ -47,11 +47,22 @@ namespace Galletor.Hunter.Framework.Net
             return string.Join("; ", cookies.Select(pair => pair.Key + "=" + pair.Value).ToArray());
         }
 
+        /// <summary>
+        /// A request to url with the form POSTed (GET when it is null), carrying the cookies of url's host.
+        /// </summary>
+        public WWW Send(string url, WWWForm form)
+        {
+            Dictionary<string, string> headers = form == null ? new Dictionary<string, string>() : form.headers;
+            string cookies = GetCookies(url);
+            if (cookies.Length > 0) headers["Cookie"] = cookies;
+            return new WWW(url, form == null ? null : form.data, headers);
+        }
+
         private IEnumerator request(string url, WWWForm form, Action<GameResponse> callback, bool showLoading, bool showError)
         {
             if (showLoading) LoadingViewController.Instance.Show(url);
 
-            WWW www = form == null ? new WWW(url) : new WWW(url, form);
+            WWW www = Send(url, form);
             yield return www;
 
             GameResponse ret;
@@ -61,7 +72,7 @@ namespace Galletor.Hunter.Framework.Net
             }
             else
             {
-                keepCookies(url, www.responseHeaders);
+                KeepCookies(url, www.responseHeaders);
                 ret = parse(www.text);
             }
             TimeManager.SyncServerTime(ret.ct);
@@ -96,7 +107,10 @@ namespace Galletor.Hunter.Framework.Net
             return new GameResponse { code = -1, msg = error };
         }
 
-        private void keepCookies(string url, Dictionary<string, string> headers)
+        /// <summary>
+        /// Keeps the cookies that a reply from url's host sets (its Set-Cookie headers).
+        /// </summary>
+        public void KeepCookies(string url, Dictionary<string, string> headers)
         {
             string setCookie;
             if (headers == null || !headers.TryGetValue("SET-COOKIE", out setCookie) || string.IsNullOrEmpty(setCookie)) return;

@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Galletor.Framework.Log;
 using Galletor.Hunter.Controller.Common;
+using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Model.Login;
 using Galletor.Hunter.Model.VO;
 using Galletor.Hunter.Platform;
@@ -12,7 +13,8 @@ namespace Galletor.Hunter.Model.Spp
 {
 	/// <summary>
 	/// Passport client: POSTs a form to SppRootConfig.SPPURLROOT + "?act=..." in a coroutine on
-	/// M6Main. The sign-in calls open the "default" loading overlay; whoever handles the result closes it.
+	/// M6Main, with the cookies HTTP keeps, and keeps the cookies its replies set there.
+	/// The sign-in calls open the "default" loading overlay; whoever handles the result closes it.
 	/// </summary>
 	public class SppModel
 	{
@@ -108,13 +110,14 @@ namespace Galletor.Hunter.Model.Spp
 
 		private IEnumerator request (string url, WWWForm form, Action<SppResponse> callback)
 		{
-			WWW www = new WWW (url, form);
+			WWW www = HTTP.Instance.Send (url, form);
 			yield return www;
 			SppResponse res;
 			if (!string.IsNullOrEmpty (www.error)) {
 				MLogger.LogWarning ("SppModel " + url + ": " + www.error);
 				res = new SppResponse (SppResponse.NetError, www.error);
 			} else {
+				HTTP.Instance.KeepCookies (url, www.responseHeaders);
 				res = new SppResponse (www.text);
 			}
 			callback (res);
