@@ -164,7 +164,7 @@ namespace Galletor.Hunter.Controller
 
 
 
-            });
+            }, false, false);
 
         }
     }

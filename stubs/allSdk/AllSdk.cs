@@ -1,6 +1,6 @@
 // Stand-in for the Android channel SDKs (the channels' sign-in and billing services, not rebuilt), written from the
 // calls of src/Platform/Branch/Plat_ANDROID_*.cs and src/Util/Utils.cs. Sign-in answers the account of the setting
-// HUNTER_SDK_USER (unset: sign-in fails); every pay request answers unpaid.
+// HUNTER_SDK_USER (unset: sign-in fails), Qianbao's on the passport session at HUNTER_SPP_URL too; every pay request answers unpaid.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

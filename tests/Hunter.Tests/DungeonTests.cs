@@ -68,8 +68,9 @@ namespace Hunter.Tests
         [Fact]
         public void CreatingATeamShowsItWithYouInIt()
         {
-            string other = GuildApplyTests.Other(), third = GuildApplyTests.Other();
             SenceCopyView view = Open();
+            // The others sign in after the game's player, from another client: each client is answered as its own player.
+            string other = GuildApplyTests.Other(), third = GuildApplyTests.Other();
             SenceCopyMemberItem me = CreateTeam(view).Single();
             Assert.Equal("落日峡谷-队伍", view.Txt_MemberTitle.text);
             Assert.Equal(Singleton<UserModel>.Instance.UserName, me.Txt_Name.text);
@@ -110,6 +111,8 @@ namespace Hunter.Tests
                 Game.Click(input.Ok);
                 Player.Wait(1);
                 Assert.Equal(pswd == "4321", view.ContentChildren[2].activeSelf);
+                if (pswd == "1111")
+                    Assert.Equal("密码错误", Object.FindObjectOfType<TipsDialog>().TipsText.text);
             }
             Assert.Equal(new[] { leader, Singleton<UserModel>.Instance.UserName },
                 view.Tf_MemberList.GetComponentsInChildren<SenceCopyMemberItem>().Select(m => m.Txt_Name.text));

@@ -18,12 +18,16 @@ namespace Hunter.Tests
 {
     public class PlatformTests
     {
-        [Fact]
-        public void ChannelSignInReachesPassportWithChannelFields()
+        /// <summary>OPPO sends the channel's fields; Qianbao signs in on the passport session that the server list's cookie opened.</summary>
+        [Theory]
+        [InlineData("ANDROID_OPPO")]
+        [InlineData("ANDROID_QIANBAO")]
+        public void ChannelSignInReachesPassportWithChannelFields(string channel)
         {
-            string platForm = UpgradeConfig.PlatForm, user = "oppo" + Environment.TickCount % 100000;
-            UpgradeConfig.PlatForm = "ANDROID_OPPO";
+            string platForm = UpgradeConfig.PlatForm, user = "ch" + Environment.TickCount % 100000;
+            UpgradeConfig.PlatForm = channel;
             Environment.SetEnvironmentVariable("HUNTER_SDK_USER", user);
+            Environment.SetEnvironmentVariable("HUNTER_SPP_URL", Game.Server.PassportUrl);
             try
             {
                 Game.Start();
@@ -41,6 +45,7 @@ namespace Hunter.Tests
             {
                 UpgradeConfig.PlatForm = platForm;
                 Environment.SetEnvironmentVariable("HUNTER_SDK_USER", null);
+                Environment.SetEnvironmentVariable("HUNTER_SPP_URL", null);
             }
         }
 

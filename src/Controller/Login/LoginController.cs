@@ -314,7 +314,7 @@ namespace Galletor.Hunter.Controller.Login {
 					startgame(true);
 					MpassportController.Instance().SetGameStatus(GameStatusMode.CreateRoleSuccess, name, UserModel.Instance.Uid);
 				}
-			});
+			}, false, false);
 		}
 
 		/// <summary>

@@ -92,7 +92,7 @@ namespace Galletor.Hunter.Controller.Mail {
 			WWWForm data = new WWWForm();
 			data.AddField("mailId", mail.id);
 			HTTP.json (url, data, ret => {
-				// On a nonzero code the mail stays in the list and the error is only logged.
+				// On a nonzero code the mail stays in the list; HTTP shows the error, which is also logged.
 				if (ret.code != 0) {
 					MLogger.Log(ret.msg);
 					return;

@@ -305,7 +305,7 @@ namespace Galletor.Hunter.Controller.Package
 
 				HTTP.JsonAct ("?act=Bag.useItem", useItemForm, (ret) => {
 						
-						// A non-zero code only logs the message and leaves the bag unchanged.
+						// A non-zero code leaves the bag unchanged; HTTP shows the message, which is also logged.
 						if (ret.code != 0) {
 								Galletor.Framework.Log.MLogger.Log (ret.msg);
 								return;

@@ -38,7 +38,7 @@ namespace Galletor.Hunter.Model.Leaderboard
                 IsChallengeDirty = false;
                 setChallengeVO(vo);
                 if (callback != null) callback();
-            }, true, false);
+            }, true);
         }
 
         public void RequestTotalList(Action<List<LeaderChallengeEnemyVO>> callback, int page)
@@ -48,7 +48,7 @@ namespace Galletor.Hunter.Model.Leaderboard
             HTTP.JsonAct(UrlConfig.ARENA_TOTALRANK, form, ret =>
             {
                 callback(ret.data["list"].GetType<LeaderChallengeEnemyVO[]>().ToList());
-            }, true, false);
+            }, true);
         }
 
         /// <summary>flag is 1 when the outbreak succeeded, 0 when it failed.</summary>
