@@ -314,6 +314,7 @@ namespace Galletor.Hunter.Controller.Forge {
 			WWWForm form = new WWWForm();
 			form.AddField("type", ChooseEquipType.ToString());
 			HTTP.JsonAct("?act=Equip.levelUp", form, ret => {
+				if(ret.IsError) return;
 				var code = ret.data["flag"].GetType<int>();
 				if(code == 1) {
 					// Flag 1 is the only branch that changes local state. The level is bumped

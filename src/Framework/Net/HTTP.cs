@@ -13,7 +13,7 @@ namespace Galletor.Hunter.Framework.Net
     /// <summary>
     /// Game server requests: the form is POSTed (GET when it is null), the JSON reply is read into a
     /// GameResponse and handed to the callback, errors included (code != 0, msg = the error).
-    /// showLoading puts up the loading overlay while the request runs; showError shows an error's msg as
+    /// showLoading puts up the loading overlay while the request runs; showError (the default) shows an error's msg as
     /// a top message. Every request carries the cookies its host has set (the passport's requests too).
     /// </summary>
     public class HTTP

@@ -384,6 +384,7 @@ namespace Galletor.Hunter.View.Activity
             form.AddField("date", DateNow);
             HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward", form, (ret) =>
             {
+                if (ret.IsError) return;
                 if (ret.data["award"] != null)
                 {
                     DialogSystem.Instance.ShowGetItemDialog(ret.data["award"], "领取成功", "七日奖励:" + LanguageSystem.Instance.getReplaceTxt("activity", "sevenData", LanguageSystem.Instance.getText("common", "num" + DateNow)));

@@ -170,6 +170,7 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
             HTTP.JsonAct("?act=SenceCopy.join", form, response =>
             {
                 isfirstTime = true;
+                if (response.IsError) return;
                 var memberList = response.Data["memberList"].GetType<SenceMemberVO[]>();
                 callback(memberList);
             }); 
