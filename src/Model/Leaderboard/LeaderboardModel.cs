@@ -38,7 +38,7 @@ namespace Galletor.Hunter.Model.Leaderboard
                 IsChallengeDirty = false;
                 setChallengeVO(vo);
                 if (callback != null) callback();
-            }, true, false);
+            }, true);
         }
 
         public void RequestTotalList(Action<List<LeaderChallengeEnemyVO>> callback, int page)
@@ -49,7 +49,7 @@ namespace Galletor.Hunter.Model.Leaderboard
             {
                 if (ret.IsError) return;
                 callback(ret.data["list"].GetType<LeaderChallengeEnemyVO[]>().ToList());
-            }, true, true);
+            }, true);
         }
 
         /// <summary>flag is 1 when the outbreak succeeded, 0 when it failed.</summary>
