@@ -1,6 +1,9 @@
 using System;
 using UnityEngine;
 using Galletor.Framework.Log;
+using Galletor.Hunter.Config;
+using Galletor.Hunter.Framework.Net;
+using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Platform.Branch;
 using Galletor.Hunter.Platform.VO;
 
@@ -119,6 +122,38 @@ namespace Galletor.Hunter.Platform
 		public void LoginPlat (WWWForm form)
 		{
 			mPassport.LoginPlat (form);
+		}
+
+		/// <summary>
+		/// The act that lists the recharge goods: the adapter's own where it names one.
+		/// </summary>
+		public string PayListPath {
+			get { return string.IsNullOrEmpty (mPassport.GetPayListPath) ? UrlConfig.RECHARGE_SHOWLIST : mPassport.GetPayListPath; }
+		}
+
+		/// <summary>
+		/// Pays for goods through the channel SDK, after asking the game server for an order where the adapter
+		/// needs one. onResult gets whether the SDK reports it paid, and its answer. Without a channel SDK
+		/// nothing can be paid here.
+		/// </summary>
+		public void Pay (RechargeVO goods, Action<bool, string> onResult)
+		{
+			if (!HasChannelSdk) {
+				onResult (false, "桌面版没有渠道支付，不能在这里充值");
+				return;
+			}
+			if (!mPassport.needGetServerOrder) {
+				mPassport.GetRechargeVO (goods).pay (answer => onResult (true, answer), answer => onResult (false, answer));
+				return;
+			}
+			WWWForm form = new WWWForm ();
+			form.AddField ("productid", goods.productid);
+			mPassport.PayPlat (form, goods);
+			string path = string.IsNullOrEmpty (mPassport.getOrderPath) ? UrlConfig.USER_RECHARGE : mPassport.getOrderPath;
+			HTTP.JsonAct (path, form, ret => {
+				if (!ret.IsError)
+					mPassport.GetRechargeVO (goods, ret.data).pay (answer => onResult (true, answer), answer => onResult (false, answer));
+			}, true, true);
 		}
 
 		/// <summary>

@@ -6,6 +6,7 @@ using Galletor.Hunter.Config;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Model.Attribute;
+using Galletor.Hunter.Model.Vip;
 using Galletor.Hunter.Model.VO.Common;
 using LitJson;
 using Newtonsoft.Json;
@@ -197,6 +198,12 @@ namespace Galletor.Hunter.Util
 		public VipSenceVO GetVipSenceBySid (int sid)
 		{
 			return Table<VipSenceVO> ("vip_sence").FirstOrDefault (v => v.sid == sid);
+		}
+
+		/// <summary> The VIP levels' rows, lowest level first. </summary>
+		public List<VIPVo> GetVipList ()
+		{
+			return Table<VIPVo> ("vip").OrderBy (v => v.vip).ToList ();
 		}
 
 		/// <summary> A random notice text of the given type, or "" when none is loaded. </summary>

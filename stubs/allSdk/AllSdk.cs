@@ -3,6 +3,7 @@
 // HUNTER_SDK_USER (unset: sign-in fails); every pay request answers unpaid.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
@@ -71,10 +72,12 @@ namespace allSdk
 			user = null;
 		}
 
-		/// <summary>The channel's billing service is not rebuilt: no request is ever paid.</summary>
+		/// <summary>The channel's billing service is not rebuilt: no request is ever paid. The request is printed.</summary>
 		public void pay (Action<string> onSuccess, Action<string> onFail)
 		{
-			onFail (user == null ? "unpaid: not signed in" : "unpaid: channel billing is not available");
+			string answer = user == null ? "unpaid: not signed in" : "unpaid: channel billing is not available";
+			Console.WriteLine ("[allSdk] " + GetType ().Name + " pay " + string.Join (", ", payParameter.Select (p => p.Key + "=" + p.Value)) + " -> " + answer);
+			onFail (answer);
 		}
 
 		protected abstract Dictionary<string, string> LoginReply (string id, string token);

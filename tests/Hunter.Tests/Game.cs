@@ -30,16 +30,18 @@ namespace Hunter.Tests
 
         static int accounts;
 
-        /// <summary>A new account through the login view and character creation, up to the main screen.</summary>
-        public static HUDView Login(string name = null)
+        /// <summary>A new account through the login view and character creation, up to the main screen; with channel, signed in through the channel SDK.</summary>
+        public static HUDView Login(string name = null, bool channel = false)
         {
             name = name ?? "p" + System.Diagnostics.Process.GetCurrentProcess().Id % 1000 + "_" + ++accounts;
             Start();
             LoginView login = null;
             WaitFor(() => (login = Object.FindObjectOfType<LoginView>()) != null && LoginModel.Instance.CurrentServer != null);
             Player.Wait(0.5f);
-            login.nameInput.text = name;
+            login.nameInput.text = channel ? "" : name;
             login.pwdInput.text = "pw";
+            if (channel)
+                Click(login.loginBtn);
             Click(login.loginBtn);
             CreateNickView nick = null;
             WaitFor(() => (nick = Object.FindObjectOfType<CreateNickView>()) != null);

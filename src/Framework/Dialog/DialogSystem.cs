@@ -212,12 +212,12 @@ namespace Galletor.Hunter.Framework.Dialog
 
         public void ShowVipDialog()
         {
-            open<VipDialog>();
+            open<VipDialog>().Init();
         }
 
         public void ShowFirstRechargeDialog()
         {
-            open<FirstRechargeDialog>();
+            open<FirstRechargeDialog>().Init();
         }
 
         public void ShowOffLineFight()
