@@ -20,7 +20,7 @@ namespace Galletor.Hunter.Managers
     /// <summary>
     /// Chat on Config.CHATHOST:CHATPORT: one JSON object a line over TCP. The game sends {"type":"join"|"leave","channel","uid"};
     /// the server sends a channel's chat ({"type":"chat","channel","msg"}, msg in the NormalChatData schema) and its pushes
-    /// (senceCopyFight, senceCopyJoin, abattoirMatch, abattoirFight, abattoirInvite), handed on in the frame loop.
+    /// (senceCopyFight, senceCopyJoin, abattoirMatch, abattoirFight, abattoirInvite, abattoirTeam), handed on in the frame loop.
     /// </summary>
     public class ChatManager
     {
@@ -153,6 +153,9 @@ namespace Galletor.Hunter.Managers
                     break;
                 case "abattoirFight":
                     Singleton<AbattoirModel>.Instance.Matched(msg["units"].GetType<UnitInfo[]>());
+                    break;
+                case "abattoirTeam":
+                    Singleton<AbattoirModel>.Instance.TeamChanged(msg["team"]);
                     break;
                 case "abattoirInvite":
                     Singleton<AbattoirModel>.Instance.Invited((int)msg["teamId"], (string)msg["content"]);

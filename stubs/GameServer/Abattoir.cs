@@ -38,10 +38,19 @@ namespace GameServer
             ["rank"] = Rank(a), ["score"] = Score(a), ["fightVal"] = Power(a.User)
         };
 
-        JObject TeamReply(AbattoirTeam t) => GameReply(new JObject
+        JObject TeamData(AbattoirTeam t) => new JObject
         {
             ["teamId"] = t.TeamId, ["leaderId"] = int.Parse((string)t.Members[0].User["uid"]), ["memberList"] = new JArray(t.Members.Select(Member))
-        });
+        };
+
+        JObject TeamReply(AbattoirTeam t) => GameReply(TeamData(t));
+
+        /// <summary>After a join, quit or kick: the team as it is now to its members other than the one who acted (who has the reply).</summary>
+        void TeamChanged(AbattoirTeam team, Account actor)
+        {
+            foreach (Account a in team.Members.Where(a => a != actor))
+                Push((string)a.User["uid"], new JObject { ["type"] = "abattoirTeam", ["team"] = TeamData(team) });
+        }
 
         JObject Act_Abattoir_getTeamList(Dictionary<string, string> form, Account account)
         {
@@ -76,6 +85,7 @@ namespace GameServer
             if (Power(account.User) < team.FightVal)
                 return GameError("战力不足");
             team.Members.Add(account);
+            TeamChanged(team, account);
             return TeamReply(team);
         }
 
@@ -99,6 +109,8 @@ namespace GameServer
                 team.Match?.Dispose();
                 abattoirTeams.Remove(team);
             }
+            else
+                TeamChanged(team, account);
             return GameReply(new JObject());
         }
 
@@ -111,6 +123,8 @@ namespace GameServer
             if (kicked == null)
                 return GameError("no such member");
             team.Members.Remove(kicked);
+            Push((string)kicked.User["uid"], new JObject { ["type"] = "abattoirTeam", ["team"] = JValue.CreateNull() });
+            TeamChanged(team, account);
             return TeamReply(team);
         }
 
@@ -128,7 +142,7 @@ namespace GameServer
             return GameReply(new JObject());
         }
 
-        /// <summary>Every member gets the match push; after MatchSeconds the team meets another matching team, or a challenger team as strong as itself.</summary>
+        /// <summary>Every member gets the match push; after MatchSeconds the team meets another matching team, or a challenger team by score; the stronger team wins.</summary>
         JObject Act_Abattoir_startMatch(Dictionary<string, string> form, Account account)
         {
             AbattoirTeam team = TeamOf(account);
@@ -152,9 +166,9 @@ namespace GameServer
             return GameReply(new JObject());
         }
 
-        static JObject Unit(JObject u, int camp, string name = null) => new JObject
+        static JObject Unit(JObject u, int camp) => new JObject
         {
-            ["camp"] = camp, ["name"] = name ?? (string)u["name"], ["type"] = "player", ["pid"] = u["uid"], ["lv"] = u["lv"], ["viplv"] = u["viplv"],
+            ["camp"] = camp, ["name"] = u["name"], ["type"] = "player", ["pid"] = u["uid"], ["lv"] = u["lv"], ["viplv"] = u["viplv"],
             ["sex"] = u["sex"], ["sociatyName"] = u["sociatyName"], ["hp"] = u["hp"], ["mhp"] = u["hp"], ["mp"] = u["mp"], ["icon"] = ""
         };
 
@@ -173,11 +187,18 @@ namespace GameServer
                 theirs = other.Members.Select(a => a.User).ToList();
             }
             else
-                theirs = team.Members.Select(a => a.User).ToList();
+                theirs = Challengers(team);
             int ours = team.Members.Sum(a => Power(a.User)), their = theirs.Sum(Power);
-            Result(team, other == null ? theirs.Select((u, i) => Unit(u, 2, "挑战者" + (i + 1))) : theirs.Select(u => Unit(u, 2)), ours >= their);
+            Result(team, theirs.Select(u => Unit(u, 2)), ours >= their);
             if (other != null)
                 Result(other, team.Members.Select(a => Unit(a.User, 2)), their > ours);
+        }
+
+        /// <summary>A challenger team (data/abattoir_opponent.json) for a team no other team meets: the last row whose score the team's mean score reaches.</summary>
+        static List<JObject> Challengers(AbattoirTeam team)
+        {
+            double score = team.Members.Average(Score);
+            return Table("abattoir_opponent").Last(r => (int)r["score"] <= score)["members"].Cast<JObject>().ToList();
         }
 
         /// <summary>Each member sees their own camp as 1; the result waits for Abattoir.fightOver.</summary>

@@ -78,6 +78,21 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void TheLeaderSeesWhoJoinedAndKicksThem()
+        {
+            string other = GuildApplyTests.Other();
+            AbattoirView view = CreateTeam();
+            AbattoirMemberView row = view.MemberGrid.transform.GetChild(1).GetComponent<AbattoirMemberView>();
+            GuildApplyTests.Act(other, "Abattoir.join", new Dictionary<string, string> { ["teamId"] = AbattoirModel.Instance.AbattoirVO.teamId.ToString(), ["passwd"] = "" });
+            Assert.True(Game.WaitFor(() => row.HasMemberGO.activeSelf && row.NameText.text == other));
+            Player.Wait(0.5f);
+            Game.Click(row.Btn_Kick);
+            Assert.True(Game.WaitFor(() => row.AddMemberGO.activeSelf && !row.HasMemberGO.activeSelf));
+            Assert.Single(AbattoirModel.Instance.AbattoirVO.memberList);
+        }
+
+        /// <summary>A lone new player meets the table's first challenger team, which is stronger.</summary>
+        [Fact]
         public void MatchShowsLineUpThenResult()
         {
             AbattoirView view = CreateTeam();
@@ -95,11 +110,11 @@ namespace Hunter.Tests
             }
             Assert.NotNull(lineUp);
             Assert.Equal(1, lineUp.TopGrid.transform.childCount);
-            Assert.Equal(1, lineUp.BottomGrid.transform.childCount);
+            Assert.Equal(3, lineUp.BottomGrid.transform.childCount);
             AbattoirEndDialog end = null;
             Assert.True(Game.WaitFor(() => (end = Object.FindObjectOfType<AbattoirEndDialog>()) != null));
-            Assert.Equal("胜利", end.Title.text);
-            Assert.Equal(30, AbattoirModel.Instance.currentScore);
+            Assert.Equal("失败", end.Title.text);
+            Assert.Equal(0, AbattoirModel.Instance.currentScore);
         }
 
         [Fact]

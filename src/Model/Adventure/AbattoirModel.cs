@@ -201,6 +201,12 @@ namespace Galletor.Hunter.Model.Adventure
             });
         }
 
+        /// <summary>Push: a member joined, quit or was kicked; the team as it is now (null: the player was kicked).</summary>
+        public void TeamChanged(LitJson.JsonData team)
+        {
+            AbattoirVO = team.GetType<AbattoirVO>();
+        }
+
         /// <summary>Push: a team leader invites the player.</summary>
         public void Invited(int teamId, string content)
         {
