@@ -141,7 +141,7 @@ namespace Galletor.Hunter.Controller.Martial
         /// added per full refill period elapsed, capped at the maximum. Example: the time is 250 s
         /// past, refill is 100 s, and there are 3 of 10 points. That recovers 2, giving 5, and ct
         /// becomes 100 - 50 = 50 s. With 9 of 10 points the cap applies instead: 10 points and ct
-        /// 0. If the time has not passed yet, both values stay as they are.
+        /// 0. If the time has not passed yet (points just spent, or a clock a little behind), a whole period is left.
         /// </summary>
         void SetPoint()
         {
@@ -159,6 +159,8 @@ namespace Galletor.Hunter.Controller.Martial
                     skill_point_ct = skill_point_recover_time - Math.Abs(ctTime) % skill_point_recover_time;
                 }
             }
+            else
+                skill_point_ct = skill_point_recover_time;
         }
 
         /// <summary>

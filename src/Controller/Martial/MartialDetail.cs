@@ -124,6 +124,28 @@ namespace Galletor.Hunter.Controller.Martial
 			var next = skill.next_id == 0 ? null : StaticHttpData.Instance.GetSkill (skill.next_id);
 			StatePanel.FindChild ("Next").GetComponent<Text> ().text = next == null ? lang.getText ("martial", "max")
 				: lang.getReplaceTxt ("martial", "next", next.unlock, skill.levelup_misc);
+			var up = StatePanel.FindChild ("LevelUpBtn").GetComponent<Button> ();
+			up.gameObject.SetActive (next != null);
+			up.onClick.RemoveAllListeners ();
+			up.onClick.AddListener (() => LevelUp (skill));
+		}
+
+		/// <summary>
+		/// Puts the carried skill up a level (Skill.levelUp). The reply's user holds the points left and the next level's
+		/// id in the skill's slot; a refusal (points, level) shows the server's message.
+		/// </summary>
+		private void LevelUp (SkillVO skill)
+		{
+			WWWForm wf = new WWWForm ();
+			wf.AddField ("skillId", skill.id);
+			HTTP.JsonAct (UrlConfig.SKILL_LEVELUP, wf, ret => {
+				if (ret.code != 0)
+					return;
+				UserModel.Instance.SetUserVO (ret.data ["user"].GetType<UserVO> ());
+				SetSkill ();
+				Slots.GetChild (_bring - 1).FindChild ("choose").gameObject.SetActive (true);
+				MartialStatePanel (StaticHttpData.Instance.GetSkill (skill.next_id), _bring);
+			}, true, true);
 		}
 
 		/// <summary> Carries skill id in the slot the list was opened for (Skill.bring), then redraws the slots. </summary>
