@@ -208,12 +208,14 @@ namespace GameServer
             return GameReply(new JObject { ["diamond"] = diamond });
         }
 
+        static long RankActiviEnd => ActivityStart + 7 * 86400;
+
         /// <summary>The level ranking activity (activitype 1): the first place is the highest level on the server.</summary>
         JObject Act_Ranking_rankactivi(Dictionary<string, string> form, Account account)
         {
             JObject first = accountsByPuid.Values.Where(a => a.User != null).Select(a => a.User)
                 .OrderByDescending(u => (int)u["lv"]).ThenBy(u => (long)u["joinTime"]).FirstOrDefault();
-            return GameReply(new JObject { ["activitype"] = 1, ["countdown"] = ActivityStart + 7 * 86400, ["firstname"] = first?["name"] ?? "" });
+            return GameReply(new JObject { ["activitype"] = 1, ["countdown"] = RankActiviEnd, ["firstname"] = first?["name"] ?? "" });
         }
     }
 }

@@ -11,7 +11,7 @@ namespace GameServer
     {
         static readonly string[] UnitTypes = { "man", "woman", "barbarian" };
 
-        /// <summary>The idle fights, one log after another from fights/fight_N.json.</summary>
+        /// <summary>The idle fights, one log after another from fights/fight_N.json, each worth a tenth of the exp the player's level needs.</summary>
         JObject Act_Fight_fight(Dictionary<string, string> form, Account account)
         {
             if (account?.User == null)
@@ -19,7 +19,9 @@ namespace GameServer
             string[] files = Directory.GetFiles(Dir("fights"), "fight_*.json").OrderBy(f => f, System.StringComparer.Ordinal).ToArray();
             int n = (int?)account.State.GetValueOrDefault("fightNo") ?? 0;
             account.State["fightNo"] = n + 1;
-            return GameReply(Fight(Path.GetFileNameWithoutExtension(files[n % files.Length]), account));
+            double need = (double?)Table("role_exp").FirstOrDefault(l => (int)l["lv"] == (int)account.User["lv"])?["exp"] ?? 0;
+            var values = new Dictionary<string, string> { ["exp"] = ((int)System.Math.Ceiling(need / 10)).ToString() };
+            return GameReply(Fight(Path.GetFileNameWithoutExtension(files[n % files.Length]), account, values));
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace GameServer
     {
         static readonly string[] Guides = { "equip_levelup", "inlay_guide", "artifact_advance", "arena_guide", "huanjing_guide", "sociaty_guide" };
 
-        /// <summary>acts/User.initGame.json with guide.* = 1 for each guide the account has finished (0: still to show), the arena's battles left and cooldown, today's login gifts (1 claimable, 2 claimed), the quiz.</summary>
+        /// <summary>acts/User.initGame.json with guide.* = 1 for each guide the account has finished (0: still to show), the arena's battles left and cooldown, today's login gifts (1 claimable, 2 claimed), the quiz, openActivi 1 while the ranking activity runs, the red packets' end while they are on.</summary>
         JObject Act_User_initGame(Dictionary<string, string> form, Account account)
         {
             JObject reply = ActFile("User.initGame", form);
@@ -24,6 +24,8 @@ namespace GameServer
                 data["login_week_status"] = GiftStatus(account, 1, LoginDay(account));
                 data["login_month_status"] = GiftStatus(account, 2, System.DateTime.Now.Day);
                 data["questions"] = QuizVO(account);
+                data["openActivi"] = Now < RankActiviEnd ? 1 : 0;
+                data["redBagEndTime"] = Now < ActivityStart + PacketSeconds ? (JToken)(ActivityStart + PacketSeconds) : null;
             }
             return reply;
         }

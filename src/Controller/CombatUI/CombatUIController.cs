@@ -121,11 +121,12 @@ namespace Galletor.Hunter.Controller.CombatUI
         }
 
         /// <summary>
-        /// Back to the combat screen: the other scenes close and the combat view shows.
+        /// Back to the combat screen: the other scenes close, the combat view shows with the main screen's HUD.
         /// </summary>
         public IEnumerator ShowCombat()
         {
             UISystem.Instance.Clear();
+            HUDController.Instance.SetHudState(HUDViewState.TopBtns | HUDViewState.PlayerBar | HUDViewState.Bottom);
             yield return M6Main.Instance.StartCoroutine(CreateViewAsync(() => View.Show()));
             Init();
         }

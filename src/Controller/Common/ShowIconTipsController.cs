@@ -204,6 +204,8 @@ namespace Galletor.Hunter.Controller.Common
                     else
                         CombatUIController.Instance.ShowRankActiviBtn(false);
                 }
+                //红包
+                HUDController.Instance.SetRedBagTime(ret.data["redBagEndTime"] != null ? (int)ret.data["redBagEndTime"] : 0);
 
                 /**** 任务相关的活动 ****/
 

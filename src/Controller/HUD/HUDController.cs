@@ -25,6 +25,7 @@ using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Config;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
+using Galletor.Hunter.Framework.GameTime;
 using Galletor.Hunter.Framework.Net;
 using Galletor.Hunter.Framework.ResourceLoader;
 
@@ -653,6 +654,22 @@ namespace Galletor.Hunter.Controller.HUD
         public void ShowRedBagIcon(bool show)
         {
             View.RedBagButton.gameObject.SetActive(show);
+        }
+
+        /// <summary>
+        /// The server's red packets are on until endTime (server seconds; 0 when none): the icon
+        /// shows while they are, and goes with isRedBagTime when they end.
+        /// </summary>
+        public void SetRedBagTime(int endTime)
+        {
+            isRedBagTime = TimeManager.NowServer < endTime;
+            ShowRedBagIcon(isRedBagTime);
+            if (!isRedBagTime) return;
+            TimeManager.Instance.RegisterAlarm(new Alarm(endTime * 1000L, () =>
+            {
+                isRedBagTime = false;
+                if (IsViewAlive) ShowRedBagIcon(false);
+            }));
         }
         #endregion
         public void Clear() {
