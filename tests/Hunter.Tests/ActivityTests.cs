@@ -3,6 +3,7 @@ using System.Linq;
 using Galletor.Hunter.Controller.HUD;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.View.Activity;
+using Galletor.Hunter.View.CombatUI;
 using Galletor.Hunter.View.Dialog;
 using Galletor.Hunter.View.HUD;
 using LitJson;
@@ -111,7 +112,8 @@ namespace Hunter.Tests
         public void RobbingPacketShowsDiamonds()
         {
             HUDView hud = Game.Login();
-            HUDController.Instance.ShowRedBagIcon(true); // nothing in the game shows the icon
+            Assert.True(Game.WaitFor(() => hud.RedBagButton.gameObject.activeSelf));
+            Assert.True(HUDController.Instance.isRedBagTime);
             Player.Wait(0.5f);
             Game.Click(hud.RedBagButton);
             RedPackctDialog dialog = null;
@@ -124,6 +126,22 @@ namespace Hunter.Tests
             Assert.InRange(diamond, 1, 100);
             Assert.True(Game.WaitFor(() => dialog.PackctLogGrid.transform.childCount > 0, 5));
             Assert.Equal(diamond.ToString(), dialog.PackctLogGrid.transform.GetChild(0).Find("DiamondText").GetComponent<Text>().text);
+        }
+
+        [Fact]
+        public void RankingActivityButtonOpensItsRanking()
+        {
+            HUDView hud = Game.Login();
+            Player.Wait(0.5f);
+            Game.Click(hud.Btn_Index);
+            CombatUIView combat = null;
+            Assert.True(Game.WaitFor(() => (combat = Object.FindObjectOfType<CombatUIView>()) != null && combat.RankActiviBtn.gameObject.activeSelf));
+            Player.Wait(0.5f);
+            Game.Click(combat.RankActiviBtn);
+            RankActiveDialog dialog = null;
+            Assert.True(Game.WaitFor(() => (dialog = Object.FindObjectOfType<RankActiveDialog>()) != null && dialog.RankText.text.Length > 0));
+            Assert.Equal("冲级排行", dialog.TitleText.text);
+            Assert.StartsWith("等级第一名：", dialog.RankText.text);
         }
 
         [Fact]

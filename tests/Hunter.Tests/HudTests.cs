@@ -1,11 +1,11 @@
 using System.Linq;
 using System.Reflection;
+using Galletor.Hunter.Controller.Common;
 using Galletor.Hunter.Controller.HUD;
 using Galletor.Hunter.Controller.Leaderboard;
 using Galletor.Hunter.Framework.Config;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Model.User;
-using Galletor.Hunter.Model.VO.User;
 using Galletor.Hunter.View.Attribute;
 using Galletor.Hunter.View.Dialog;
 using Galletor.Hunter.View.HUD;
@@ -23,16 +23,6 @@ namespace Hunter.Tests
 {
     public class HudTests
     {
-        /// <summary>The server's user comes back with another level (and skills).</summary>
-        static void UserComesBack(int lv, params int[] skills)
-        {
-            var vo = (UserVO)typeof(UserModel).GetField("_userVO", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UserModel.Instance);
-            var next = (UserVO)typeof(object).GetMethod("MemberwiseClone", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(vo, null);
-            next.lv = lv;
-            next.skills = skills;
-            UserModel.Instance.SetUserVO(next);
-        }
-
         /// <summary>The dialogs under the DialogLayer, hidden ones included.</summary>
         static T[] Dialogs<T>() where T : Component
         {
@@ -57,15 +47,20 @@ namespace Hunter.Tests
             Assert.True(Game.WaitFor(() => Object.FindObjectOfType<ShopView>() != null));
         }
 
-        [Fact]
-        public void GuideClickSendsUpdateGuideOnce()
+        /// <summary>A new character of that level (HUNTER_START_LEVEL), on the main screen.</summary>
+        static HUDView LoginAt(int level)
         {
-            HUDView hud = Game.Login();
-            UserComesBack(10);
-            LeaderboardController.Instance.arena_guide = true;
-            hud.SetHudBtn();
+            System.Environment.SetEnvironmentVariable("HUNTER_START_LEVEL", level.ToString());
+            try { return Game.Login(); }
+            finally { System.Environment.SetEnvironmentVariable("HUNTER_START_LEVEL", null); }
+        }
+
+        [Fact]
+        public void PendingGuideShowsUntilUpdateGuideMarksIt()
+        {
+            HUDView hud = LoginAt(10);
             GameObject highlight = hud.Btn_Leaderboard.transform.Find("AlfaImage").gameObject;
-            Assert.True(highlight.activeSelf);
+            Assert.True(Game.WaitFor(() => highlight.activeSelf));
             Player.Wait(0.5f);
             Game.Click(hud.Btn_Leaderboard);
             TipsDialog tips = null;
@@ -74,26 +69,26 @@ namespace Hunter.Tests
             Player.Wait(0.5f);
             Player.Click(Game.Path(tips.transform.Find("BackMask")));
             Assert.True(Game.WaitFor(() => !LeaderboardController.Instance.arena_guide));
-            Game.Click(hud.Btn_Leaderboard);
-            Player.Wait(0.5f);
-            Assert.Null(Object.FindObjectOfType<TipsDialog>());
+            var before = ShowIconTipsController.Instance.InitData;
+            hud = SocialTests.SignIn(UserModel.Instance.UserName);
+            Assert.True(Game.WaitFor(() => ShowIconTipsController.Instance.InitData != before));
+            Assert.False(LeaderboardController.Instance.arena_guide);
+            Assert.False(hud.Btn_Leaderboard.transform.Find("AlfaImage").gameObject.activeSelf);
         }
 
         [Fact]
-        public void LevelUpAcrossUnlockLevelShowsUnlockDialogs()
+        public void IdleFightsLevelUpAcrossUnlockLevelWithUnlockDialogsAndGift()
         {
-            HUDView hud = Game.Login();
+            HUDView hud = LoginAt(9);
+            Game.Server.SetUserField(UserModel.Instance.Uid, "skills", new Newtonsoft.Json.Linq.JArray(3001));
+            PropsView gift = null;
+            Assert.True(Game.WaitFor(() => (gift = Object.FindObjectOfType<PropsView>()) != null, 120));
+            Assert.Equal("LV.10", hud.Txt_Level.text);
+            Assert.Equal("5级礼包", gift.Name.text);
             Player.Wait(0.5f);
-            // No level gift (items 100-105) held, so no use-item prompt comes between the dialogs.
-            Assert.True(Game.WaitFor(() => PackageModel.Instance.GetItemByItemId(100) != null));
-            for (int id = 100; id < 106; id++)
-            {
-                PackageInfoVO gift = PackageModel.Instance.GetItemByItemId(id);
-                if (gift != null) PackageModel.Instance.DelPackageItem(gift, true);
-            }
-            UserComesBack(10, 3001);
-            Assert.True(Game.WaitFor(() => Dialogs<LvUpDialog>().Length > 0));
-            LvUpDialog first = Dialogs<LvUpDialog>()[0];
+            Player.Click(Game.Path(gift.transform.Find("BackMask")));
+            Assert.True(Game.WaitFor(() => Object.FindObjectOfType<LvUpDialog>() != null));
+            LvUpDialog first = Object.FindObjectOfType<LvUpDialog>();
             Assert.Equal("恭喜升到10级", first.LevelText.text);
             Assert.Equal("开启新系统：强化", first.FunctionText.text);
             Player.Wait(0.5f);
@@ -103,7 +98,6 @@ namespace Hunter.Tests
             Player.Wait(0.5f);
             Player.Click(Game.Path(second.transform.Find("BackClick")));
             Assert.True(Game.WaitFor(() => Dialogs<LvUpDialog>().Any(d => d.FunctionText.text == "学会新技能：雷霆一击")));
-            Assert.Equal("LV.10", hud.Txt_Level.text);
         }
 
         [Fact]
@@ -121,6 +115,22 @@ namespace Hunter.Tests
             Player.Wait(0.5f);
             Game.Click(tips.Buttons.transform.Find("use_btn"));
             Assert.True(Game.WaitFor(() => PackageModel.Instance.GetItemByItemId(100) == null));
+        }
+
+        [Fact]
+        public void CombatScreenAfterTheBagBringsBackTheTopButtons()
+        {
+            HUDView hud = Game.Login();
+            Player.Wait(0.5f);
+            Game.Click(hud.Btn_Package);
+            Assert.True(Game.WaitFor(() => Object.FindObjectOfType<Galletor.Hunter.View.Package.PackageView>() != null));
+            Assert.False(hud.GO_TopBtns.activeSelf);
+            Game.Click(hud.Btn_Index);
+            Assert.True(Game.WaitFor(() => Galletor.Hunter.Controller.CombatUI.CombatUIController.Instance.IsShowingCombat));
+            Assert.True(hud.GO_TopBtns.activeSelf);
+            Player.Wait(0.5f);
+            Game.Click(hud.Btn_Email);
+            Assert.True(Game.WaitFor(() => Object.FindObjectOfType<MailView>() != null));
         }
 
         [Fact]

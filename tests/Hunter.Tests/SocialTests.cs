@@ -53,7 +53,7 @@ namespace Hunter.Tests
         }
 
         /// <summary>The named player signs in through the login view and reaches the main screen.</summary>
-        static HUDView SignIn(string name)
+        internal static HUDView SignIn(string name)
         {
             Game.Start();
             LoginView login = null;
@@ -103,10 +103,21 @@ namespace Hunter.Tests
             Player.Wait(0.3f);
         }
 
+        /// <summary>Opens the arena and taps away the arena guide's tip, which a new character sees there.</summary>
+        static LeaderboardView Arena(HUDView hud)
+        {
+            var view = Open<LeaderboardView>(hud.Btn_Leaderboard);
+            TipsDialog tip = null;
+            Assert.True(Game.WaitFor(() => (tip = Object.FindObjectOfType<TipsDialog>()) != null));
+            Player.Click(Game.Path(tip.transform.Find("BackMask")));
+            Player.Wait(0.3f);
+            return view;
+        }
+
         static LeaderboardView OpenArena(object fields)
         {
             Other();
-            var view = Open<LeaderboardView>(SignIn(Other(fields)).Btn_Leaderboard);
+            var view = Arena(SignIn(Other(fields)));
             Assert.True(Game.WaitFor(() => view.Txt_Time.text.Length > 0));
             return view;
         }
@@ -115,7 +126,7 @@ namespace Hunter.Tests
         public void ArenaChallengeTabShowsServerOpponents()
         {
             string a = Other(), b = Other(new { lv = 20 }), me = Other(new { lv = 10 });
-            var view = Open<LeaderboardView>(SignIn(me).Btn_Leaderboard);
+            var view = Arena(SignIn(me));
             Assert.True(Game.WaitFor(() => view.Txt_Time.text.Length > 0));
             Assert.Contains("10/10", view.Txt_Time.text);
             Assert.Equal("X0", view.Txt_Outbreak.text);
@@ -136,7 +147,7 @@ namespace Hunter.Tests
         public void ArenaChallengeSendsBattleAndRefetchesOpponents()
         {
             string b = Other(), me = Other(new { lv = 10, attack = 1000 });
-            var view = Open<LeaderboardView>(SignIn(me).Btn_Leaderboard);
+            var view = Arena(SignIn(me));
             Assert.True(Game.WaitFor(() => view.Txt_Time.text.Length > 0));
             var rowB = Rows<ChallengeItem>(view.Tf_ItemList).Single(r => r.Txt_Name.text == b);
             int rankB = Rank(rowB.Txt_Rank.text);
@@ -155,7 +166,7 @@ namespace Hunter.Tests
             Game.StopIdleFights();
             GameObject dot = hud.Btn_Leaderboard.transform.Find("HUD_LeaderBoardBtn/Tips").gameObject;
             Assert.True(Game.WaitFor(() => dot.activeSelf));
-            var view = Open<LeaderboardView>(hud.Btn_Leaderboard);
+            var view = Arena(hud);
             Assert.True(Game.WaitFor(() => view.Txt_Time.text.Length > 0));
             var rowB = Rows<ChallengeItem>(view.Tf_ItemList).Single(r => r.Txt_Name.text == b);
             ClickIn(rowB, rowB.Btn_Challenge);
