@@ -205,9 +205,11 @@ namespace GameServer
             return GameReply(new JObject { ["packageChange"] = change });
         }
 
-        /// <summary>Buys num of an item at its buy_price in diamonds into the bag.</summary>
+        /// <summary>Buys num of an item at its buy_price in diamonds into the bag; with an id, one of that good of the shop.</summary>
         JObject Act_Mall_doBuyItem(Dictionary<string, string> form, Account account)
         {
+            if (Field(form, "id") != "")
+                return MallBuy(Field(form, "id"), account);
             int itemId, num;
             int.TryParse(Field(form, "itemId"), out itemId);
             int.TryParse(Field(form, "num"), out num);

@@ -309,8 +309,7 @@ namespace GameServer
 
         JObject Act_ExcShop_main(Dictionary<string, string> form, Account account)
         {
-            JToken bought;
-            account.State.TryGetValue("excShop", out bought);
+            JObject bought = Daily(account, "excShop");
             var rows = Table("exc_shop");
             return GameReply(new JObject
             {

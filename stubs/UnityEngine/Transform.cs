@@ -49,7 +49,7 @@ namespace UnityEngine
             if ((object)p == mParent || p != null && p.IsChildOf(this)) return;
             Vector3 pos = position, scale = lossyScale; Quaternion rot = rotation;
             bool was = gameObject.activeInHierarchy;
-            if (mParent != null) mParent.mKids.Remove(this); else World.roots.Remove(gameObject);
+            if ((object)mParent != null) mParent.mKids.Remove(this); else World.roots.Remove(gameObject);
             mParent = p;
             if (p != null) p.mKids.Add(this); else if (!gameObject.asset) World.roots.Add(gameObject);
             if (worldPositionStays)
