@@ -12,7 +12,7 @@ namespace GameServer
         /// <summary>Best damage per player name on each tower floor, for every account of the run.</summary>
         readonly Dictionary<int, Dictionary<string, int>> towerDamage = new Dictionary<int, Dictionary<string, int>>();
 
-        /// <summary>A new character's level, VIP level, gold or diamonds from a setting (so a run can reach the adventure screen or found a guild), else the default.</summary>
+        /// <summary>A new character's level, VIP level, gold, diamonds or guild contribution from a setting (so a run can reach the adventure screen, found a guild or spend in its shop), else the default.</summary>
         static int StartSetting(string name, int value) => int.TryParse(Environment.GetEnvironmentVariable(name), out int set) && set > 0 ? set : value;
 
         int CurTower(Account account) => (int?)account.State.GetValueOrDefault("tower") ?? 1;

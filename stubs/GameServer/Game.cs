@@ -124,7 +124,7 @@ namespace GameServer
                 ["hp"] = s[0], ["mp"] = s[1], ["attack"] = s[2], ["armor"] = s[3], ["hit"] = s[4], ["dodge"] = s[5], ["crit"] = s[6], ["uncrit"] = s[7],
                 ["skills"] = new JArray(), ["spoints"] = 0.0, ["spoints_ct"] = 0, ["gold"] = StartSetting("HUNTER_START_GOLD", 1000), ["viplv"] = StartSetting("HUNTER_START_VIPLV", 0), ["diamond"] = StartSetting("HUNTER_START_DIAMOND", 100),
                 ["likewise"] = 0, ["mount"] = 0, ["eternal"] = 0, ["regct"] = regct, ["credit"] = 0, ["smelting"] = 0,
-                ["sociatyId"] = 0, ["sociatyName"] = "", ["contribution"] = 0, ["totalContribution"] = 0, ["sign"] = 0, ["sex"] = career,
+                ["sociatyId"] = 0, ["sociatyName"] = "", ["contribution"] = StartSetting("HUNTER_START_CONTRIBUTION", 0), ["totalContribution"] = 0, ["sign"] = 0, ["sex"] = career,
                 ["teamId"] = 0, ["mailNum"] = StartMails.Length, ["currStage"] = 0, ["newHand"] = 0, ["vipPoint"] = 0, ["joinTime"] = Now,
                 ["continueDays"] = 1, ["currTitle"] = 0
             });
