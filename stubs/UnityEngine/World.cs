@@ -39,16 +39,29 @@ namespace UnityEngine
             return t;
         }
 
+        /// <summary>The first active object at the path below t, trying each of same-named siblings (a hidden dialog under a shown one).</summary>
+        static Transform ActiveChild(Transform t, string[] parts, int i)
+        {
+            if (i == parts.Length) return t.gameObject.activeInHierarchy ? t : null;
+            if (parts[i].Length == 0) return ActiveChild(t, parts, i + 1);
+            foreach (var k in t.mKids.Where(k => k.name == parts[i]).ToArray())
+            {
+                var found = ActiveChild(k, parts, i + 1);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
         /// <summary>GameObject.Find: a path from a root object (or from any object), active objects only.</summary>
         internal static GameObject FindPath(string path)
         {
             bool rootOnly = path.StartsWith("/");
-            var parts = path.Trim('/').Split(new[] { '/' }, 2);
+            var parts = path.Trim('/').Split('/');
             var starts = roots.Where(r => r.name == parts[0]).Concat(rootOnly ? Enumerable.Empty<GameObject>() : AllObjects().Where(g => g.name == parts[0]));
             foreach (var s in starts)
             {
-                var t = parts.Length > 1 ? Child(s.transform, parts[1]) : s.transform;
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                var t = ActiveChild(s.transform, parts, 1);
+                if (t != null) return t.gameObject;
             }
             return null;
         }
