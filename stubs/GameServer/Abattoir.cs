@@ -189,9 +189,20 @@ namespace GameServer
             else
                 theirs = Challengers(team);
             int ours = team.Members.Sum(a => Power(a.User)), their = theirs.Sum(Power);
+            var fighters = other == null ? team.Members.ToList() : team.Members.Concat(other.Members).ToList();
+            var before = fighters.ToDictionary(a => a, Rank);
             Result(team, theirs.Select(u => Unit(u, 2)), ours >= their);
             if (other != null)
                 Result(other, team.Members.Select(a => Unit(a.User, 2)), their > ours);
+            // Ranks are taken once every fighter's score has changed.
+            foreach (Account a in fighters)
+            {
+                a.State["abattoirResult"]["rank"] = Rank(a);
+                a.State["abattoirResult"]["rankChange"] = before[a] - Rank(a);
+            }
+            // The members' rows (and the player's own row in the ranking) show the new scores and ranks.
+            foreach (AbattoirTeam t in new[] { team, other }.Where(t => t != null))
+                TeamChanged(t, null);
         }
 
         /// <summary>A challenger team (data/abattoir_opponent.json) for a team no other team meets: the last row whose score the team's mean score reaches.</summary>
@@ -207,9 +218,9 @@ namespace GameServer
             var units = new JArray(team.Members.Select(a => Unit(a.User, 1)).Concat(enemies));
             foreach (Account a in team.Members)
             {
-                int rank = Rank(a), score = Score(a), change = win ? AbattoirWin : -Math.Min(score, AbattoirLoss);
+                int score = Score(a), change = win ? AbattoirWin : -Math.Min(score, AbattoirLoss);
                 a.State["abattoirScore"] = score + change;
-                a.State["abattoirResult"] = new JObject { ["isWin"] = win, ["rank"] = Rank(a), ["rankChange"] = rank - Rank(a), ["point"] = score + change, ["pointChange"] = change };
+                a.State["abattoirResult"] = new JObject { ["isWin"] = win, ["point"] = score + change, ["pointChange"] = change };
                 Push((string)a.User["uid"], new JObject { ["type"] = "abattoirFight", ["units"] = units });
             }
         }

@@ -108,13 +108,14 @@ namespace GameServer
             }
             s["times"] = (int)s["times"] - 1;
             s["score"] = (int)s["score"] + (win ? 10 : 2);
+            account.User["credit"] = Int(account.User, "credit") + (win ? 10 : 2);
             s["cdEnd"] = Now + ArenaCd;
             var units = new JArray(new[] { account, enemy }.Select((a, i) => new JObject
             {
                 ["camp"] = i + 1, ["hp"] = a.User["hp"], ["mhp"] = a.User["hp"], ["mp"] = a.User["mp"], ["name"] = a.User["name"], ["type"] = "player",
                 ["pid"] = "p_" + a.User["uid"], ["lv"] = a.User["lv"], ["viplv"] = a.User["viplv"], ["sex"] = a.User["sex"], ["sociatyName"] = a.User["sociatyName"]
             }));
-            return GameReply(new JObject { ["fightResult"] = new JObject { ["win"] = win ? 1 : 0, ["playerList"] = units, ["rounds"] = new JArray() } });
+            return GameReply(new JObject { ["fightResult"] = new JObject { ["win"] = win ? 1 : 0, ["playerList"] = units, ["rounds"] = new JArray() }, ["user"] = account.User.DeepClone() });
         }
 
         JObject Act_Arena_buyCd(Dictionary<string, string> form, Account account)

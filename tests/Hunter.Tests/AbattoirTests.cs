@@ -117,6 +117,33 @@ namespace Hunter.Tests
             Assert.Equal(0, AbattoirModel.Instance.currentScore);
         }
 
+        /// <summary>A teammate who was level with the player before the fight ends above: the player's result rank counts them.</summary>
+        [Fact]
+        public void ATeamResultRanksEachMemberByTheNewScores()
+        {
+            string strong = GuildApplyTests.Other();
+            Game.Server.SetUser(strong, JObject.FromObject(new { attack = 100000 }));
+            GuildApplyTests.Act(strong, "Abattoir.create", new Dictionary<string, string> { ["fightVal"] = "0", ["passwd"] = "" });
+            GuildApplyTests.Act(strong, "Abattoir.startMatch");
+            for (int i = 0; i < 100 && (int)GuildApplyTests.Act(strong, "Abattoir.fightOver")["code"] != 0; i++)
+                System.Threading.Thread.Sleep(100);
+            GuildApplyTests.Act(strong, "Abattoir.quit");
+            AbattoirView view = CreateTeam();
+            GuildApplyTests.Act(strong, "Abattoir.join", new Dictionary<string, string> { ["teamId"] = AbattoirModel.Instance.AbattoirVO.teamId.ToString(), ["passwd"] = "" });
+            Assert.True(Game.WaitFor(() => AbattoirModel.Instance.AbattoirVO.memberList.Length == 2));
+            Player.Wait(0.5f);
+            Game.Click(view.Btn_StartBattle);
+            AbattoirEndDialog end = null;
+            for (int i = 0; i < 100 && (end = Object.FindObjectOfType<AbattoirEndDialog>()) == null; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                Player.Wait(0.1f);
+            }
+            Assert.Equal("胜利", end.Title.text);
+            var rows = GuildApplyTests.Act(strong, "Abattoir.getRankList", new Dictionary<string, string> { ["start"] = "1", ["end"] = "100000" })["data"]["list"];
+            Assert.Equal("排名：" + rows.First(r => (string)r["name"] == Singleton<UserModel>.Instance.UserName)["rank"], end.RankText.text);
+        }
+
         [Fact]
         public void RankingShowsTopRowsAndYours()
         {

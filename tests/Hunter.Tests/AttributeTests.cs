@@ -1,5 +1,6 @@
 // Issues 12 and 13: attributes, equipment, artifacts, the god head and the skills screen, played through the HUD.
 using System.Linq;
+using Galletor.Hunter;
 using Galletor.Hunter.Controller.Attribute;
 using Galletor.Hunter.Controller.Martial;
 using Galletor.Hunter.Framework;
@@ -195,6 +196,7 @@ namespace Hunter.Tests
             Player.Wait(0.5f);
             Game.Click(view.Btn_Close);
             Assert.True(Game.WaitFor(() => view.IsDisposed && social.gameObject.activeSelf && hud.Btn_Attribut.gameObject.activeInHierarchy));
+            Assert.True(Game.WaitFor(() => Object.FindObjectOfType<UI3DCamera>().GetComponentsInChildren<RoleParent>().Length == 0));
             Assert.NotEqual(GameStatusMode.ShowOtherUser, MpassportController.Instance().CurGameStatusMode);
         }
 

@@ -151,9 +151,10 @@ namespace Hunter.Tests
             var view = Arena(SignIn(me));
             Assert.True(Game.WaitFor(() => view.Txt_Time.text.Length > 0));
             var rowB = Rows<ChallengeItem>(view.Tf_ItemList).Single(r => r.Txt_Name.text == b);
-            int rankB = Rank(rowB.Txt_Rank.text);
+            int rankB = Rank(rowB.Txt_Rank.text), credit = UserModel.Instance.Credit;
             ClickIn(rowB, rowB.Btn_Challenge);
             Assert.True(Game.WaitFor(() => view.Txt_Time.text.Contains("9/10")));
+            Assert.Equal(credit + 10, UserModel.Instance.Credit);
             Assert.Equal(rankB, Rank(view.Txt_Rank.text));
             Player.Wait(0.1f);
             Assert.Contains("color=red", view.Txt_CD.text);

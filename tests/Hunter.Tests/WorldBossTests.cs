@@ -125,6 +125,7 @@ namespace Hunter.Tests
             Game.Click(quiz.Btn_Answers.First(b => b.GetComponentInChildren<Text>().text == "四个"));
             Assert.True(Game.WaitFor(() => quiz.Txt_Result.text == "回答正确，积分+10"));
             Assert.Equal("答题进行中，得分：10", quiz.Txt_State.text);
+            Assert.True(Game.WaitFor(() => quiz.Txt_List.Any(t => t.text.EndsWith(". " + UserModel.Instance.UserName + "  10"))));
         }
 
         [Fact]

@@ -84,6 +84,8 @@ namespace Galletor.Hunter.Model.Leaderboard
             HTTP.JsonAct(UrlConfig.ARENA_BATTLE, form, ret =>
             {
                 if (ret.IsError) return;
+                // The battle earned 声望 (credit).
+                UserModel.Instance.SetUserVO(ret.data["user"].GetType<UserVO>());
                 // The battle moved ranks and used a try: the opponents are fetched again.
                 IsChallengeDirty = true;
                 RequestChallengeList(null);

@@ -84,6 +84,12 @@ namespace Galletor.Hunter.View.Adventure
             // a reopened screen shows the one already asked.
             if (_phase == 2 && _model.Questioning.CurQuestion != null)
                 showQuestion();
+            requestMain();
+        }
+
+        /// <summary>Fetches the sign-up, the rank list and the player's score and rank, and shows them.</summary>
+        private void requestMain()
+        {
             HTTP.JsonAct(UrlConfig.QUESTIONS_MAIN, null, ret =>
             {
                 if (ret.IsError)
@@ -184,6 +190,7 @@ namespace Galletor.Hunter.View.Adventure
                 _model.Questioning.Score = _model.QuestionsVO.score = (int)ret.data["score"];
                 Txt_Result.text = (bool)ret.data["right"] ? "回答正确，积分+" + addScore : "回答错误";
                 show();
+                requestMain();
             }, false, true);
         }
     }

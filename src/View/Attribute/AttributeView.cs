@@ -74,6 +74,14 @@ namespace Galletor.Hunter.View.Attribute
 			base.Close ();
 		}
 
+		protected override void OnHide ()
+		{
+			base.OnHide ();
+			var camera = FindObjectOfType<UI3DCamera> ();
+			if (camera != null)
+				camera.HideRole (this);
+		}
+
 		public void UpdateGodHead ()
 		{
 			_info.godHoodInfo = GodHeadController.Instance.GodHead;
