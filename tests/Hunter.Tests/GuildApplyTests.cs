@@ -53,7 +53,7 @@ namespace Hunter.Tests
         /// <summary>Another player founds a guild; returns its name.</summary>
         static string FoundGuild()
         {
-            string founder = Other(), guild = "G" + others; // a guild name has at most 7 characters
+            string founder = Other(), guild = "A" + others; // a guild name has at most 7 characters
             Assert.Equal(0, (int)Act(founder, "Sociaty.create", new Dictionary<string, string> { ["name"] = guild })["code"]);
             return guild;
         }
