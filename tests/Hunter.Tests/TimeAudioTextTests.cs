@@ -73,6 +73,11 @@ namespace Hunter.Tests
             audio.PlayBGM(second);
             Player.Wait(0.5f);
             Assert.Equal(1f, audio.BGMVolume, 3);
+            audio.PlayBGM(first);
+            Player.Wait(125 / 30f);
+            audio.PlayBGM(second);
+            Player.Wait(300 / 30f);
+            Assert.Equal(1f, audio.BGMVolume, 3);
         }
 
         [Fact]

@@ -119,8 +119,9 @@ namespace Galletor.Hunter.Framework.Audio
 
             mBGMSource.loop = true;
             // Step per frame is the current volume divided by the frame count. For example, volume
-            // 1 over 200 frames gives 0.005 per frame.
-            VolumeOneUp = BGMVolume / FadeTime;
+            // 1 over 200 frames gives 0.005 per frame. A fade-in still running keeps its step and
+            // sets the fade-out's step when it ends, so both reach the full volume.
+            if (!Fadein) VolumeOneUp = BGMVolume / FadeTime;
             // When a clip is already loaded, it fades out first and Update swaps in the new clip;
             // otherwise the new clip starts at once.
             if (mBGMSource.clip != null)
@@ -242,6 +243,7 @@ namespace Galletor.Hunter.Framework.Audio
                 {
                     Fadein = false;
                     FadeTime = 100;
+                    VolumeOneUp = BGMVolume / FadeTime;
                 }
             }
             else if (Fadeout)
