@@ -53,6 +53,9 @@ namespace Hunter.Tests
             Assert.False(wolf.Properties.IsAlive);
             Assert.True(Game.WaitFor(() => wolf.Effect.Fade >= 1f, 3));
             Assert.True(combat.CanCombatSpecial);
+            UnityEngine.GameObject model = me.Model.Root, wolfModel = wolf.Model.Root;
+            M6Main.Instance.StartCoroutine(combat.GiveVipSenceData(JsonConvert.DeserializeObject<CombatLog>(Log.Replace("\"man\"", "\"woman\"")), null));
+            Assert.True(Game.WaitFor(() => model == null && wolfModel == null && me.Model.Root != null));
         }
 
         [Fact]

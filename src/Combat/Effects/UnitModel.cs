@@ -36,6 +36,8 @@ namespace Galletor.Hunter.Combat.Effects {
 			}
 			var modelObj = (GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity);
 			modelObj.name = "Model";
+			// A reused unit that loads another model drops the one it showed.
+			if (Root != null) Destroy(Root);
 			Root = modelObj;
 			// Receivers run synchronously here. UnitEffect sets _Alpha to 1, and the half alpha
 			// below then overwrites it.
@@ -76,8 +78,16 @@ namespace Galletor.Hunter.Combat.Effects {
 			var prefab = Resources.Load<GameObject>(path);
 			var modelObj = (GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity);
 			modelObj.name = "Model";
+			if (Root != null) Destroy(Root);
 			Root = modelObj;
 			SendMessage("OnUnitModelLoaded", SendMessageOptions.DontRequireReceiver);
+		}
+
+		/// <summary>
+		/// The model is not a child of the unit, so it goes when the unit leaves the field.
+		/// </summary>
+		protected void OnDestroy() {
+			if (Root != null) Destroy(Root);
 		}
 	}
 }
