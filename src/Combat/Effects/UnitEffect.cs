@@ -66,6 +66,8 @@ namespace Galletor.Hunter.Combat.Effects {
 		protected void OnUnitModelLoaded() {
 			var model = mUnit.Model.Root.transform;
 			var renderers = model.GetComponentsInChildren<SkinnedMeshRenderer>();
+			// A reloaded model replaces the materials of the one before.
+			mMainMaterials.Clear();
 			foreach (var meshRenderer in renderers) {
 				// Renderer.materials returns per-renderer instances, so these floats affect only
 				// this unit.
