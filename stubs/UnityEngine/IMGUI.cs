@@ -56,7 +56,6 @@ namespace UnityEngine
             return clientRect;
         }
         public static void DragWindow(Rect position) { }
-        public static void EndScrollView() { }
     }
 
     public static class GUILayout
@@ -72,5 +71,6 @@ namespace UnityEngine
         public static void BeginVertical(params GUILayoutOption[] options) { }
         public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
+        public static void EndScrollView() { }
     }
 }

@@ -106,7 +106,7 @@ namespace Galletor.Hunter.Framework.Log
             // The 4 and 25 leave room for the border and the button row.
             scrollPosition = GUILayout.BeginScrollView(scrollPosition, GUILayout.Width(windowRect.width - 4), GUILayout.Height(windowRect.height - 25));
             GUILayout.Label(logContent, guiStyle);
-            GUI.EndScrollView();
+            GUILayout.EndScrollView();
             GUILayout.EndVertical();
             // The oversized rect lets the whole window be dragged.
             GUI.DragWindow(new Rect(0, 0, 10000, 10000));
