@@ -97,8 +97,9 @@ namespace Galletor.Hunter.Framework
                     mCurrentController.Unbind(this);
                 }
                 mCurrentController = value;
-                // Before Start has run, binding is left to Start so the view is bound only once.
-                if (mIsStarted)
+                // Before Start has run, binding is left to Start so the view is bound only once. A
+                // null controller leaves the view unbound.
+                if (mIsStarted && mCurrentController != null)
                 {
                     mCurrentController.Bind(this);
                 }
