@@ -43,7 +43,8 @@ namespace Galletor.Hunter.Framework.Manager
 
         public static string GetStreamingAssetPath(bool isDynamic, bool isLocalized, bool isPlatform, string relativePath)
         {
-            var filePath = "jar://";
+            // On Android the folder is already a "jar:file://" URL; elsewhere it is a plain path.
+            var filePath = Application.streamingAssetsPath.Contains("://") ? string.Empty : "file://";
             // ".patch" is appended only when missing, so passing it in is harmless.
             if (!relativePath.EndsWith(".patch")) relativePath += ".patch";
             return filePath + Application.streamingAssetsPath + "/" + GetPath(isDynamic, isLocalized, isPlatform, relativePath);
