@@ -11,6 +11,7 @@ namespace Galletor.Hunter.Util
             if (node == null)
             {
                 Debug.LogError("GetChildrenByName null GameObject" + go.name + " path:" + path);
+                return null;
             }
             return node.gameObject;
         }
