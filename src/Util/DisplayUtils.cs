@@ -29,6 +29,8 @@ namespace Galletor.Hunter.Util
                 MLogger.LogError("创建字符找不到预设: " + prefabPath);
                 return result;
             }
+            // The prefab overload makes its own "Num" object, so this one is not kept.
+            Object.Destroy(numberEmptyPrefab);
             return CreateStrGameObj(numberPrefab, value);
         }
 
