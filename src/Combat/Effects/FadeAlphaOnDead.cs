@@ -31,7 +31,7 @@ namespace Galletor.Hunter.Combat.Effects {
 		}
 
 		private IEnumerator play() {
-			yield return new WaitForSeconds(1.0f);
+			yield return new WaitForSeconds(Delay);
 			var beginTime = Time.time;
 			while (true) {
 				// A zero Duration exits at once and leaves Fade unchanged, avoiding a division by
