@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using Galletor.Hunter.Combat.Data;
 using Galletor.Hunter.Combat.Entities;
@@ -23,14 +24,18 @@ namespace Galletor.Hunter.Combat.ActionPlayers
             yield return StartCoroutine(buffPlayer.PlayAdd(action));
             
             // Subscribed only after PlayAdd finishes, so a removal during the add animation starts
-            // no remove animation. The match is by reference to this buff instance.
-            from.Buffs.Changed += (sender, args) =>
+            // no remove animation. The match is by reference to this buff instance, and the
+            // handler unsubscribes itself once its buff is removed.
+            EventHandler<CollectionChangeEventArgs> handler = null;
+            handler = (sender, args) =>
             {
                 if (args.Method == CollectionChangeMethod.Remove && (UnitBuff) args.Item == buff)
                 {
+                    from.Buffs.Changed -= handler;
                     StartCoroutine(buffPlayer.PlayRemove(action));
                 }
             };
+            from.Buffs.Changed += handler;
         }
     }
 }
