@@ -87,6 +87,10 @@ namespace Hunter.Tests
             Click(view, "Tabs/mount");
             var artifact = Open<ArtifactView>(view.Btn_Advance);
             artifact.Toggle_AutoBuy.isOn = true;
+            Game.Click(artifact.Btn_AutoAdvance);
+            Click(artifact, "Btn_Return");
+            artifact = Open<ArtifactView>(view.Btn_Advance);
+            Assert.True(artifact.Btn_AutoAdvance.gameObject.activeSelf); // returning ended the auto advance
             for (int i = 0; i < 60 && Object.FindObjectOfType<ArtifactAdvanceDialog>() == null; i++)
                 Click(artifact, "Btn_Advance");
             var dialog = Object.FindObjectOfType<ArtifactAdvanceDialog>();

@@ -49,6 +49,7 @@ namespace Galletor.Hunter.Controller.Attribute
 
         private void OnReturnClick()
         {
+            IsAutoAdvance = false;
             AttributeController.Instance.Show(_type);
         }
 
