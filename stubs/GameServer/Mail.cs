@@ -35,6 +35,13 @@ namespace GameServer
             return list;
         }
 
+        /// <summary>Sets a field of the mail with that title of the user with that uid (test set-up: send times).</summary>
+        public void SetMailField(string uid, string title, string key, JToken value)
+        {
+            lock (gate)
+                Mails(accountsByPuid.Values.First(a => (string)a.User?["uid"] == uid)).Cast<JObject>().First(m => (string)m["title"] == title)[key] = value;
+        }
+
         JObject Act_Mail_main(Dictionary<string, string> form, Account account)
         {
             if (account?.User == null)

@@ -185,7 +185,13 @@ namespace Hunter.Tests
         [Fact]
         public void TakingAttachmentRemovesMailAndFillsBag()
         {
-            MailView mail = OpenMail(Game.Login());
+            HUDView hud = Game.Login();
+            long day = new System.DateTimeOffset(new System.DateTime(2026, 3, 5, 12, 0, 0, System.DateTimeKind.Local)).ToUnixTimeSeconds();
+            Game.Server.SetMailField(UserModel.Instance.Uid, "开服补偿", "ct", day);
+            Game.Server.SetMailField(UserModel.Instance.Uid, "欢迎来到游戏", "ct", day - 7200);
+            Game.Server.SetMailField(UserModel.Instance.Uid, "新手奖励", "ct", day - 28 * 86400); // the 5th of the month before
+            MailView mail = OpenMail(hud);
+            Assert.Equal(new[] { "开服补偿", "欢迎来到游戏", "新手奖励" }, Rows().Select(r => r.TitleText.text));
             Assert.Equal("3/20", mail.MailNum.text);
             int stones = PackageModel.Instance.GetItemNumById(30001);
             Take("新手奖励");

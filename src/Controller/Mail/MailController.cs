@@ -40,16 +40,15 @@ namespace Galletor.Hunter.Controller.Mail {
 
 		void SortMail ()
 		{
-			// Mail from the same day of month sorts by type with the higher type first; everything
-			// else sorts newest first by ct. Equal items never return 0.
+			// Mail from the same day sorts by type with the higher type first; everything else
+			// sorts newest first by ct. Mails with the same ct and type compare equal.
 			MailList.Sort ((vo, MailVO) => {
 				// ct is taken as seconds since 1970, counted from the local time of the epoch.
 				DateTime dt = TimeZone.CurrentTimeZone.ToLocalTime (new DateTime (1970, 1, 1));
 				DateTime VOdate = dt.AddSeconds ((double)vo.ct);
 				DateTime MailVOdate = dt.AddSeconds ((double)MailVO.ct);
-				// Only the day of month is compared, so the 5th of two different months counts as
-				// the same day.
-				if (VOdate.Day == MailVOdate.Day) {
+				// The whole date is compared, so the 5th of two different months are different days.
+				if (VOdate.Date == MailVOdate.Date) {
 					if (vo.type > MailVO.type) {
 						return -1;
 					} else if (vo.type < MailVO.type) {
@@ -58,8 +57,10 @@ namespace Galletor.Hunter.Controller.Mail {
 				}
                 if (vo.ct > MailVO.ct) {
 					return -1;
-				} else {
+				} else if (vo.ct < MailVO.ct) {
 					return 1;
+				} else {
+					return 0;
 				}
 			});
 
