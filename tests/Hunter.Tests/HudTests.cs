@@ -151,7 +151,10 @@ namespace Hunter.Tests
         [Fact]
         public void RedDotRegistersWithItsButtonAndFollowsItsRule()
         {
-            HUDView hud = Game.Login();
+            System.Environment.SetEnvironmentVariable("HUNTER_START_LEVEL", "10");
+            HUDView hud;
+            try { hud = Game.Login(); }
+            finally { System.Environment.SetEnvironmentVariable("HUNTER_START_LEVEL", null); }
             Player.Wait(0.5f);
             Assert.True(Tips(hud, "EmailBtn", "HUD_EmailBtn"));
             HUDController.Instance.Clear();
@@ -159,6 +162,8 @@ namespace Hunter.Tests
             HUDController.Instance.Show();
             Player.Wait(0.5f);
             Assert.False(Tips(HUDController.Instance.View, "EmailBtn", "HUD_EmailBtn"));
+            // the arena's rule reads the start-of-game data: battles left and no cooldown
+            Assert.True(HUDController.Instance.View.transform.Find("Bottom/LeaderboardBtn/HUD_LeaderBoardBtn/Tips").gameObject.activeSelf);
         }
 
         static MailDetail[] Rows()

@@ -373,12 +373,12 @@ namespace Galletor.Hunter.Controller.Common
                 _tipIcons.Add(tipIcon, name);
             }
 
-            // The rule is called with null here; with no rule under the name the marker is left as
-            // it is until RegisterValidate or CallNotice sets it.
+            // The rule is called with InitData here; with no rule under the name the marker is left
+            // as it is until RegisterValidate or CallNotice sets it.
             Func<JsonData, bool> validate = null;
             _showValidates.TryGetValue(name, out validate);
             if (validate != null)
-                tipIcon.Notice(validate(null));
+                tipIcon.Notice(validate(InitData));
         }
         public void UnRegisterNotice(ShowTipsIconItem tipIcon)
         {
