@@ -72,7 +72,8 @@ namespace Galletor.Hunter.Controller.Martial
         public void HideNewIcon()
         {
             showIcon = false;
-            _NewIcon.gameObject.SetActive(false);
+            if (_NewIcon != null)
+                _NewIcon.gameObject.SetActive(false);
         }
 
         /// <summary>
@@ -118,7 +119,7 @@ namespace Galletor.Hunter.Controller.Martial
             }else
             {
                 _NewIcon.DOFade(1.0f, 0.0f);
-                _NewIcon.transform.GetChild(0).GetComponent<Text>().DOFade(0.0f, 0.0f);
+                _NewIcon.transform.GetChild(0).GetComponent<Text>().DOFade(1.0f, 0.0f);
             }
         }
 
@@ -165,6 +166,7 @@ namespace Galletor.Hunter.Controller.Martial
                     transform.FindChild("Level").gameObject.SetActive(false);
                 }else
                 {
+                    transform.FindChild("Image").GetComponent<Image>().material = null;
                     CheckNewIcon();
                 }
                 
@@ -226,12 +228,14 @@ namespace Galletor.Hunter.Controller.Martial
             }
 
             // Greying applies both to locked skills and to state 3 slots, even when the skill is
-            // unlocked.
+            // unlocked. Otherwise the default material is restored, as a reused slot may be grey.
             if (SkillInfo.unlock > UserModel.Instance.Level || ItemState == 3)
             {
                 Material pressMat = Resources.Load<Material>("Materials/Grey Material");
                 GetComponent<Image>().material = pressMat;
             }
+            else
+                GetComponent<Image>().material = null;
         }
         /// <summary>
         /// Any effect still playing from MartialController is removed before the click is handled.
