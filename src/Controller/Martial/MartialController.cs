@@ -149,7 +149,7 @@ namespace Galletor.Hunter.Controller.Martial
             if(ctTime < 0)
             {
                 int recoveredNum = Math.Abs(ctTime) / skill_point_recover_time;
-                if (skill_point + recoveredNum > skill_max_points)
+                if (skill_point + recoveredNum >= skill_max_points)
                 {
                     skill_point = skill_max_points;
                     skill_point_ct = 0;
