@@ -202,6 +202,10 @@ namespace Galletor.Hunter.Controller.Forge {
 				currentBtn.transform.FindChild("Choose").gameObject.SetActive(true);
 			}
 			var advanceWeapon = Singleton<StaticHttpData>.Instance.GetAdvance(ChooseEquip.itemId);
+			if(advanceWeapon == null || advanceWeapon.next_id == 0) {
+				AdvanceNoMaxView();
+				return;
+			}
 			RemoveAllChild(View.ButtomPanel);
 			var go = CreateUi("GUI/Forge/ShowEquip", View.ButtomPanel);
 			go.GetComponent<ShowEquipView>().SetAdvanceInfo(ChooseEquip);
