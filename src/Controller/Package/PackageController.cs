@@ -266,8 +266,10 @@ namespace Galletor.Hunter.Controller.Package
 
 				View.text.text = _sortList.Count + "/" + PackageInfo.slot;
 
-				// The countdown moves to the new first locked cell, at unlockNum % 30.
-				View.Grid.transform.GetChild (unlockNum % 30).GetChild (0).GetComponent<PackageItem> ().SetCountdownTime (this.PackageInfo.nextOpenTime);
+				// The countdown moves to the new first locked cell, at unlockNum % 30; at 0 that cell
+				// starts the next page (or none is left at 240), whose build places it.
+				if (unlockNum % 30 != 0)
+						View.Grid.transform.GetChild (unlockNum % 30).GetChild (0).GetComponent<PackageItem> ().SetCountdownTime (this.PackageInfo.nextOpenTime);
 
 		}
 		
