@@ -84,9 +84,12 @@ namespace Galletor.Hunter.Controller
                 });
             }
 
-            // Passing true also reaches buttons on inactive children.
+            // Passing true also reaches buttons on inactive children. The root's own buttons, which
+            // this also returns, have theirs from the loop above.
             foreach (Button item in View.GetComponentsInChildren<Button>(true))
             {
+                if (item.gameObject == View.gameObject)
+                    continue;
                 item.onClick.AddListener(() =>
                 {
                     AudioManager.Instance.PlayClick();
