@@ -201,6 +201,7 @@ namespace Galletor.Hunter.Controller.Spp {
                     mSppModel.getIndex(doIndex);
                 }
             }else{
+                mRetryTimes = 0;
                 // The version is read from the raw data before the same response is parsed into
                 // SppIndex.
                 UpgradeModel.Instance.lastVersion = result.data["version"].GetType<string>();
