@@ -169,11 +169,11 @@ namespace Galletor.Hunter.Controller.Login {
 					this.View.LastLoginServer.transform.FindChild ("LastServerState").GetComponent<Text> ().color = Color.grey;
 					break;
 				}
-				// A listener is added each time the list opens and nothing here removes it, so
-				// repeated opens stack up ChangeServer calls on this button.
-				this.View.LastLoginServer.onClick.AddListener (() => {
+				// Set each time the list opens, replacing the handler of the last open, so one click
+				// makes one ChangeServer call.
+				EventTriggerListener.Get (this.View.LastLoginServer.gameObject).onClick = (go1) => {
 					ChangeServer (int.Parse (this.View.LastLoginServer.name));
-				});
+				};
 			}
 			RemoveAllChild (this.View.AllServerList);
 			// Pages hold ten servers each: 25 servers give pages 0..2, 20 give pages 0..1.
