@@ -151,7 +151,10 @@ namespace Hunter.Tests
         [Fact]
         public void RedDotRegistersWithItsButtonAndFollowsItsRule()
         {
-            HUDView hud = Game.Login();
+            System.Environment.SetEnvironmentVariable("HUNTER_START_LEVEL", "10");
+            HUDView hud;
+            try { hud = Game.Login(); }
+            finally { System.Environment.SetEnvironmentVariable("HUNTER_START_LEVEL", null); }
             Player.Wait(0.5f);
             Assert.True(Tips(hud, "EmailBtn", "HUD_EmailBtn"));
             HUDController.Instance.Clear();
@@ -159,6 +162,8 @@ namespace Hunter.Tests
             HUDController.Instance.Show();
             Player.Wait(0.5f);
             Assert.False(Tips(HUDController.Instance.View, "EmailBtn", "HUD_EmailBtn"));
+            // the arena's rule reads the start-of-game data: battles left and no cooldown
+            Assert.True(HUDController.Instance.View.transform.Find("Bottom/LeaderboardBtn/HUD_LeaderBoardBtn/Tips").gameObject.activeSelf);
         }
 
         static MailDetail[] Rows()
@@ -185,7 +190,13 @@ namespace Hunter.Tests
         [Fact]
         public void TakingAttachmentRemovesMailAndFillsBag()
         {
-            MailView mail = OpenMail(Game.Login());
+            HUDView hud = Game.Login();
+            long day = new System.DateTimeOffset(new System.DateTime(2026, 3, 5, 12, 0, 0, System.DateTimeKind.Local)).ToUnixTimeSeconds();
+            Game.Server.SetMailField(UserModel.Instance.Uid, "开服补偿", "ct", day);
+            Game.Server.SetMailField(UserModel.Instance.Uid, "欢迎来到游戏", "ct", day - 7200);
+            Game.Server.SetMailField(UserModel.Instance.Uid, "新手奖励", "ct", day - 28 * 86400); // the 5th of the month before
+            MailView mail = OpenMail(hud);
+            Assert.Equal(new[] { "开服补偿", "欢迎来到游戏", "新手奖励" }, Rows().Select(r => r.TitleText.text));
             Assert.Equal("3/20", mail.MailNum.text);
             int stones = PackageModel.Instance.GetItemNumById(30001);
             Take("新手奖励");
