@@ -58,6 +58,11 @@ namespace Hunter.Tests
             Game.Click(view.SevenLogin);
             Assert.True(Game.WaitFor(() => Sprite(seven.GetItemBtn.transform).Contains("HasAward")));
             Assert.False(seven.GetItemBtn.interactable);
+            Game.Click(seven.BtnList.transform.Find("2"));
+            Assert.True(seven.ItemIcon.transform.Find("LevelText").gameObject.activeSelf);
+            Game.Click(seven.BtnList.transform.Find("3"));
+            Assert.False(seven.ItemIcon.transform.Find("LevelText").gameObject.activeSelf);
+            Assert.False(seven.GetItemList.transform.Find("0/LevelText").gameObject.activeSelf);
         }
 
         [Fact]

@@ -165,6 +165,8 @@ namespace Galletor.Hunter.View.Activity
             }
 
             // Levels 1..9 show as "+n". Level 10 and above show the Diamond marker instead.
+            ItemIcon.transform.FindChild("LevelText").gameObject.SetActive(false);
+            ItemIcon.transform.FindChild("Diamond").gameObject.SetActive(false);
             if (args.Length > 2 && int.Parse(args[2]) > 0)
             {
                 if (int.Parse(args[2]) < 10)
@@ -208,11 +210,13 @@ namespace Galletor.Hunter.View.Activity
                     break;
                 case 3:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Purple", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
-                    effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/zsfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
+                    if (effect != null)
+                        effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/zsfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
                 case 4:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Yellow", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
-                    effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
+                    if (effect != null)
+                        effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
             }
             string title = info.desc;
@@ -253,6 +257,8 @@ namespace Galletor.Hunter.View.Activity
                 }
                 icon.SetNativeSize();
                 itemIcon.transform.FindChild("NumText").GetComponent<UnityEngine.UI.Text>().color = QualityColor[Item.ItemVO.quality];
+                itemIcon.transform.FindChild("LevelText").gameObject.SetActive(false);
+                itemIcon.transform.FindChild("Diamond").gameObject.SetActive(false);
                 if (Item.level > 0)
                 {
                     if (Item.level < 10)
@@ -291,11 +297,13 @@ namespace Galletor.Hunter.View.Activity
                         break;
                     case 3:
                         itemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Purple", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
-                        effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/zsfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
+                        if (effect != null)
+                            effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/zsfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                         break;
                     case 4:
                         itemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Yellow", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
-                        effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
+                        if (effect != null)
+                            effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                         break;
                 }
                 // Listeners are cleared first because this runs on every day switch. Item is
