@@ -67,11 +67,13 @@ namespace Galletor.Hunter.View.Activity
                     break;
                 case 3:
                     ItemBG.overrideSprite = Resources.Load<Sprite>("icon/Purple");
-                    uiUVEff.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14);
+                    if (uiUVEff != null)
+                        uiUVEff.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
                 case 4:
                     ItemBG.overrideSprite = Resources.Load<Sprite>("icon/Yellow");
-                    uiUVEff.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14);
+                    if (uiUVEff != null)
+                        uiUVEff.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
             }
         }

@@ -93,6 +93,8 @@ namespace Galletor.Hunter.View.Activity
         /// </summary>
         void SetItemIcon()
         {
+            if (_itemInfo == null)
+                return;
             Image icon = ItemIcon.transform.FindChild("Image").GetComponent<Image>();
 
             if (_itemInfo.ItemVO.icon == "0")
@@ -122,11 +124,13 @@ namespace Galletor.Hunter.View.Activity
                     ItemIcon.GetComponent<Image>().overrideSprite = Resources.Load("icon/Purple", typeof(Sprite)) as Sprite;
                     // Only qualities 3 and 4 get the animated UV effect. Qualities 1 and 2 get a
                     // frame only.
-                    effectItem.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false);
+                    if (effectItem != null)
+                        effectItem.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false);
                     break;
                 case 4:
                     ItemIcon.GetComponent<Image>().overrideSprite = Resources.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                    effectItem.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false);
+                    if (effectItem != null)
+                        effectItem.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false);
                     break;
             }
             // Levels 1–9 show as "+n", and levels of 10 or more show the Diamond marker instead. A

@@ -118,11 +118,13 @@ namespace Galletor.Hunter.View.Activity
                     break;
                 case 3:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Purple", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
-                    effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/zsfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
+                    if (effect != null)
+                        effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/zsfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
                 case 4:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Yellow", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
-                    effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
+                    if (effect != null)
+                        effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
             }
             // Levels 1..9 show as "+n", and 10 and above show the Diamond marker. Level 0 or below

@@ -47,11 +47,13 @@ namespace Galletor.Hunter.View.Adventure
                       break;
                   case 3:
                       transform.GetComponent<Image>().overrideSprite = Resources.Load("icon/" + "Purple", typeof(Sprite)) as Sprite;
-                      mEffect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
+                      if (mEffect != null)
+                          mEffect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
                       break;
                   case 4:
                       transform.GetComponent<Image>().overrideSprite = Resources.Load("icon/" + "Yellow", typeof(Sprite)) as Sprite;
-                      mEffect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
+                      if (mEffect != null)
+                          mEffect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
                       break;
             }
         }

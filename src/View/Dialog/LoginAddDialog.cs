@@ -169,16 +169,18 @@ namespace Galletor.Hunter.View.Dialog
                             item.GetComponent<Image>().overrideSprite =
                                 Resources.Load("icon/Purple", typeof(Sprite)) as Sprite;
                             // Only quality 3 and 4 get an animated UV effect on top of the frame.
-                            mEffectItem.SetConfig(
-                                Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4,
-                                4, new Vector3(0.77f, 0.77f, 0.77f), 16, 14, true, false);
+                            if (mEffectItem != null)
+                                mEffectItem.SetConfig(
+                                    Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4,
+                                    4, new Vector3(0.77f, 0.77f, 0.77f), 16, 14, true, false);
                             break;
                         case 4:
                             item.GetComponent<Image>().overrideSprite =
                                 Resources.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                            mEffectItem.SetConfig(
-                                Resources.Load<Texture2D>("VFX/Textures/csfix"), 4,
-                                4, new Vector3(0.77f, 0.77f, 0.77f), 16, 14, true, false);
+                            if (mEffectItem != null)
+                                mEffectItem.SetConfig(
+                                    Resources.Load<Texture2D>("VFX/Textures/csfix"), 4,
+                                    4, new Vector3(0.77f, 0.77f, 0.77f), 16, 14, true, false);
                             break;
                     }
                 }
