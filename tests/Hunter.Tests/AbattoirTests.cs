@@ -89,6 +89,18 @@ namespace Hunter.Tests
             Game.Click(row.Btn_Kick);
             Assert.True(Game.WaitFor(() => row.AddMemberGO.activeSelf && !row.HasMemberGO.activeSelf));
             Assert.Single(AbattoirModel.Instance.AbattoirVO.memberList);
+            // The kicked player's own team, joined on their invitation: the same row now shows the player, with no kick.
+            Game.Click(view.Btn_ExitTeam);
+            Assert.True(Game.WaitFor(() => AbattoirModel.Instance.AbattoirVO == null));
+            Befriend(other);
+            GuildApplyTests.Act(other, "Abattoir.create", new Dictionary<string, string> { ["fightVal"] = "0", ["passwd"] = "" });
+            GuildApplyTests.Act(other, "Abattoir.teamCall", new Dictionary<string, string> { ["type"] = "1" });
+            AbattoirInviteDialog invite = null;
+            Assert.True(Game.WaitFor(() => (invite = Object.FindObjectOfType<AbattoirInviteDialog>()) != null));
+            Player.Wait(0.5f);
+            Game.Click(invite.Btn_OK);
+            Assert.True(Game.WaitFor(() => row.HasMemberGO.activeSelf && row.NameText.text == Singleton<UserModel>.Instance.UserName));
+            Assert.False(row.Btn_Kick.gameObject.activeSelf);
         }
 
         /// <summary>A lone new player meets the table's first challenger team, which is stronger.</summary>

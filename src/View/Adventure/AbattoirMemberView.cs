@@ -126,11 +126,15 @@ namespace Galletor.Hunter.View.Adventure
                 VIPGO.transform.FindChild("VIP").gameObject.SetActive(true);
                 VIPGO.transform.FindChild("VIP2").gameObject.SetActive(false);
             }
-            // Activates the child named after the VIP level, e.g. "Num/4". A level with no such
-            // child makes FindChild return null and throws here.
+            // Activates the child named after the VIP level, e.g. "Num/4", after hiding the
+            // others. A level with no such child makes FindChild return null and throws here.
+            foreach (Transform num in VIPGO.transform.FindChild("Num"))
+                num.gameObject.SetActive(false);
             VIPGO.transform.FindChild("Num/" + _memberInfo.viplv).gameObject.SetActive(true);
             // The leader's own row gets the leader icon. A kick button appears only on other
             // members' rows, and only for the leader. int.Parse throws if Uid is not numeric.
+            LeaderIconGO.gameObject.SetActive(false);
+            Btn_Kick.gameObject.SetActive(false);
             if (_memberInfo.uid == _leaderId)
             {
                 LeaderIconGO.gameObject.SetActive(true);
