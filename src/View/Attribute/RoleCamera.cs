@@ -56,7 +56,7 @@ namespace Galletor.Hunter.View.Attribute
         /// Hits are matched by object name against the loaded models. Raycasts only find colliders,
         /// which is why InitRole adds a capsule.
         /// </summary>
-        void FixedUpdate()
+        void Update()
         {
             if (!Input.GetMouseButtonUp(0))
             {
