@@ -192,9 +192,11 @@ namespace Galletor.Hunter.View.Activity
             {
                 return;
             }
-            // Does not kill the tween. The loop ends at its next completion, where the else
-            // branches snap alpha back to 1.
+            // Kills the running fade and snaps alpha back to 1, so showing the badge again starts
+            // one loop only.
             isShow = false;
+            _NewIcon.DOKill();
+            _NewIcon.DOFade(1, 0);
             _NewIcon.gameObject.SetActive(false);
 
         }

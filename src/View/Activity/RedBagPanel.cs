@@ -37,10 +37,10 @@ namespace Galletor.Hunter.View.Activity
             {
                 int[] diamonds = ret.data["diamonds"].GetType<int[]>();
                 _remainTime = (int)ret.data["lastTime"];
-                // The branch below reads _remainTime after RefreshTime has already subtracted the
-                // first tick.
+                // The branch below reads the server's time left, because RefreshTime has already
+                // subtracted the first tick from _remainTime.
                 RefreshTime();
-                if (_remainTime > 0)
+                if ((int)ret.data["lastTime"] > 0)
                     SetRedBagGO(diamonds);
                 else
                     SetEndPanel(diamonds, (int)ret.data["status"]);

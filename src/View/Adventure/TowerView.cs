@@ -269,10 +269,10 @@ namespace Galletor.Hunter.View.Adventure
 			string info = string.Empty;
 				info += string.Format("<color=#FF7800>经验：{0}</color>\n", _towerVO.TowerConfig.exp);
 				info += string.Format("<color=#FF7800>金币：{0}</color>\n", _towerVO.TowerConfig.gold);	
-				// The whole item string is split on '_' only, so just the first entry is read.
+				// Only the first ';' entry is read, split on '_'.
 				// With three parts the third is shown as "+n"; otherwise the second is shown as
 				// "×n".
-				string[] itemList = _towerVO.TowerConfig.item.Split('_');			
+				string[] itemList = _towerVO.TowerConfig.item.Split(';')[0].Split('_');			
 				ItemVO itemvo = Singleton<StaticHttpData>.Instance.GetItem(int.Parse(itemList[0]));			
 				if (itemList.Length == 3)
 				{							

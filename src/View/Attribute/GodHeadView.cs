@@ -278,7 +278,11 @@ namespace Galletor.Hunter.View.Attribute
             // The prefab root must carry a ParticleSystem. Its duration decides when the effect is
             // destroyed and the callback runs.
             UnityEngine.Object Prefab = Resources.Load(VFXPath);
+            // An effect still playing ends first, so its callback runs and it is not left behind.
+            if (UIEffect != null)
+                DestoryEffect();
             UIEffect = UnityEngine.Object.Instantiate(Prefab) as GameObject;
+            GameObject effect = UIEffect;
             EffectCallBack = CallBack;
             if (parent != null)
             {
@@ -293,8 +297,8 @@ namespace Galletor.Hunter.View.Attribute
             float duration = UIEffect.GetComponent<ParticleSystem>().duration;
             M6Main.Instance.DelayExecute(duration, () =>
             {
-                // This skips the call when DestoryEffect has already run.
-                if (UIEffect == null)
+                // This skips the call when DestoryEffect has already run for this effect.
+                if (UIEffect != effect)
                     return;
                 DestoryEffect();
             });

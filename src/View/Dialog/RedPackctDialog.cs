@@ -64,6 +64,7 @@ namespace Galletor.Hunter.View.Dialog
                 }
             }, true, isRefresh);
 
+            CloseMask.onClick.RemoveListener(CloseDlg);
             CloseMask.onClick.AddListener(CloseDlg);
         }
 
