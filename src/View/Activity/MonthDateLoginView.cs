@@ -196,11 +196,7 @@ namespace Galletor.Hunter.View.Activity
                 from.AddField("date", ClickDate);
                 HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward", from, delegate(GameResponse ret)
                 {
-                    if (ret.code != RetCode.Success)
-                    {
-                        MLogger.Log(ret.msg);
-                        return;
-                    }
+                    if (ret.IsError) return;
                     if (ret.data["award"] != null)
                     {
                         DialogSystem.Instance.ShowGetItemDialog(ret.data["award"], "领取成功", "恭喜你！获得了");
