@@ -53,9 +53,9 @@ namespace Galletor.Hunter.Combat.Effects {
 
 		public void Remove(string effectId){
 			// Find looks at direct children only and removes the first match.
-			var e = mUnit.Transform.Find(effectId + "(Clone)");
-			if (e != null) {
-				Destroy (e.gameObject);
+			var effect = mUnit.Transform.Find(effectId + "(Clone)");
+			if (effect != null) {
+				Destroy (effect.gameObject);
 			}
 		}
 

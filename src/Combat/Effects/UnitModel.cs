@@ -22,7 +22,7 @@ namespace Galletor.Hunter.Combat.Effects {
 		/// <summary>
 		/// If the prefab is missing, Root stays unset and no load message is sent.
 		/// </summary>
-		public IEnumerator Load(string id, bool needHalfAlf, Color color) {
+		public IEnumerator Load(string id, bool needHalfAlpha, Color color) {
 			ResId = id;
 			var path = string.Format("Models/Units/{0}/{0}", id);
 			var request = Resources.LoadAsync<GameObject>(path);
@@ -44,7 +44,7 @@ namespace Galletor.Hunter.Combat.Effects {
 			SendMessage("OnUnitModelLoaded", SendMessageOptions.DontRequireReceiver);
 
 			//半透明处理
-			if (needHalfAlf) {//神首
+			if (needHalfAlpha) {//神首
 				Material[] materials;
 				// The model needs a child named "warrior", or else "woman", that has a
 				// SkinnedMeshRenderer.

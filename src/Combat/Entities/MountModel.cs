@@ -11,8 +11,8 @@ namespace Galletor.Hunter.Combat.Entities {
 		public IEnumerator Load(int id) {
 			ResId = id;
 			// The prefab is chosen by the id modulo 3000, so 3002 loads "VFX/horse_rank2".
-			int mid = id%3000;
-			var path = string.Format("VFX/horse_rank{0}", mid);
+			int rank = id%3000;
+			var path = string.Format("VFX/horse_rank{0}", rank);
 			var request = Resources.LoadAsync<GameObject>(path);
 			while (!request.isDone) {
 				yield return null;

@@ -52,11 +52,11 @@ namespace Galletor.Hunter.Combat.Entities {
 			Properties.title = unitInfo.title;
 			Properties.mount = unitInfo.mount;
 			//死亡回复颜色
-			FadeAlphaOnDead fd = GameObject.GetComponent<FadeAlphaOnDead>();
+			FadeAlphaOnDead fadeOnDead = GameObject.GetComponent<FadeAlphaOnDead>();
 			// Only players and god-heads reset their death fade, so a reused unit reappears.
-			if(fd != null)
+			if(fadeOnDead != null)
                 if (Properties.IsPlayer || Properties.IsGodHead)
-                    fd.Init();
+                    fadeOnDead.Init();
 			var newModelId = unitInfo.type;
 			// Same model id means reuse. Only the weapon, wing and gold effect update, and the
 			// model is not reloaded.
