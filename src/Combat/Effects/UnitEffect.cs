@@ -44,7 +44,7 @@ namespace Galletor.Hunter.Combat.Effects {
 		public void Play(string effectId) {
 			GameObject asset = Resources.Load<GameObject>("VFX/" + effectId);
 			// The clone is named "<effectId>(Clone)", which Remove relies on to find it.
-			GameObject effect = (GameObject)Instantiate(asset);
+			GameObject effect = Instantiate(asset);
 			effect.AddComponent<DestroyByDuration>();
 			// Parented without keeping the world position, so it sits at the unit's origin.
 			effect.transform.SetParent(mUnit.Transform, false);
