@@ -43,9 +43,9 @@ namespace Galletor.Hunter.Combat.Entities {
 			Properties.MaxMp = unitInfo.mp;
 			Properties.Level = unitInfo.lv;
 			Properties.VipLevel = unitInfo.viplv;
-			// Players whose type starts with "man" get 1 and other players 2. Non-players always
-			// get 1.
-			Properties.Sex = (Sex)(unitInfo.IsPlayer ? (unitInfo.type.StartsWith("man") ? 1 : 2) : 1);
+			// Players whose type starts with "man" get Man and other players Woman. Non-players
+			// always get Man.
+			Properties.Sex = unitInfo.IsPlayer ? (unitInfo.type.StartsWith("man") ? Sex.Man : Sex.Woman) : Sex.Man;
 			Properties.Icon = unitInfo.icon;
 			Properties.LegionName = unitInfo.sociatyName;
 			Properties.type2 = unitInfo.type2;
