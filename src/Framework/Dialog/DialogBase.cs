@@ -71,9 +71,9 @@ namespace Galletor.Hunter.Framework.Dialog
             };
             maskGo.transform.SetParent(CachedTransform);
 
-            var Rect = maskGo.AddComponent<RectTransform>();
-            Rect.localScale = Vector3.one;
-            Rect.localPosition = Vector3.zero;
+            var rect = maskGo.AddComponent<RectTransform>();
+            rect.localScale = Vector3.one;
+            rect.localPosition = Vector3.zero;
 
             var aspectRatio = maskGo.AddComponent<AspectRatioFitter>();
             // EnvelopeParent keeps the aspect ratio and always covers the whole parent.

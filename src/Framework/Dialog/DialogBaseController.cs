@@ -16,9 +16,9 @@ namespace Galletor.Hunter.Framework.Dialog
         protected override T CreateView()
         {
             var request = MonoView.Create<T>();
-            T t = request.View;
+            T view = request.View;
             // Links the new dialog back to this controller.
-            t.Controller = this;
+            view.Controller = this;
             return request.View;
         }
     }

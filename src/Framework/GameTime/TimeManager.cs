@@ -153,19 +153,19 @@ namespace Galletor.Hunter.Framework.GameTime
 		{
 			if (_alarms.Contains(alarm)) return;
 
-			bool flag = false;
+			bool inserted = false;
 			for(int i = 0; i<_alarms.Count; ++i)
 			{
 				// Equal timestamps are inserted after existing ones, so they fire in registration
 				// order.
 				if (_alarms[i].Timestamp <= alarm.Timestamp) continue;
 
-				flag = true;
+				inserted = true;
 				_alarms.Insert(i, alarm);
 				break;
 			}
 
-			if(!flag)
+			if(!inserted)
 			{
 				_alarms.Add(alarm);
 			}

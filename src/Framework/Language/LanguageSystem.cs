@@ -99,12 +99,12 @@ namespace Galletor.Hunter.Framework.Language
         private string replaceString(Match match, string txt, string replaceTxt)
         {
             //替换之前的文字
-            string s = txt.Substring(0, match.Index);
+            string before = txt.Substring(0, match.Index);
             //替换之后的文字
-            string e = txt.Substring(match.Index + match.Value.Length);
+            string after = txt.Substring(match.Index + match.Value.Length);
 
             // Example: txt "abc" with match "b" at index 1 and replaceTxt "X" gives "aXc".
-            string result = s + replaceTxt + e;
+            string result = before + replaceTxt + after;
             return result;
         }
         /// <summary>

@@ -93,12 +93,12 @@ namespace Galletor.Hunter.Framework.Log
 			{
 				// "x" removes every UnityWindowLog from the logger list before destroying the
 				// window object.
-				ArrayList logger2 = new ArrayList();
+				ArrayList keptLogs = new ArrayList();
 				foreach (ILog log in Galletor.Framework.Log.MLogger.Logs)
 				{
-					if (log.GetType() != typeof(UnityWindowLog)) logger2.Add(log);
+					if (log.GetType() != typeof(UnityWindowLog)) keptLogs.Add(log);
 				}
-				Galletor.Framework.Log.MLogger.Logs = (ILog[])logger2.ToArray(typeof(ILog));
+				Galletor.Framework.Log.MLogger.Logs = (ILog[])keptLogs.ToArray(typeof(ILog));
 				Destroy(this.gameObject);
 			}
 			
