@@ -104,8 +104,7 @@ namespace Galletor.Hunter.Framework.Language
             string after = txt.Substring(match.Index + match.Value.Length);
 
             // Example: txt "abc" with match "b" at index 1 and replaceTxt "X" gives "aXc".
-            string result = before + replaceTxt + after;
-            return result;
+            return before + replaceTxt + after;
         }
         /// <summary>
         /// 数组方式传入，进行文字替换

@@ -23,22 +23,19 @@ namespace Galletor.Hunter.Framework.Manager
         {
             // Example: formatter "ui/{0}" with "main", localized, and Lan set to L gives
             // "Dynamic/I18N/L/ui/main".
-            string relative_path = string.Format(formatter, args);
-            return GetPath(true, isLocalized, relative_path);
+            return GetPath(true, isLocalized, string.Format(formatter, args));
         }
 
         public static string GetPath(bool isDynamic, bool isLocalized, string relativePath)
         {
             // A null segment concatenates as empty, so each flag just drops its prefix.
-            var path = (isDynamic ? "Dynamic/" : null) + (isLocalized ? string.Format("I18N/{0}/", UpgradeConfig.Lan) : null) + relativePath;
-            return path;
+            return (isDynamic ? "Dynamic/" : null) + (isLocalized ? string.Format("I18N/{0}/", UpgradeConfig.Lan) : null) + relativePath;
         }
 
         public static string GetPath(bool isDynamic, bool isLocalized, bool isPlatform, string relativePath)
         {
             // The prefix order is platform, then Dynamic, then I18N.
-            var path = (isPlatform ? "u3d_" + UpgradeConfig.PlatFormId + "/" : null) + (isDynamic ? "Dynamic/" : null) + (isLocalized ? string.Format("I18N/{0}/", UpgradeConfig.Lan) : null) + relativePath;
-            return path;
+            return (isPlatform ? "u3d_" + UpgradeConfig.PlatFormId + "/" : null) + (isDynamic ? "Dynamic/" : null) + (isLocalized ? string.Format("I18N/{0}/", UpgradeConfig.Lan) : null) + relativePath;
         }
 
         public static string GetStreamingAssetPath(bool isDynamic, bool isLocalized, bool isPlatform, string relativePath)
