@@ -32,7 +32,7 @@ namespace Galletor.Hunter.Framework.Net
         {
             get
             {
-                return code != 0;//在己方返回code 时 0为正确 ，非0为错误
+                return code != RetCode.Success;//在己方返回code 时 0为正确 ，非0为错误
             }
         }
 
