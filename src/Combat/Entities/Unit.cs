@@ -43,20 +43,20 @@ namespace Galletor.Hunter.Combat.Entities {
 			Properties.MaxMp = unitInfo.mp;
 			Properties.Level = unitInfo.lv;
 			Properties.VipLevel = unitInfo.viplv;
-			// Players whose type starts with "man" get 1 and other players 2. Non-players always
-			// get 1.
-			Properties.Sex = (Sex)(unitInfo.IsPlayer ? (unitInfo.type.StartsWith("man") ? 1 : 2) : 1);
+			// Players whose type starts with "man" get Man and other players Woman. Non-players
+			// always get Man.
+			Properties.Sex = unitInfo.IsPlayer ? (unitInfo.type.StartsWith("man") ? Sex.Man : Sex.Woman) : Sex.Man;
 			Properties.Icon = unitInfo.icon;
 			Properties.LegionName = unitInfo.sociatyName;
 			Properties.type2 = unitInfo.type2;
 			Properties.title = unitInfo.title;
 			Properties.mount = unitInfo.mount;
 			//死亡回复颜色
-			FadeAlphaOnDead fd = GameObject.GetComponent<FadeAlphaOnDead>();
+			FadeAlphaOnDead fadeOnDead = GameObject.GetComponent<FadeAlphaOnDead>();
 			// Only players and god-heads reset their death fade, so a reused unit reappears.
-			if(fd != null)
+			if(fadeOnDead != null)
                 if (Properties.IsPlayer || Properties.IsGodHead)
-                    fd.Init();
+                    fadeOnDead.Init();
 			var newModelId = unitInfo.type;
 			// Same model id means reuse. Only the weapon, wing and gold effect update, and the
 			// model is not reloaded.
