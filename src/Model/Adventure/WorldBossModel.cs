@@ -255,7 +255,7 @@ namespace Galletor.Hunter.Model.Adventure
                 {
                     // Fires at the window start. Level and kill state are checked again when it
                     // fires, since they may have changed in the meantime.
-                    Alarm alaarm = new Alarm(start_stamp*1000L, () =>
+                    Alarm alarm = new Alarm(start_stamp*1000L, () =>
                     {
 
                         if (UserModel.Instance.Level < StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.WorldBoss).unlock_lv)
@@ -269,7 +269,7 @@ namespace Galletor.Hunter.Model.Adventure
                             AdventureController.Instance.Show(ModuleEnum.WorldBoss);
                         });
                     });
-                    TimeManager.Instance.RegisterAlarm(alaarm);
+                    TimeManager.Instance.RegisterAlarm(alarm);
                 }
             }
         }

@@ -41,9 +41,9 @@ namespace Galletor.Hunter.Model.User
 		/// </summary>
 		public void SetUserVO (UserVO vo)
 		{
-			var request = false;
+			var firstLogin = false;
 			if (_userVO == null) {
-				request = true;
+				firstLogin = true;
 			}
 			// The effect receives the old and new level. For example, going from 12 to 14 passes
 			// 12 and 14 in a single call.
@@ -66,7 +66,7 @@ namespace Galletor.Hunter.Model.User
 			}
 			// Clear resets _userVO to null, so the next SetUserVO after Clear counts as a fresh
 			// login.
-			if (request) {
+			if (firstLogin) {
 				MpassportController.Instance ().SetGameStatus (GameStatusMode.LoginSuccess);
 			}
 		}

@@ -23,17 +23,17 @@ namespace Galletor.Hunter.Model.Adventure.Question
                 if (CurSeq == 0)
                     return null;
                 long now = TimeManager.NowServerMs;
-                int tSeq = CurSeq;
-                QuestionRecord rt = Questions[tSeq];
+                int seq = CurSeq;
+                QuestionRecord question = Questions[seq];
                 // Steps back while the server clock is still before that question's start,
                 // stopping at question 1. start is in seconds, so it is multiplied by 1000L to
                 // match milliseconds.
-                while (tSeq > 1 && now < rt.start*1000L)
+                while (seq > 1 && now < question.start*1000L)
                 {
-                    tSeq--;
-                    rt = Questions[tSeq];
+                    seq--;
+                    question = Questions[seq];
                 }
-                return rt;
+                return question;
             }
         }
 

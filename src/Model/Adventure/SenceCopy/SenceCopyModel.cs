@@ -119,8 +119,8 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
                 HTTP.JsonAct("?act=Fight.replay", form, ret =>
                 {
                     _replayPending = false;
-                    var toback = ret.Data["fightResult"].GetType<CombatLog>();
-                    M6Main.Instance.StartCoroutine(CombatUIController.Instance.GiveSenceCopyBossData(toback, _isContinue, _callback));
+                    var combatLog = ret.Data["fightResult"].GetType<CombatLog>();
+                    M6Main.Instance.StartCoroutine(CombatUIController.Instance.GiveSenceCopyBossData(combatLog, _isContinue, _callback));
                 });
             }
             return true;

@@ -39,7 +39,7 @@ namespace Galletor.Hunter.Model.VO.Common
 
 		public string pyw_productid;
 
-		private string _categoryNameName = string.Empty;
+		private string _categoryName = string.Empty;
 
 		/// <summary>
 		/// The text is cached only once a lookup returns non-empty text. An empty result is looked
@@ -47,10 +47,10 @@ namespace Galletor.Hunter.Model.VO.Common
 		/// </summary>
 		public string CategoryName{
 			get{
-				if (string.IsNullOrEmpty (_categoryNameName)) {
-					_categoryNameName = Singleton<LanguageSystem>.Instance.getText ("recharge", "type"+type);
+				if (string.IsNullOrEmpty (_categoryName)) {
+					_categoryName = Singleton<LanguageSystem>.Instance.getText ("recharge", "type"+type);
 				}
-				return _categoryNameName;
+				return _categoryName;
 			}
 		}
 	
