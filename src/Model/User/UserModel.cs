@@ -124,39 +124,38 @@ namespace Galletor.Hunter.Model.User
 		/// SetEquips must have been called first. Parts that are not listed leave the equipment
 		/// unchanged.
 		/// </summary>
-		public void SetUserEquipment (EquipmentPart part, PackageInfoVO itemId)
+		public void SetUserEquipment (EquipmentPart part, PackageInfoVO item)
 		{
-			var nItemId = itemId;
 			switch (part) {
 				case EquipmentPart.belt:
-					_userEquips.belt = nItemId;
+					_userEquips.belt = item;
 					break;
 				case EquipmentPart.clothe:
-					_userEquips.clothe = nItemId;
+					_userEquips.clothe = item;
 					break;
 				case EquipmentPart.helmet:
-					_userEquips.helmet = nItemId;
+					_userEquips.helmet = item;
 					break;
 				case EquipmentPart.jade:
-					_userEquips.jade = nItemId;
+					_userEquips.jade = item;
 					break;
 				case EquipmentPart.necklace:
-					_userEquips.necklace = nItemId;
+					_userEquips.necklace = item;
 					break;
 				case EquipmentPart.pant:
-					_userEquips.pant = nItemId;
+					_userEquips.pant = item;
 					break;
 				case EquipmentPart.ring1:
-					_userEquips.ring1 = nItemId;
+					_userEquips.ring1 = item;
 					break;
 				case EquipmentPart.ring2:
-					_userEquips.ring2 = nItemId;
+					_userEquips.ring2 = item;
 					break;
 				case EquipmentPart.shoe:
-					_userEquips.shoe = nItemId;
+					_userEquips.shoe = item;
 					break;
 				case EquipmentPart.weapon:
-					_userEquips.weapon = nItemId;
+					_userEquips.weapon = item;
 					break;
 			}
 		}
