@@ -81,9 +81,7 @@ namespace Galletor.Hunter.Model.Adventure
         {
             HTTP.JsonAct("?act=Tower.fight", null, response =>
             {
-                var fightVo = response.Data.GetType<TowerFightVO>();
-
-                callback(fightVo);
+                callback(response.Data.GetType<TowerFightVO>());
             });
         }
     }

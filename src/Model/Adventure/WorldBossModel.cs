@@ -133,8 +133,7 @@ namespace Galletor.Hunter.Model.Adventure
         {
             HTTP.JsonAct("?act=WorldBoss.fight", null, ret =>
             {
-                var toBack = ret.Data.GetType<CombatLog>();
-                callback(toBack);
+                callback(ret.Data.GetType<CombatLog>());
             });
         }
 

@@ -82,9 +82,7 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
         /// </summary>
         public void NewFight(string fightId, bool isContinue)
         {
-            var vo = new FightIdEntity(fightId, isContinue);
-
-            _fightQueue.Enqueue(vo);
+            _fightQueue.Enqueue(new FightIdEntity(fightId, isContinue));
             ShowFight();
 
             if (isfirstTime)
@@ -130,8 +128,7 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
         {
             HTTP.JsonAct("?act=SenceCopy.main", null, response =>
             {
-                var vo = response.Data.GetType<SenceCopyVO>();
-                callback(vo);
+                callback(response.Data.GetType<SenceCopyVO>());
             });
         }
 
@@ -141,8 +138,7 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
             form.AddField("sid", sid);
             HTTP.JsonAct("?act=SenceCopy.getTeamList", form, response =>
             {
-                var list = response.Data["teamList"].GetType<SenceCopyTeamVO[]>();
-                callback(list);
+                callback(response.Data["teamList"].GetType<SenceCopyTeamVO[]>());
             }); 
         }
 
@@ -171,8 +167,7 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
             {
                 isfirstTime = true;
                 if (response.IsError) return;
-                var memberList = response.Data["memberList"].GetType<SenceMemberVO[]>();
-                callback(memberList);
+                callback(response.Data["memberList"].GetType<SenceMemberVO[]>());
             }); 
         }
 
