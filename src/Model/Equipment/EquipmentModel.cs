@@ -13,7 +13,7 @@ namespace Galletor.Hunter.Model.Equipment
 	public class EquipmentModel : Singleton<EquipmentModel>
 	{
 		/// <summary> ItemVO.type of equipment. </summary>
-		private const int EquipType = 2;
+		private const int EquipType = (int)PackageType.Equip;
 
 		public EquipmentVO EquipmentByPart (EquipmentPart part)
 		{

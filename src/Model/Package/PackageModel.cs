@@ -50,7 +50,7 @@ namespace Galletor.Hunter.Model.Package
 		public void GetBag ()
 		{
 			HTTP.JsonAct (UrlConfig.PACKAGE_GET, null, ret => {
-				if (ret.code != 0) {
+				if (ret.code != RetCode.Success) {
 					MLogger.Log (ret.msg);
 					return;
 				}
