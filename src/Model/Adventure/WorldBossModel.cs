@@ -133,8 +133,7 @@ namespace Galletor.Hunter.Model.Adventure
         {
             HTTP.JsonAct("?act=WorldBoss.fight", null, ret =>
             {
-                var toBack = ret.Data.GetType<CombatLog>();
-                callback(toBack);
+                callback(ret.Data.GetType<CombatLog>());
             });
         }
 
@@ -255,7 +254,7 @@ namespace Galletor.Hunter.Model.Adventure
                 {
                     // Fires at the window start. Level and kill state are checked again when it
                     // fires, since they may have changed in the meantime.
-                    Alarm alaarm = new Alarm(start_stamp*1000L, () =>
+                    Alarm alarm = new Alarm(start_stamp*1000L, () =>
                     {
 
                         if (UserModel.Instance.Level < StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.WorldBoss).unlock_lv)
@@ -269,7 +268,7 @@ namespace Galletor.Hunter.Model.Adventure
                             AdventureController.Instance.Show(ModuleEnum.WorldBoss);
                         });
                     });
-                    TimeManager.Instance.RegisterAlarm(alaarm);
+                    TimeManager.Instance.RegisterAlarm(alarm);
                 }
             }
         }
