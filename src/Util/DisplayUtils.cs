@@ -94,12 +94,12 @@ namespace Galletor.Hunter.Util
             {
                 Transform child = parent.GetChild(i);
                 bool state = active;
-                if (exceptions != null && System.Linq.Enumerable.Contains<Transform>((System.Collections.Generic.IEnumerable<Transform>)exceptions, child))
+                if (exceptions != null && exceptions.Contains(child))
                 {
                     state = !state;
                 }
 
-                ((Component)child).gameObject.SetActive(state);
+                child.gameObject.SetActive(state);
             }
         }
 
@@ -120,7 +120,7 @@ namespace Galletor.Hunter.Util
             // anchoredPosition3D instead of localPosition.
             if (child is RectTransform)
             {
-                ((Component)child).GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+                child.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
             }
             else
             {
