@@ -11,12 +11,10 @@ namespace Galletor.Hunter.Util
     {
         public static GameObject CreateStrGameObj(string prefabPath, string value)
         {
-            GameObject result;
             // For empty text or a missing prefab, this still returns an empty "Num" object rather
             // than null.
-            GameObject numberEmptyPrefab = new GameObject();
-            numberEmptyPrefab.name = "Num";
-            result = numberEmptyPrefab;
+            GameObject result = new GameObject();
+            result.name = "Num";
             if (string.IsNullOrEmpty(value))
             {
                 MLogger.LogWarning("创建空字符");
@@ -30,7 +28,7 @@ namespace Galletor.Hunter.Util
                 return result;
             }
             // The prefab overload makes its own "Num" object, so this one is not kept.
-            Object.Destroy(numberEmptyPrefab);
+            Object.Destroy(result);
             return CreateStrGameObj(numberPrefab, value);
         }
 
@@ -39,9 +37,8 @@ namespace Galletor.Hunter.Util
         */
         public static GameObject CreateStrGameObj(GameObject prefab, string value)
         {
-			GameObject numberEmptyPrefab = new GameObject();
-			numberEmptyPrefab.name = "Num";
-			GameObject result = numberEmptyPrefab;
+			GameObject result = new GameObject();
+			result.name = "Num";
             char[] valueChars = value.ToCharArray();
             int strLen = valueChars.Length;
             // The layout group needs a RectTransform, so adding it replaces the plain Transform.
