@@ -75,8 +75,7 @@ namespace Galletor.Hunter.Util
 				string jsonString = PlayerPrefs.GetString(LoginUser);
                 
                 JsonData jsonObject = LitJson.JsonMapper.ToObject(jsonString);
-                UserCacheVO cacheVO = jsonObject.GetType<UserCacheVO>();
-                return cacheVO;
+                return jsonObject.GetType<UserCacheVO>();
             }
             return null;
         }
