@@ -137,10 +137,10 @@ namespace Galletor.Hunter.Util
             int count = comp.transform.childCount;
             for (int i = 0; i < count; i++)
             {
-                GameObject tmp = comp.transform.GetChild(i).gameObject;
-                if (tmp.name == name)
+                GameObject child = comp.transform.GetChild(i).gameObject;
+                if (child.name == name)
                 {
-                    return tmp;
+                    return child;
                 }
             }
             GameObject parent = comp.transform.parent == null ? null : comp.transform.parent.gameObject;
