@@ -19,9 +19,6 @@ namespace Galletor.Hunter.Util
         public static string getToken()
         {
             string token = UserCacheUtil.getDeviceInfo(DeviceInfoMode.DeviceTOKEN);
-            if (string.IsNullOrEmpty(token))
-            {
-            }
             if (!string.IsNullOrEmpty(token))
             {
                 UserCacheUtil.saveDeviceInfo(DeviceInfoMode.DeviceTOKEN, token);
@@ -86,9 +83,6 @@ namespace Galletor.Hunter.Util
         public static string getIdfa()
         {
             string idfa = UserCacheUtil.getDeviceInfo(DeviceInfoMode.DeviceIDFA);
-            if (string.IsNullOrEmpty(idfa))
-            {
-            }
             if (!string.IsNullOrEmpty(idfa))
             {
                 UserCacheUtil.saveDeviceInfo(DeviceInfoMode.DeviceIDFA, idfa);
