@@ -52,10 +52,10 @@ namespace Newtonsoft.Json.Utilities
                 }
                 else
                 {
-                    TValue value2;
-                    if (_store.TryGetValue(key, out value2))
+                    TValue storedValue;
+                    if (_store.TryGetValue(key, out storedValue))
                     {
-                        return value2;
+                        return storedValue;
                     }
                     // Copy-on-write means a reader still holding the old dictionary never sees it
                     // change during a lookup.
