@@ -19,9 +19,6 @@ namespace Galletor.Hunter.Util
         public static string getToken()
         {
             string token = UserCacheUtil.getDeviceInfo(DeviceInfoMode.DeviceTOKEN);
-            if (string.IsNullOrEmpty(token))
-            {
-            }
             if (!string.IsNullOrEmpty(token))
             {
                 UserCacheUtil.saveDeviceInfo(DeviceInfoMode.DeviceTOKEN, token);
@@ -86,9 +83,6 @@ namespace Galletor.Hunter.Util
         public static string getIdfa()
         {
             string idfa = UserCacheUtil.getDeviceInfo(DeviceInfoMode.DeviceIDFA);
-            if (string.IsNullOrEmpty(idfa))
-            {
-            }
             if (!string.IsNullOrEmpty(idfa))
             {
                 UserCacheUtil.saveDeviceInfo(DeviceInfoMode.DeviceIDFA, idfa);
@@ -137,10 +131,10 @@ namespace Galletor.Hunter.Util
             int count = comp.transform.childCount;
             for (int i = 0; i < count; i++)
             {
-                GameObject tmp = comp.transform.GetChild(i).gameObject;
-                if (tmp.name == name)
+                GameObject child = comp.transform.GetChild(i).gameObject;
+                if (child.name == name)
                 {
-                    return tmp;
+                    return child;
                 }
             }
             GameObject parent = comp.transform.parent == null ? null : comp.transform.parent.gameObject;
