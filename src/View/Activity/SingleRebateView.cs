@@ -106,7 +106,7 @@ namespace Galletor.Hunter.View.Activity
             {
                 TimeManager.Instance.UnRegisterAlarm(_lastAlarm);
             }
-            _lastAlarm = new Alarm((long)time, RefreshTime);
+            _lastAlarm = new Alarm(time, RefreshTime);
             TimeManager.Instance.RegisterAlarm(_lastAlarm);
         }
         protected void OnDisable()

@@ -47,19 +47,19 @@ namespace Galletor.Hunter.View.Adventure
                 switch (BtnGO.name)
                 {
                     case "Tower":
-                        data = StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Tower)as UnlockSystemVO;
+                        data = StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Tower);
                         break;
                     case "WorldBoss":
-                        data = StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.WorldBoss) as UnlockSystemVO;
+                        data = StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.WorldBoss);
                         break;
                     case "Endless":
-                        data = StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Endless) as UnlockSystemVO;
+                        data = StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Endless);
                         break;
                     case "SenceCopy":
-                        data = StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.SenceCopy) as UnlockSystemVO;
+                        data = StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.SenceCopy);
                         break;
                     case "Abattoir":
-                        data = StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Abattoir) as UnlockSystemVO;
+                        data = StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Abattoir);
                         break;
                 }
                 if (data == null)

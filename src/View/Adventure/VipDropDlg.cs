@@ -36,7 +36,7 @@ namespace Galletor.Hunter.View.Adventure
 				packageVO.itemId = int.Parse(items[i]);
 				packageVO.num = 1;
 			
-				(item.GetComponent<ItemIconView>() as ItemIconView).Init(packageVO, delegate(PackageInfoVO info, object obj)
+				item.GetComponent<ItemIconView>().Init(packageVO, delegate(PackageInfoVO info, object obj)
 				{
 					DialogSystem.Instance.ShowItemTipsDialog(info, null, PropsController.PropsButton.NullBtn);
 				}

@@ -31,7 +31,7 @@ namespace Galletor.Hunter.View.Attribute
 		public string GetJson(int type)
 		{
 			// Every string field goes through EscapeJson; numbers are written bare.
-			string InfoJson = "{\"UID\":\"" + EscapeJson(System.Convert.ToString(Singleton<UserModel>.Instance.Uid)) + "\",";
+			string InfoJson = "{\"UID\":\"" + EscapeJson(Singleton<UserModel>.Instance.Uid) + "\",";
             InfoJson += string.Format("\"UName\":\"{1}\",",Singleton<SearchIpAddress>.Instance.IPAdd,EscapeJson(Singleton<UserModel>.Instance.UserName));
 			InfoJson += "\"Sex\":" + Singleton<UserModel>.Instance.Sex + ",";
 			InfoJson += "\"VipLv\":" + Singleton<UserModel>.Instance.Viplv + ",";

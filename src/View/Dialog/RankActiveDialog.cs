@@ -149,7 +149,7 @@ namespace Galletor.Hunter.View.Dialog
             // The subtraction treats endTime as a server timestamp in seconds.
             lastTime = endTime - TimeManager.NowServer;
             // Seconds are dropped from the display: 90061 s shows as 1 day, 1 hour, 1 minute.
-            TimeSpan t = new TimeSpan(0, 0, 0, (int)lastTime);
+            TimeSpan t = new TimeSpan(0, 0, 0, lastTime);
             LastTimeText.text = string.Format(Singleton<LanguageSystem>.Instance.getReplaceTxt("RankActiveDialog", "LastTimeText", t.Days, t.Hours, t.Minutes));
         }
 

@@ -131,7 +131,7 @@ namespace Galletor.Hunter.View.Leaderboard
 				_ChallengeItems = new GameObject[5];
 				for (int i = 0; i < 5; i++)
 				{
-					GameObject go = Instantiate(Prefab_ChallengeItem) as GameObject;
+					GameObject go = Instantiate(Prefab_ChallengeItem);
 					_ChallengeItems[i] = go;
 					go.transform.SetParentTo(Tf_ItemList);
 				}
@@ -250,7 +250,7 @@ namespace Galletor.Hunter.View.Leaderboard
 				_totalItems = new GameObject[10];
 				for (int i = 0; i < 10; i++)
 				{
-					GameObject go = Instantiate(Prefab_ChallengeItem) as GameObject;
+					GameObject go = Instantiate(Prefab_ChallengeItem);
 					_totalItems[i] = go;
 					go.transform.SetParentTo(Tf_TotalList);
 				}

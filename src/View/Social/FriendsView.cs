@@ -37,7 +37,7 @@ namespace Galletor.Hunter.View.Social
             DisplayUtils.DestoryAllChildren(grid);
             foreach (JsonData vo in list)
             {
-                GameObject item = Instantiate(ItemPrefab) as GameObject;
+                GameObject item = Instantiate(ItemPrefab);
                 item.name = vo["name"].ToString();
                 item.SetActive(true);
                 item.transform.SetParentTo(grid);

@@ -182,9 +182,7 @@ namespace Galletor.Hunter.View.Social
                         });
                         break;
                     case MemberBtnListDialog.ButtonName.AddFriend:
-                        // uid is converted through its string form to the int that AddFriend
-                        // takes.
-                        Singleton<FriendModel>.Instance.AddFriend(int.Parse(worshipInfo.uid.ToString()));
+                        Singleton<FriendModel>.Instance.AddFriend(worshipInfo.uid);
                         break;
                 }
             }, state);

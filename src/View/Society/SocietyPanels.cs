@@ -35,7 +35,7 @@ namespace Galletor.Hunter.View.Society
             DisplayUtils.DestoryAllChildren(MemberGrid);
             foreach (UserVO member in members)
             {
-                GameObject row = Instantiate(MemberPrefab) as GameObject;
+                GameObject row = Instantiate(MemberPrefab);
                 row.name = member.name;
                 row.SetActive(true);
                 row.transform.SetParentTo(MemberGrid);
