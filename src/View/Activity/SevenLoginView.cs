@@ -146,8 +146,7 @@ namespace Galletor.Hunter.View.Activity
 
             DateTitle.text = Singleton<LanguageSystem>.Instance.getReplaceTxt("activity", "sevenData", Singleton<LanguageSystem>.Instance.getText("common", "num" + date));
 
-            string idAll = info.item;
-            string[] allId = idAll.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] allId = info.item.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
             if (allId.Length > 2)
             {
                 UnityEngine.Debug.Log("itemId length:" + allId.Length);
@@ -219,10 +218,9 @@ namespace Galletor.Hunter.View.Activity
                         effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
             }
-            string title = info.desc;
             // The description stores line breaks as two backslashes followed by n. They are turned
             // into real newlines here.
-            ItemIntro.text = title.Replace("\\\\n", "\n");
+            ItemIntro.text = info.desc.Replace("\\\\n", "\n");
 
             SetGiftList(info, allId);
             SetGetButton(info);

@@ -40,8 +40,7 @@ namespace Galletor.Hunter.View.Adventure
         public static AbattoirCreateTeamDlg Create()
         {
             var viewRequest = MonoView.Create<AbattoirCreateTeamDlg>();
-            var view = viewRequest.View;
-            return view;
+            return viewRequest.View;
         }
     }
 }

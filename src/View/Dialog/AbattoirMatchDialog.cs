@@ -100,8 +100,7 @@ namespace Galletor.Hunter.View.Dialog
                 _localtime = TimeManager.NowServer;
                 SecondText.text = LanguageSystem.Instance.getReplaceTxt("Abattoir", "match", _second);
 
-                string tips = StaticHttpData.Instance.GetRandomNoticeByType(5);
-                TipsText.text = tips;
+                TipsText.text = StaticHttpData.Instance.GetRandomNoticeByType(5);
             }
             // Reaching zero or below only closes the dialog; no CancelMatch is sent.
             if (_second <= 0)

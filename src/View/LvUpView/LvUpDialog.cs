@@ -156,9 +156,7 @@ namespace Galletor.Hunter.View.LvUpView
             // and y 50 to 90 the centre is (200, 70).
             var vertical = (corners[1].y - corners[0].y) / 2 + corners[0].y;
             var horizontal = (corners[2].x - corners[1].x) / 2 + corners[1].x;
-            var endpos = new Vector3(horizontal, vertical, corners[0].z);
-
-            return endpos;
+            return new Vector3(horizontal, vertical, corners[0].z);
         }
 
         /// <summary>
