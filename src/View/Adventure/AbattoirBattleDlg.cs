@@ -33,8 +33,8 @@ namespace Galletor.Hunter.View.Adventure
                     continue;
                 // Camp 1 goes to TopGrid; any other camp value, including 0, goes to BottomGrid.
                 GameObject parent = (UnitData[i].camp == 1) ? TopGrid : BottomGrid;
-                GameObject image = DisplayUtils.CreateUiToParent("GUI/Adventure/Abattoir/AbattoirMemberDetail", parent.transform);
-                SetUnit(image, UnitData[i]);
+                GameObject row = DisplayUtils.CreateUiToParent("GUI/Adventure/Abattoir/AbattoirMemberDetail", parent.transform);
+                SetUnit(row, UnitData[i]);
             }
             switch (type)
             {

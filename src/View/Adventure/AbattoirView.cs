@@ -62,30 +62,30 @@ namespace Galletor.Hunter.View.Adventure
 
         void Awake()
         {
-            Transform rm = transform;
+            Transform tran = transform;
             //创建队伍 内容
             string btntext = ResourceManager.GetPath(false,true,"Adventure/Abattoir/zi_chaungjianduiwu");
-            rm.Find("Content/Main/Btn_SignUp/Text").GetComponent<Image>().sprite = Resources.Load<Sprite>(btntext);
+            tran.Find("Content/Main/Btn_SignUp/Text").GetComponent<Image>().sprite = Resources.Load<Sprite>(btntext);
             //积分排名
             btntext = ResourceManager.GetPath(false, true, "Adventure/Abattoir/zi_jifengpaiming");
-            rm.Find("Content/AddMember/Btn_ScoreRank/Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(btntext);
+            tran.Find("Content/AddMember/Btn_ScoreRank/Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(btntext);
             //开始匹配
             btntext = ResourceManager.GetPath(false, true, "Adventure/Abattoir/zi_kaishipipei");
-            rm.Find("Content/AddMember/BtnList/Btn_StartBattle/Text").GetComponent<Image>().sprite = Resources.Load<Sprite>(btntext);
+            tran.Find("Content/AddMember/BtnList/Btn_StartBattle/Text").GetComponent<Image>().sprite = Resources.Load<Sprite>(btntext);
             //退出队伍 
              btntext = ResourceManager.GetPath(false, true, "Common/WenZi/zi-tuichuduiwu");
-            rm.Find("Content/AddMember/BtnList/Btn_ExitTeam/Text").GetComponent<Image>().sprite = Resources.Load<Sprite>(btntext);
+            tran.Find("Content/AddMember/BtnList/Btn_ExitTeam/Text").GetComponent<Image>().sprite = Resources.Load<Sprite>(btntext);
             //创建队伍
              btntext = ResourceManager.GetPath(false, true, "Adventure/zi-chuangjianduiwu");
-            rm.Find("Content/Team/Btn_CreateTeam/Text").GetComponent<Image>().sprite = Resources.Load<Sprite>(btntext);
-            rm.FindChild("Content/Main/Title").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "title");
-            rm.FindChild("Content/Main/MiddlePanel/Top/Text").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "ruleTitle");
-            rm.FindChild("Content/Main/MiddlePanel/Text").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "rule");
-            rm.FindChild("Content/Main/NotOpen").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "notOpen");
+            tran.Find("Content/Team/Btn_CreateTeam/Text").GetComponent<Image>().sprite = Resources.Load<Sprite>(btntext);
+            tran.FindChild("Content/Main/Title").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "title");
+            tran.FindChild("Content/Main/MiddlePanel/Top/Text").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "ruleTitle");
+            tran.FindChild("Content/Main/MiddlePanel/Text").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "rule");
+            tran.FindChild("Content/Main/NotOpen").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "notOpen");
             
             
-            rm.FindChild("Content/Team/Title/Txt_Title").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "title");
-            rm.FindChild("Content/AddMember/Title").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "title");
+            tran.FindChild("Content/Team/Title/Txt_Title").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "title");
+            tran.FindChild("Content/AddMember/Title").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "title");
             for (int i = 0; i < 3; i++)
             {
                 MemberGrid.transform.GetChild(i).FindChild("AddMember/Text").GetComponent<Text>().text = LanguageSystem.Instance.getText("Abattoir", "no member");
@@ -147,8 +147,8 @@ namespace Galletor.Hunter.View.Adventure
                 packageInfoVO.num = int.Parse(item[1]);
                 if(item.Length>2)
                 packageInfoVO.level = int.Parse(item[2]);
-                GameObject g = DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/ItemIcon",AwardItemList.transform);
-                g.GetComponent<ItemIconView>().Init(packageInfoVO, (PackageInfoVO itemInfo, object extra) => 
+                GameObject icon = DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/ItemIcon",AwardItemList.transform);
+                icon.GetComponent<ItemIconView>().Init(packageInfoVO, (PackageInfoVO itemInfo, object extra) => 
                 {
                     DialogSystem.Instance.ShowItemTipsDialog(itemInfo, null, PropsController.PropsButton.NullBtn, null, 0, null);
                 }); 

@@ -162,8 +162,8 @@ namespace Galletor.Hunter.View.Adventure
 				}
 			
 			DisplayUtils.DestoryAllChildren(Tf_AwardList);
-			// Entries are separated by ';' and are either id_type or id_type_number. For example,
-			// "1001_2_5;1002_3" gives two awards, and the second has number 0. Parsing stops at
+			// Entries are separated by ';' and are either id_num or id_num_level. For example,
+			// "1001_2_5;1002_3" gives two awards, and the second has level 0. Parsing stops at
 			// the first blank entry, so a trailing ';' adds nothing.
 			string[] itemList = config.item.Split(';');
 			foreach (string item in itemList)
@@ -171,12 +171,12 @@ namespace Galletor.Hunter.View.Adventure
 				if (item.Trim().Length == 0)
 					break;
 				string[] pair = item.Split('_');
-				int Id = int.Parse(pair[0]);
-				int Type = int.Parse(pair[1]);
-				int Number = pair.Length == 3 ? int.Parse(pair[2]) : 0 ;
+				int id = int.Parse(pair[0]);
+				int num = int.Parse(pair[1]);
+				int level = pair.Length == 3 ? int.Parse(pair[2]) : 0 ;
 				GameObject go = DisplayUtils.CreateUiToParent("GUI/Adventure/AwardItem", Tf_AwardList);
-				AwardItem itemZao = go.GetComponent<AwardItem>();
-				itemZao.SetData(Id, Type ,Number);
+				AwardItem awardItem = go.GetComponent<AwardItem>();
+				awardItem.SetData(id, num ,level);
 			}
 			// Only the model's current floor can be challenged; the button is hidden on floors the
 			// user is just browsing.

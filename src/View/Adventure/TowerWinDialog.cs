@@ -73,12 +73,12 @@ namespace Galletor.Hunter.View.Adventure
 				if (item.Trim().Length == 0)
 					break;
 				string[] pair = item.Split('_');
-				int Id = int.Parse(pair[0]);
-				int Type = int.Parse(pair[1]);
-				int Number = pair.Length == 3 ? int.Parse(pair[2]) : 0 ;
+				int id = int.Parse(pair[0]);
+				int num = int.Parse(pair[1]);
+				int level = pair.Length == 3 ? int.Parse(pair[2]) : 0 ;
 				GameObject go = DisplayUtils.CreateUiToParent("GUI/Adventure/AwardItem", Tf_AwardList);
-				AwardItem itemZao = go.GetComponent<AwardItem>();
-				itemZao.SetData(Id, Type ,Number);
+				AwardItem awardItem = go.GetComponent<AwardItem>();
+				awardItem.SetData(id, num ,level);
 			}
 		}
 

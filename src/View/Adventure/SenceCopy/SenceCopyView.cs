@@ -142,10 +142,10 @@ namespace Galletor.Hunter.View.Adventure.SenceCopy
              }),null,false);
         }
 
-        public void ShowTeams(SenceCopyTeamVO[] sctvs)
+        public void ShowTeams(SenceCopyTeamVO[] teams)
         {
             DisplayUtils.DestoryAllChildren(TF_TeamList);
-            foreach (var vo in sctvs)
+            foreach (var vo in teams)
             {
                 var go = DisplayUtils.CreateUiToParent("GUI/Adventure/SenceCopy/SenceCopyTeamItem", TF_TeamList);
                 var item = go.GetComponent<SenceCopyTeamItem>();
