@@ -81,9 +81,9 @@ namespace Galletor.Hunter.View.Activity
             }
         }
 
-        public void SetExtraData(object extaData)
+        public void SetExtraData(object extraData)
         {
-            _extraData = extaData;
+            _extraData = extraData;
         }
 
         private void SetItemInfo()

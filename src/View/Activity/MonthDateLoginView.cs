@@ -30,10 +30,10 @@ namespace Galletor.Hunter.View.Activity
             // DateNow ends as the highest date with a non-zero status. Only days 1..DateNow get
             // state. Later days keep the look they were created with.
             DateNow = 1;
-            WWWForm from = new WWWForm();
+            WWWForm form = new WWWForm();
             // Type 2 selects the monthly login gift. getGiftAward sends the same value.
-            from.AddField("type", 2);
-            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.showGift",from,delegate(GameResponse ret){
+            form.AddField("type", 2);
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.showGift",form,delegate(GameResponse ret){
                 if (ret.code != RetCode.Success)
                 {
                     MLogger.Log(ret.msg);
@@ -41,10 +41,10 @@ namespace Galletor.Hunter.View.Activity
                 }
                 LoginAward = new Dictionary<int, LoginAwardVO>();
                 List<JsonData> dataList = ret.data["list"].asList();
-                foreach (JsonData i in dataList)
+                foreach (JsonData entry in dataList)
                 {
-                    LoginAwardVO awardVo = Singleton<StaticHttpData>.Instance.GetMonthLoginAward((int)i["date"]);
-                    awardVo.status = (int)i["status"];
+                    LoginAwardVO awardVo = Singleton<StaticHttpData>.Instance.GetMonthLoginAward((int)entry["date"]);
+                    awardVo.status = (int)entry["status"];
                     if (awardVo.status != 0)
                     {
                         if (awardVo.date > DateNow)
@@ -53,7 +53,7 @@ namespace Galletor.Hunter.View.Activity
                         }
                     }
                     // A duplicate date from the server throws here.
-                    LoginAward.Add((int)i["date"], awardVo);
+                    LoginAward.Add((int)entry["date"], awardVo);
                 }
                 resignNum = (int)ret.data["resignNum"];
                 // Must run before SetSingleIcon, because it creates the children that
@@ -154,10 +154,10 @@ namespace Galletor.Hunter.View.Activity
                 DialogSystem.Instance.ShowConfirmDialog(Singleton<LanguageSystem>.Instance.getText("common", "bag full"));
                 return;
             }
-            WWWForm from = new WWWForm();
-            from.AddField("type", 2);
-            from.AddField("date", DateNow);
-            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward", from, delegate(GameResponse ret)
+            WWWForm form = new WWWForm();
+            form.AddField("type", 2);
+            form.AddField("date", DateNow);
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward", form, delegate(GameResponse ret)
             {
                 if (ret.code != RetCode.Success)
                 {
@@ -191,10 +191,10 @@ namespace Galletor.Hunter.View.Activity
                     DialogSystem.Instance.ShowConfirmDialog(Singleton<LanguageSystem>.Instance.getText("common", "bag full"));
                     return;
                 }
-                WWWForm from = new WWWForm();
-                from.AddField("type", 2);
-                from.AddField("date", ClickDate);
-                HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward", from, delegate(GameResponse ret)
+                WWWForm form = new WWWForm();
+                form.AddField("type", 2);
+                form.AddField("date", ClickDate);
+                HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward", form, delegate(GameResponse ret)
                 {
                     if (ret.IsError) return;
                     if (ret.data["award"] != null)

@@ -127,9 +127,9 @@ namespace Galletor.Hunter.View.Activity
         /// action instead of stacking it. The button's GameObject name must parse as its date,
         /// "1".."7".
         /// </summary>
-        private void SetDateButton(UnityEngine.GameObject Button)
+        private void SetDateButton(UnityEngine.GameObject button)
         {
-            EventTriggerListener.Get(Button).onClick = delegate (UnityEngine.GameObject go)
+            EventTriggerListener.Get(button).onClick = delegate (UnityEngine.GameObject go)
             {
                 int date = int.Parse(go.name);
                 SetDateGift(date);
@@ -411,8 +411,8 @@ namespace Galletor.Hunter.View.Activity
         /// </summary>
         private void Awake()
         {
-            string zi = Galletor.Hunter.Manager.ResourceManager.GetPath(false, true, "Common/WenZi/zi-lingqujiangli");
-            base.transform.Find("RightPanel/GetItemBtn/Image").GetComponent<UnityEngine.UI.Image>().sprite = UnityEngine.Resources.Load<UnityEngine.Sprite>(zi);
+            string path = Galletor.Hunter.Manager.ResourceManager.GetPath(false, true, "Common/WenZi/zi-lingqujiangli");
+            base.transform.Find("RightPanel/GetItemBtn/Image").GetComponent<UnityEngine.UI.Image>().sprite = UnityEngine.Resources.Load<UnityEngine.Sprite>(path);
             for (int i = 0; i < BtnList.transform.childCount; i++)
             {
                 BtnList.transform.GetChild(i).FindChild("Text").GetComponent<UnityEngine.UI.Text>().text = Singleton<LanguageSystem>.Instance.getText("common", "num" + (i + 1));

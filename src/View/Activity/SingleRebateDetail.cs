@@ -56,11 +56,11 @@ namespace Galletor.Hunter.View.Activity
         /// </summary>
         private PackageInfoVO[] GetItem(string item)
         {
-            string[] itemId = item.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] entries = item.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
             List<PackageInfoVO> itemList = new List<PackageInfoVO>();
-            for (int i = 0; i < itemId.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
-                string[] args = itemId[i].Split('_');
+                string[] args = entries[i].Split('_');
                 if (args.Length < 2)
                 {
                     continue;
@@ -82,8 +82,8 @@ namespace Galletor.Hunter.View.Activity
             for (int i = 0; i < _itemInfo.Length; i++)
             {
                 // Each reward gets a fresh icon instance created under IconGrid.
-                GameObject t = DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/ItemIcon", IconGrid.transform);
-                SetItemIcon(t, _itemInfo[i]);
+                GameObject icon = DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/ItemIcon", IconGrid.transform);
+                SetItemIcon(icon, _itemInfo[i]);
             }
         }
 

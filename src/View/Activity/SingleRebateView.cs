@@ -86,7 +86,7 @@ namespace Galletor.Hunter.View.Activity
                 var obj = DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/SingleRebateDetail", Grid.transform);
                 // Rows follow the config order. A tier with no matching sid in the server list is
                 // created and then destroyed, so it is never shown.
-                var item = _rechargeList.Find(_ => (int)_["sid"] == _singleServerRecharge[i].sid);
+                var item = _rechargeList.Find(r => (int)r["sid"] == _singleServerRecharge[i].sid);
                 if (item != null)
                 {
                     // Init is handed to the row so it can refetch and rebuild the whole view.
