@@ -81,8 +81,8 @@ namespace Galletor.Hunter.View.Attribute
 
 	    GameObject InitRole(string path)
 	    {
-		    GameObject man = DisplayUtils.CreateUiToParent(path, _roleParentTf);
-            CapsuleCollider collider = man.AddComponent<CapsuleCollider>();
+		    GameObject role = DisplayUtils.CreateUiToParent(path, _roleParentTf);
+            CapsuleCollider collider = role.AddComponent<CapsuleCollider>();
             // The capsule is 4.44 high and centred at 1.9, spanning y from -0.32 to 4.12 in model
             // space.
             collider.center = new Vector3(0,1.9f,0);
@@ -90,9 +90,9 @@ namespace Galletor.Hunter.View.Attribute
             collider.height = 4.44f;
             
 			// RoleRotate is added so the shown hero can be turned.
-			man.AddComponent<RoleRotate>();
-			DisplayUtils.SetGameObjectLayer(man, 9);
-	        return man;
+			role.AddComponent<RoleRotate>();
+			DisplayUtils.SetGameObjectLayer(role, 9);
+	        return role;
 	    }
 
     }

@@ -63,12 +63,12 @@ namespace Galletor.Hunter.View.Dialog
                     break;
             }
             // Only the leader of the chosen mode sees Cancel. RemoveAllListeners keeps a single
-            // CancelMath handler across repeated Init calls.
+            // CancelMatch handler across repeated Init calls.
             if (leaderId == UserModel.Instance.Uid)
             {
                 CancelBtn.gameObject.SetActive(true);
                 CancelBtn.onClick.RemoveAllListeners();
-                CancelBtn.onClick.AddListener(CancelMath);
+                CancelBtn.onClick.AddListener(CancelMatch);
             }
             else
             {
@@ -76,7 +76,7 @@ namespace Galletor.Hunter.View.Dialog
             }
         }
 
-        private void CancelMath()
+        private void CancelMatch()
         {
             switch (type)
             {

@@ -100,19 +100,19 @@ namespace Galletor.Hunter.View.Dialog
                 {
                     // Empty parts are dropped, so "1001__3" still reads as id 1001, num 3. An
                     // entry with fewer than two parts, or a non-numeric part, throws here.
-                    string[] temp = items[i].Split(new string[] {"_"}, StringSplitOptions.RemoveEmptyEntries);
+                    string[] parts = items[i].Split(new string[] {"_"}, StringSplitOptions.RemoveEmptyEntries);
 
-                    PackageInfoVO itmeinfo = new PackageInfoVO();
+                    PackageInfoVO itemInfo = new PackageInfoVO();
 
-                    itmeinfo.itemId = int.Parse(temp[0]);
-                    itmeinfo.num = int.Parse(temp[1]);
+                    itemInfo.itemId = int.Parse(parts[0]);
+                    itemInfo.num = int.Parse(parts[1]);
 
-                    if (temp.Length > 2)
+                    if (parts.Length > 2)
                     {
-                        itmeinfo.level = int.Parse(temp[2]);
+                        itemInfo.level = int.Parse(parts[2]);
                     }
 
-                    ItemList.Add(itmeinfo);
+                    ItemList.Add(itemInfo);
                 }
 
                 for (int i = 0; i < ItemList.Count; i++)

@@ -65,48 +65,48 @@ namespace Galletor.Hunter.View.Dialog
 
         private void SetInfoView(string name)
         {
-            string s = string.Empty;
-            // Types without a case, including none, leave the title unchanged and s empty.
+            string rankName = string.Empty;
+            // Types without a case, including none, leave the title unchanged and rankName empty.
             switch (currentType)
             {
                 case WorshipType.lv:
                     TitleText.text = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "level_activity");
-                    s = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "level");
+                    rankName = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "level");
                     break;
                 case WorshipType.fight:
                     TitleText.text = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "fight_activity");
-                    s = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "fight");
+                    rankName = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "fight");
                     break;
                 case WorshipType.likewise:
                     TitleText.text = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "likewise_activity");
-                    s = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "likewise");
+                    rankName = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "likewise");
                     break;
                 case WorshipType.mount:
                     TitleText.text = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "mount_activity");
-                    s = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "mount");
+                    rankName = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "mount");
                     break;
                 case WorshipType.eternal:
                     TitleText.text = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "eternal_activity");
-                    s = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "eternal");
+                    rankName = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "eternal");
                     break;
                 case WorshipType.godhood:
                     TitleText.text = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "godhood_activity");
-                    s = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "godhood");
+                    rankName = Singleton<LanguageSystem>.Instance.getText("RankActiveDialog", "godhood");
                     break;
             }
-            RankText.text = Singleton<LanguageSystem>.Instance.getReplaceTxt("RankActiveDialog", "rank1",s,name);
+            RankText.text = Singleton<LanguageSystem>.Instance.getReplaceTxt("RankActiveDialog", "rank1",rankName,name);
         }
 
         private void SetGridInfo()
         {
             SetItemGrid(_rankActive.item_1, FirstGrid);
             // ranking_2 and ranking_3 must each have at least two fields separated by ';', or the
-            // a[1] access throws.
-            string[] a = _rankActive.ranking_2.Split(';');
-            SecondRankText.text = Singleton<LanguageSystem>.Instance.getReplaceTxt("RankActiveDialog", "rank", a[0], a[1]);
+            // ranks[1] access throws.
+            string[] ranks = _rankActive.ranking_2.Split(';');
+            SecondRankText.text = Singleton<LanguageSystem>.Instance.getReplaceTxt("RankActiveDialog", "rank", ranks[0], ranks[1]);
             SetItemGrid(_rankActive.item_2, SecondGrid);
-            a = _rankActive.ranking_3.Split(';');
-            ThirdRankText.text = Singleton<LanguageSystem>.Instance.getReplaceTxt("RankActiveDialog", "rank", a[0], a[1]);
+            ranks = _rankActive.ranking_3.Split(';');
+            ThirdRankText.text = Singleton<LanguageSystem>.Instance.getReplaceTxt("RankActiveDialog", "rank", ranks[0], ranks[1]);
             SetItemGrid(_rankActive.item_3, ThirdGrid);
         }
 
@@ -116,25 +116,25 @@ namespace Galletor.Hunter.View.Dialog
             // Entries are separated by ';' and empty ones such as a trailing separator are
             // skipped. "1001_5" gives item 1001 with count 5. "2003_7_1" gives item 2003 at level
             // 7 with count 1; the third field is not read.
-            string[] a = item.Split(';');
-            foreach (string i in a)
+            string[] entries = item.Split(';');
+            foreach (string entry in entries)
             {
-                if (string.IsNullOrEmpty(i))
+                if (string.IsNullOrEmpty(entry))
                 {
                     continue;
                 }
-                string[] b = i.Split('_');
+                string[] parts = entry.Split('_');
      
                 PackageInfoVO PIitem = new PackageInfoVO();
-                PIitem.itemId = int.Parse(b[0]);
+                PIitem.itemId = int.Parse(parts[0]);
                 PIitem.num = 1;
-                if (b.Length > 2)
+                if (parts.Length > 2)
                 {
-                    PIitem.level = int.Parse(b[1]);
+                    PIitem.level = int.Parse(parts[1]);
                 }
                 else
                 {
-                    PIitem.num = int.Parse(b[1]);
+                    PIitem.num = int.Parse(parts[1]);
                 }
                 GameObject iconObj = DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/ItemIcon", grid.transform);
                 iconObj.GetComponent<ItemIconView>().Init(PIitem, delegate(PackageInfoVO clickInfo, object obj)

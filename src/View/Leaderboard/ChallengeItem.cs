@@ -141,7 +141,7 @@ namespace Galletor.Hunter.View.Leaderboard
         void clickChallenge()
         {
             var showPos = Input.mousePosition;
-			bool[] b = { true, false, false, false, true };
+			bool[] shown = { true, false, false, false, true };
 			DialogSystem.Instance.ShowSocietyMemberBtnList(showPos, null, delegate(MemberBtnListDialog.ButtonName name)
             {
                 switch (name)
@@ -154,7 +154,7 @@ namespace Galletor.Hunter.View.Leaderboard
                         FriendModel.Instance.AddFriend(Int32.Parse(_data.uid));
                         break;
                 }
-            }, b );
+            }, shown );
         }
 
         // Use this for initialization

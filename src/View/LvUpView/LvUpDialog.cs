@@ -149,9 +149,9 @@ namespace Galletor.Hunter.View.LvUpView
             }
             // The button must exist under this HUD path; GameObject.Find returns null otherwise
             // and the next line throws.
-            var pos = GameObject.Find("Canvas/HUDLayer/HUDLayer/Bottom/" + path);
+            var button = GameObject.Find("Canvas/HUDLayer/HUDLayer/Bottom/" + path);
             Vector3[] corners = new Vector3[4];
-            pos.transform.GetComponent<RectTransform>().GetWorldCorners(corners);
+            button.transform.GetComponent<RectTransform>().GetWorldCorners(corners);
             // World corners run bottom-left, top-left, top-right, bottom-right. For x 100 to 300
             // and y 50 to 90 the centre is (200, 70).
             var vertical = (corners[1].y - corners[0].y) / 2 + corners[0].y;

@@ -195,8 +195,8 @@ namespace Galletor.Hunter.View.Social
                 {
                     break;
                 }
-                var role = DisplayUtils.CreateUiToParent("GUI/Social/Worship/WorshipRankDetail", RankListGrid.transform);
-                role.GetComponent<WorshipRankDetail>().Init(currentType, currentList[i], WorshipList.Contains(currentList[i].uid), i + 1,this);
+                var row = DisplayUtils.CreateUiToParent("GUI/Social/Worship/WorshipRankDetail", RankListGrid.transform);
+                row.GetComponent<WorshipRankDetail>().Init(currentType, currentList[i], WorshipList.Contains(currentList[i].uid), i + 1,this);
             }
         }
         private void ClickLeftBtn()
