@@ -7,6 +7,7 @@ using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Manager;
+using Galletor.Hunter.Model.Package;
 
 namespace Galletor.Hunter.View.Activity
 {
@@ -57,20 +58,20 @@ namespace Galletor.Hunter.View.Activity
             if (uiUVEff != null) uiUVEff.DestoryEffect();
             switch (itemIDInfo.quality)
             {
-                case 1:
+                case (int)QualityType.GREEN:
                     ItemBG.overrideSprite = Resources.Load<Sprite>("icon/Green");
 
                     break;
-                case 2:
+                case (int)QualityType.BLUE:
                     ItemBG.overrideSprite = Resources.Load<Sprite>("icon/Blue");
 
                     break;
-                case 3:
+                case (int)QualityType.PURPLE:
                     ItemBG.overrideSprite = Resources.Load<Sprite>("icon/Purple");
                     if (uiUVEff != null)
                         uiUVEff.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
-                case 4:
+                case (int)QualityType.GOLD:
                     ItemBG.overrideSprite = Resources.Load<Sprite>("icon/Yellow");
                     if (uiUVEff != null)
                         uiUVEff.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14);

@@ -114,20 +114,20 @@ namespace Galletor.Hunter.View.Activity
             }
             switch (_itemInfo.ItemVO.quality)
             {
-                case 1:
+                case (int)QualityType.GREEN:
                     ItemIcon.GetComponent<Image>().overrideSprite = Resources.Load("icon/Green", typeof(Sprite)) as Sprite;
                     break;
-                case 2:
+                case (int)QualityType.BLUE:
                     ItemIcon.GetComponent<Image>().overrideSprite = Resources.Load("icon/Blue", typeof(Sprite)) as Sprite;
                     break;
-                case 3:
+                case (int)QualityType.PURPLE:
                     ItemIcon.GetComponent<Image>().overrideSprite = Resources.Load("icon/Purple", typeof(Sprite)) as Sprite;
                     // Only qualities 3 and 4 get the animated UV effect. Qualities 1 and 2 get a
                     // frame only.
                     if (effectItem != null)
                         effectItem.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false);
                     break;
-                case 4:
+                case (int)QualityType.GOLD:
                     ItemIcon.GetComponent<Image>().overrideSprite = Resources.Load("icon/Yellow", typeof(Sprite)) as Sprite;
                     if (effectItem != null)
                         effectItem.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true, false);

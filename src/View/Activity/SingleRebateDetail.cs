@@ -110,18 +110,18 @@ namespace Galletor.Hunter.View.Activity
             }
             switch (itemInfo.ItemVO.quality)
             {
-                case 1:
+                case (int)QualityType.GREEN:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Green", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                     break;
-                case 2:
+                case (int)QualityType.BLUE:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Blue", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                     break;
-                case 3:
+                case (int)QualityType.PURPLE:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Purple", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                     if (effect != null)
                         effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/zsfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
-                case 4:
+                case (int)QualityType.GOLD:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Yellow", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                     if (effect != null)
                         effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);

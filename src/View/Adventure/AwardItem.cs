@@ -39,18 +39,18 @@ namespace Galletor.Hunter.View.Adventure
                 mEffect.DestoryEffect();
             switch (mItemVO.quality)
             {
-                case 1:
+                case (int)QualityType.GREEN:
                     transform.GetComponent<Image>().overrideSprite = Resources.Load("icon/" + "Green", typeof(Sprite)) as Sprite;
                       break;
-                  case 2:
+                  case (int)QualityType.BLUE:
                       transform.GetComponent<Image>().overrideSprite = Resources.Load("icon/" + "Blue", typeof(Sprite)) as Sprite;
                       break;
-                  case 3:
+                  case (int)QualityType.PURPLE:
                       transform.GetComponent<Image>().overrideSprite = Resources.Load("icon/" + "Purple", typeof(Sprite)) as Sprite;
                       if (mEffect != null)
                           mEffect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);
                       break;
-                  case 4:
+                  case (int)QualityType.GOLD:
                       transform.GetComponent<Image>().overrideSprite = Resources.Load("icon/" + "Yellow", typeof(Sprite)) as Sprite;
                       if (mEffect != null)
                           mEffect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14, true);

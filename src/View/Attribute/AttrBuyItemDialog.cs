@@ -51,7 +51,7 @@ namespace Galletor.Hunter.View.Attribute
 			wf.AddField ("itemId", _itemId);
 			wf.AddField ("num", _num);
 			HTTP.JsonAct (UrlConfig.MALL_BUYITEM, wf, ret => {
-				if (ret.code != 0)
+				if (ret.code != RetCode.Success)
 					return;
 				if (ret.data ["packageChange"] != null)
 					PackageModel.Instance.ModifyPackage (ret.data ["packageChange"].GetType<PackageChangeVO> ());

@@ -157,15 +157,15 @@ namespace Galletor.Hunter.View.Dialog
 
                     switch (ItemList[i].ItemVO.quality)
                     {
-                        case 1:
+                        case (int)QualityType.GREEN:
                             item.GetComponent<Image>().overrideSprite =
                                 Resources.Load("icon/Green", typeof(Sprite)) as Sprite;
                             break;
-                        case 2:
+                        case (int)QualityType.BLUE:
                             item.GetComponent<Image>().overrideSprite =
                                 Resources.Load("icon/Blue", typeof(Sprite)) as Sprite;
                             break;
-                        case 3:
+                        case (int)QualityType.PURPLE:
                             item.GetComponent<Image>().overrideSprite =
                                 Resources.Load("icon/Purple", typeof(Sprite)) as Sprite;
                             // Only quality 3 and 4 get an animated UV effect on top of the frame.
@@ -174,7 +174,7 @@ namespace Galletor.Hunter.View.Dialog
                                     Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4,
                                     4, new Vector3(0.77f, 0.77f, 0.77f), 16, 14, true, false);
                             break;
-                        case 4:
+                        case (int)QualityType.GOLD:
                             item.GetComponent<Image>().overrideSprite =
                                 Resources.Load("icon/Yellow", typeof(Sprite)) as Sprite;
                             if (mEffectItem != null)

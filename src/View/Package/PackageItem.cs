@@ -92,7 +92,7 @@ namespace Galletor.Hunter.View.Package
 			} else if (_item != null) {
 				var item = _item;
 				// Equipment gets the bag's equip/sell tip; anything else the use/sell tip, as the HUD offers it.
-				if (item.ItemVO != null && item.ItemVO.type == 2) {
+				if (item.ItemVO != null && item.ItemVO.type == (int)PackageType.Equip) {
 					DialogSystem.Instance.ShowItemTipsDialog (item, null, PropsController.PropsButton.Package);
 				} else {
 					DialogSystem.Instance.ShowItemTipsDialog (item, click => {
