@@ -36,7 +36,7 @@ namespace Galletor.Hunter.View.Forge
 	}
 
 	/// <summary>
-	/// Opens a tab panel with its introduction (forge/&lt;key&gt;); its own work is a later job.
+	/// Opens a tab panel with its introduction (forge/&lt;key&gt;).
 	/// </summary>
 	static class ForgeTab
 	{
