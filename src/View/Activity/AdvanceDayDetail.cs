@@ -38,16 +38,16 @@ namespace Galletor.Hunter.View.Activity
                 ItemBG.gameObject.SetActive(false);
                 return;
             }
-            ItemVO itemIDInfo = Singleton<StaticHttpData>.Instance.GetItem(int.Parse(itemInfo[0]));
+            ItemVO item = Singleton<StaticHttpData>.Instance.GetItem(int.Parse(itemInfo[0]));
             int num = int.Parse(itemInfo[1]);
 
-            if (itemIDInfo.icon == "0")
+            if (item.icon == "0")
             {
                 ItemIcon.overrideSprite = Resources.Load<Sprite>("icon/item_1");
             }
             else
             {
-                ItemIcon.overrideSprite = Resources.Load<Sprite>("icon/" + itemIDInfo.icon);
+                ItemIcon.overrideSprite = Resources.Load<Sprite>("icon/" + item.icon);
             }
             ItemIcon.SetNativeSize();
 
@@ -56,7 +56,7 @@ namespace Galletor.Hunter.View.Activity
             ItemBG.overrideSprite = Resources.Load("icon/0", typeof(Sprite)) as Sprite;
 
             if (uiUVEff != null) uiUVEff.DestoryEffect();
-            switch (itemIDInfo.quality)
+            switch (item.quality)
             {
                 case (int)QualityType.GREEN:
                     ItemBG.overrideSprite = Resources.Load<Sprite>("icon/Green");

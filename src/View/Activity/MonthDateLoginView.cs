@@ -77,9 +77,9 @@ namespace Galletor.Hunter.View.Activity
             // a month starting on Wednesday gets 3 spacers.
             for (int i = 0; i < (int)StartDay.DayOfWeek; i++)
             {
-                GameObject add = new GameObject().AddComponent<RectTransform>().gameObject;
-                add.transform.SetParent(WeekIconGrid.transform);
-                add.transform.localScale = Vector3.one;
+                GameObject spacer = new GameObject().AddComponent<RectTransform>().gameObject;
+                spacer.transform.SetParent(WeekIconGrid.transform);
+                spacer.transform.localScale = Vector3.one;
             }
             for (int i = 0; i < DateTime.DaysInMonth(now.Year, now.Month); i++)
             {

@@ -32,8 +32,8 @@ namespace Galletor.Hunter.View.Adventure
         {
             for (int i = 0; i < _ranklist.Length; i++)
             {
-                GameObject mNewGameObject = DisplayUtils.CreateUiToParent("GUI/Adventure/Abattoir/AbattoirRankDetail", Grid.transform);
-                AbattoirRankDetail abattoirRankDetail = mNewGameObject.GetComponent<AbattoirRankDetail>();
+                GameObject row = DisplayUtils.CreateUiToParent("GUI/Adventure/Abattoir/AbattoirRankDetail", Grid.transform);
+                AbattoirRankDetail abattoirRankDetail = row.GetComponent<AbattoirRankDetail>();
                 abattoirRankDetail.Init(_ranklist[i], true);
             }
         }

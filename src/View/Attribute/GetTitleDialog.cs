@@ -27,9 +27,9 @@ namespace Galletor.Hunter.View.Attribute
         /// </summary>
         public void Init(int[] titleId)
         {
-            foreach (var i in titleId)
+            foreach (var id in titleId)
             {
-                TitleVo titleVo = Singleton<StaticHttpData>.Instance.getTitleById(i);
+                TitleVo titleVo = Singleton<StaticHttpData>.Instance.getTitleById(id);
                 var path = ResourceManager.GetPath(false, true, "Title/" + titleVo.title);
                 var image = new GameObject().AddComponent<Image>();
                 image.sprite = Resources.Load<Sprite>(path);
