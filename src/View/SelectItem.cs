@@ -9,9 +9,9 @@ namespace Galletor.Hunter.View
     {
         public bool IsSelected { get; private set; }
 
-        public virtual void SetSelected(bool flag)
+        public virtual void SetSelected(bool selected)
         {
-            IsSelected = flag;
+            IsSelected = selected;
         }
     }
 }

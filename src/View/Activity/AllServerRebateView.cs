@@ -57,9 +57,9 @@ namespace Galletor.Hunter.View.Activity
                 {
                     remainTimeSpan = new TimeSpan(0, 0, _remainTime);
 
-                    int dValue = remainTimeSpan.Seconds == 0 ? 60 : remainTimeSpan.Seconds;
-                    _remainTime -= dValue;
-                    registerAlarm(TimeManager.NowServerMs + dValue * 1000);
+                    int firstWait = remainTimeSpan.Seconds == 0 ? 60 : remainTimeSpan.Seconds;
+                    _remainTime -= firstWait;
+                    registerAlarm(TimeManager.NowServerMs + firstWait * 1000);
                 }
                 else
                 {

@@ -61,9 +61,9 @@ namespace Galletor.Hunter.View.Activity
                     // minutes. E.g. 3725 s shows 1 h 2 min, waits 5 s and leaves 3720; each later
                     // tick subtracts 60. A zero remainder waits a full 60 s.
                     ts = new TimeSpan(0, 0, _remainTime);
-                    int rm = ts.Seconds == 0 ? 60 : ts.Seconds;
-                    _remainTime -= rm;
-                    registerAlarm(TimeManager.NowServerMs + rm*1000);
+                    int firstWait = ts.Seconds == 0 ? 60 : ts.Seconds;
+                    _remainTime -= firstWait;
+                    registerAlarm(TimeManager.NowServerMs + firstWait*1000);
                 }
                 else
                 {

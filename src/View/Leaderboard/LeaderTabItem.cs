@@ -14,9 +14,9 @@ namespace Galletor.Hunter.View.Leaderboard
         /// <summary>
         /// The selected tab is tinted yellow and others go back to white.
         /// </summary>
-        public override void SetSelected(bool flag)
+        public override void SetSelected(bool selected)
         {
-            _image.color = flag ? Color.yellow : Color.white;
+            _image.color = selected ? Color.yellow : Color.white;
         }
     }
 

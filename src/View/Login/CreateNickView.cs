@@ -77,13 +77,13 @@ namespace Galletor.Hunter.View.Login
         /// Counts frames, not seconds. The first line comes after 20 frames, then every 10 to 49
         /// frames, so the pace follows the frame rate.
         /// </summary>
-        int time = 20;
+        int framesLeft = 20;
         void Update()
         {
-            time--;
-            if (time <= 0)
+            framesLeft--;
+            if (framesLeft <= 0)
             {
-                time = UnityEngine.Random.Range(10, 50);
+                framesLeft = UnityEngine.Random.Range(10, 50);
                 // The int Range excludes its upper bound, so only 0 or 1 comes out. 0 gets a green
                 // ♂ and 1 a magenta ♀.
                 int sex = UnityEngine.Random.Range(0, 2);
