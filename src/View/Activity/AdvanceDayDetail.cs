@@ -7,6 +7,7 @@ using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Manager;
+using Galletor.Hunter.Model.Package;
 
 namespace Galletor.Hunter.View.Activity
 {
@@ -37,16 +38,16 @@ namespace Galletor.Hunter.View.Activity
                 ItemBG.gameObject.SetActive(false);
                 return;
             }
-            ItemVO itemIDInfo = Singleton<StaticHttpData>.Instance.GetItem(int.Parse(itemInfo[0]));
+            ItemVO item = Singleton<StaticHttpData>.Instance.GetItem(int.Parse(itemInfo[0]));
             int num = int.Parse(itemInfo[1]);
 
-            if (itemIDInfo.icon == "0")
+            if (item.icon == "0")
             {
                 ItemIcon.overrideSprite = Resources.Load<Sprite>("icon/item_1");
             }
             else
             {
-                ItemIcon.overrideSprite = Resources.Load<Sprite>("icon/" + itemIDInfo.icon);
+                ItemIcon.overrideSprite = Resources.Load<Sprite>("icon/" + item.icon);
             }
             ItemIcon.SetNativeSize();
 
@@ -55,22 +56,22 @@ namespace Galletor.Hunter.View.Activity
             ItemBG.overrideSprite = Resources.Load("icon/0", typeof(Sprite)) as Sprite;
 
             if (uiUVEff != null) uiUVEff.DestoryEffect();
-            switch (itemIDInfo.quality)
+            switch (item.quality)
             {
-                case 1:
+                case (int)QualityType.GREEN:
                     ItemBG.overrideSprite = Resources.Load<Sprite>("icon/Green");
 
                     break;
-                case 2:
+                case (int)QualityType.BLUE:
                     ItemBG.overrideSprite = Resources.Load<Sprite>("icon/Blue");
 
                     break;
-                case 3:
+                case (int)QualityType.PURPLE:
                     ItemBG.overrideSprite = Resources.Load<Sprite>("icon/Purple");
                     if (uiUVEff != null)
                         uiUVEff.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
-                case 4:
+                case (int)QualityType.GOLD:
                     ItemBG.overrideSprite = Resources.Load<Sprite>("icon/Yellow");
                     if (uiUVEff != null)
                         uiUVEff.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14);

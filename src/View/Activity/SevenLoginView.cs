@@ -59,7 +59,7 @@ namespace Galletor.Hunter.View.Activity
 
             HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.showGift", form, (ret) =>
             {
-                if (ret.code != 0)
+                if (ret.code != RetCode.Success)
                 {
                     Galletor.Framework.Log.MLogger.Log(ret.msg);
                     return;
@@ -127,9 +127,9 @@ namespace Galletor.Hunter.View.Activity
         /// action instead of stacking it. The button's GameObject name must parse as its date,
         /// "1".."7".
         /// </summary>
-        private void SetDateButton(UnityEngine.GameObject Button)
+        private void SetDateButton(UnityEngine.GameObject button)
         {
-            EventTriggerListener.Get(Button).onClick = delegate (UnityEngine.GameObject go)
+            EventTriggerListener.Get(button).onClick = delegate (UnityEngine.GameObject go)
             {
                 int date = int.Parse(go.name);
                 SetDateGift(date);
@@ -146,8 +146,7 @@ namespace Galletor.Hunter.View.Activity
 
             DateTitle.text = Singleton<LanguageSystem>.Instance.getReplaceTxt("activity", "sevenData", Singleton<LanguageSystem>.Instance.getText("common", "num" + date));
 
-            string idAll = info.item;
-            string[] allId = idAll.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] allId = info.item.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
             if (allId.Length > 2)
             {
                 UnityEngine.Debug.Log("itemId length:" + allId.Length);
@@ -202,27 +201,26 @@ namespace Galletor.Hunter.View.Activity
             }
             switch (item.quality)
             {
-                case 1:
+                case (int)QualityType.GREEN:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Green", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                     break;
-                case 2:
+                case (int)QualityType.BLUE:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Blue", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                     break;
-                case 3:
+                case (int)QualityType.PURPLE:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Purple", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                     if (effect != null)
                         effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/zsfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
-                case 4:
+                case (int)QualityType.GOLD:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Yellow", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                     if (effect != null)
                         effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
             }
-            string title = info.desc;
             // The description stores line breaks as two backslashes followed by n. They are turned
             // into real newlines here.
-            ItemIntro.text = title.Replace("\\\\n", "\n");
+            ItemIntro.text = info.desc.Replace("\\\\n", "\n");
 
             SetGiftList(info, allId);
             SetGetButton(info);
@@ -289,18 +287,18 @@ namespace Galletor.Hunter.View.Activity
                 }
                 switch (Item.ItemVO.quality)
                 {
-                    case 1:
+                    case (int)QualityType.GREEN:
                         itemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Green", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                         break;
-                    case 2:
+                    case (int)QualityType.BLUE:
                         itemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Blue", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                         break;
-                    case 3:
+                    case (int)QualityType.PURPLE:
                         itemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Purple", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                         if (effect != null)
                             effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/zsfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                         break;
-                    case 4:
+                    case (int)QualityType.GOLD:
                         itemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Yellow", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                         if (effect != null)
                             effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
@@ -413,8 +411,8 @@ namespace Galletor.Hunter.View.Activity
         /// </summary>
         private void Awake()
         {
-            string zi = Galletor.Hunter.Manager.ResourceManager.GetPath(false, true, "Common/WenZi/zi-lingqujiangli");
-            base.transform.Find("RightPanel/GetItemBtn/Image").GetComponent<UnityEngine.UI.Image>().sprite = UnityEngine.Resources.Load<UnityEngine.Sprite>(zi);
+            string path = Galletor.Hunter.Manager.ResourceManager.GetPath(false, true, "Common/WenZi/zi-lingqujiangli");
+            base.transform.Find("RightPanel/GetItemBtn/Image").GetComponent<UnityEngine.UI.Image>().sprite = UnityEngine.Resources.Load<UnityEngine.Sprite>(path);
             for (int i = 0; i < BtnList.transform.childCount; i++)
             {
                 BtnList.transform.GetChild(i).FindChild("Text").GetComponent<UnityEngine.UI.Text>().text = Singleton<LanguageSystem>.Instance.getText("common", "num" + (i + 1));

@@ -56,11 +56,11 @@ namespace Galletor.Hunter.View.Activity
         /// </summary>
         private PackageInfoVO[] GetItem(string item)
         {
-            string[] itemId = item.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] entries = item.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
             List<PackageInfoVO> itemList = new List<PackageInfoVO>();
-            for (int i = 0; i < itemId.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
-                string[] args = itemId[i].Split('_');
+                string[] args = entries[i].Split('_');
                 if (args.Length < 2)
                 {
                     continue;
@@ -82,8 +82,8 @@ namespace Galletor.Hunter.View.Activity
             for (int i = 0; i < _itemInfo.Length; i++)
             {
                 // Each reward gets a fresh icon instance created under IconGrid.
-                GameObject t = DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/ItemIcon", IconGrid.transform);
-                SetItemIcon(t, _itemInfo[i]);
+                GameObject icon = DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/ItemIcon", IconGrid.transform);
+                SetItemIcon(icon, _itemInfo[i]);
             }
         }
 
@@ -110,18 +110,18 @@ namespace Galletor.Hunter.View.Activity
             }
             switch (itemInfo.ItemVO.quality)
             {
-                case 1:
+                case (int)QualityType.GREEN:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Green", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                     break;
-                case 2:
+                case (int)QualityType.BLUE:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Blue", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                     break;
-                case 3:
+                case (int)QualityType.PURPLE:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Purple", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                     if (effect != null)
                         effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/zsfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);
                     break;
-                case 4:
+                case (int)QualityType.GOLD:
                     ItemIcon.GetComponent<UnityEngine.UI.Image>().overrideSprite = (UnityEngine.Resources.Load("icon/Yellow", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite);
                     if (effect != null)
                         effect.SetConfig(UnityEngine.Resources.Load<UnityEngine.Texture2D>("VFX/Textures/csfix"), 4, 4, new UnityEngine.Vector3(1.2f, 1.2f, 1.2f), 16, 14);

@@ -61,9 +61,9 @@ namespace Galletor.Hunter.View.Activity
                     // minutes. E.g. 3725 s shows 1 h 2 min, waits 5 s and leaves 3720; each later
                     // tick subtracts 60. A zero remainder waits a full 60 s.
                     ts = new TimeSpan(0, 0, _remainTime);
-                    int rm = ts.Seconds == 0 ? 60 : ts.Seconds;
-                    _remainTime -= rm;
-                    registerAlarm(TimeManager.NowServerMs + rm*1000);
+                    int firstWait = ts.Seconds == 0 ? 60 : ts.Seconds;
+                    _remainTime -= firstWait;
+                    registerAlarm(TimeManager.NowServerMs + firstWait*1000);
                 }
                 else
                 {
@@ -86,7 +86,7 @@ namespace Galletor.Hunter.View.Activity
                 var obj = DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/SingleRebateDetail", Grid.transform);
                 // Rows follow the config order. A tier with no matching sid in the server list is
                 // created and then destroyed, so it is never shown.
-                var item = _rechargeList.Find(_ => (int)_["sid"] == _singleServerRecharge[i].sid);
+                var item = _rechargeList.Find(r => (int)r["sid"] == _singleServerRecharge[i].sid);
                 if (item != null)
                 {
                     // Init is handed to the row so it can refetch and rebuild the whole view.
@@ -106,7 +106,7 @@ namespace Galletor.Hunter.View.Activity
             {
                 TimeManager.Instance.UnRegisterAlarm(_lastAlarm);
             }
-            _lastAlarm = new Alarm((long)time, RefreshTime);
+            _lastAlarm = new Alarm(time, RefreshTime);
             TimeManager.Instance.RegisterAlarm(_lastAlarm);
         }
         protected void OnDisable()

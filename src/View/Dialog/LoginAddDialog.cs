@@ -100,19 +100,19 @@ namespace Galletor.Hunter.View.Dialog
                 {
                     // Empty parts are dropped, so "1001__3" still reads as id 1001, num 3. An
                     // entry with fewer than two parts, or a non-numeric part, throws here.
-                    string[] temp = items[i].Split(new string[] {"_"}, StringSplitOptions.RemoveEmptyEntries);
+                    string[] parts = items[i].Split(new string[] {"_"}, StringSplitOptions.RemoveEmptyEntries);
 
-                    PackageInfoVO itmeinfo = new PackageInfoVO();
+                    PackageInfoVO itemInfo = new PackageInfoVO();
 
-                    itmeinfo.itemId = int.Parse(temp[0]);
-                    itmeinfo.num = int.Parse(temp[1]);
+                    itemInfo.itemId = int.Parse(parts[0]);
+                    itemInfo.num = int.Parse(parts[1]);
 
-                    if (temp.Length > 2)
+                    if (parts.Length > 2)
                     {
-                        itmeinfo.level = int.Parse(temp[2]);
+                        itemInfo.level = int.Parse(parts[2]);
                     }
 
-                    ItemList.Add(itmeinfo);
+                    ItemList.Add(itemInfo);
                 }
 
                 for (int i = 0; i < ItemList.Count; i++)
@@ -157,15 +157,15 @@ namespace Galletor.Hunter.View.Dialog
 
                     switch (ItemList[i].ItemVO.quality)
                     {
-                        case 1:
+                        case (int)QualityType.GREEN:
                             item.GetComponent<Image>().overrideSprite =
                                 Resources.Load("icon/Green", typeof(Sprite)) as Sprite;
                             break;
-                        case 2:
+                        case (int)QualityType.BLUE:
                             item.GetComponent<Image>().overrideSprite =
                                 Resources.Load("icon/Blue", typeof(Sprite)) as Sprite;
                             break;
-                        case 3:
+                        case (int)QualityType.PURPLE:
                             item.GetComponent<Image>().overrideSprite =
                                 Resources.Load("icon/Purple", typeof(Sprite)) as Sprite;
                             // Only quality 3 and 4 get an animated UV effect on top of the frame.
@@ -174,7 +174,7 @@ namespace Galletor.Hunter.View.Dialog
                                     Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4,
                                     4, new Vector3(0.77f, 0.77f, 0.77f), 16, 14, true, false);
                             break;
-                        case 4:
+                        case (int)QualityType.GOLD:
                             item.GetComponent<Image>().overrideSprite =
                                 Resources.Load("icon/Yellow", typeof(Sprite)) as Sprite;
                             if (mEffectItem != null)
