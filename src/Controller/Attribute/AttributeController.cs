@@ -125,7 +125,7 @@ namespace Galletor.Hunter.Controller.Attribute
                     MpassportController.Instance().SetGameStatus(GameStatusMode.ShowOtherUser);
                 }
 
-                var info = (AttrUserInfoVO)ret.data.GetType<AttrUserInfoVO>();
+                var info = ret.data.GetType<AttrUserInfoVO>();
 
                 View.Show(_type, info);
 

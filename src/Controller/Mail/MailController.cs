@@ -45,8 +45,8 @@ namespace Galletor.Hunter.Controller.Mail {
 			MailList.Sort ((vo, MailVO) => {
 				// ct is taken as seconds since 1970, counted from the local time of the epoch.
 				DateTime dt = TimeZone.CurrentTimeZone.ToLocalTime (new DateTime (1970, 1, 1));
-				DateTime VOdate = dt.AddSeconds ((double)vo.ct);
-				DateTime MailVOdate = dt.AddSeconds ((double)MailVO.ct);
+				DateTime VOdate = dt.AddSeconds (vo.ct);
+				DateTime MailVOdate = dt.AddSeconds (MailVO.ct);
 				// The whole date is compared, so the 5th of two different months are different days.
 				if (VOdate.Date == MailVOdate.Date) {
 					if (vo.type > MailVO.type) {

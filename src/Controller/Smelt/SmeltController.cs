@@ -309,7 +309,7 @@ namespace Galletor.Hunter.Controller.Smelt
             // confirms the dialog.
             if (hasRareItem)
             {
-                DialogSystem.Instance.ShowAffirmDialog("主宰选取的装备中含有紫色以上的物品，是否继续？", "确认",(Action)(()=>{SmeltBtn();}), null, false);
+                DialogSystem.Instance.ShowAffirmDialog("主宰选取的装备中含有紫色以上的物品，是否继续？", "确认",()=>{SmeltBtn();}, null, false);
             }
             else
             {

@@ -160,7 +160,7 @@ namespace Galletor.Hunter.Controller.Spp {
 
 
             MLogger.Log("登陆游戏服");
-            HTTP.JsonAct("?act=Index.main", form, new Action<GameResponse>(delegate(GameResponse ret) {
+            HTTP.JsonAct("?act=Index.main", form, delegate(GameResponse ret) {
                 // The loading view is closed on both success and error.
                 LoadingViewController.Instance.close();
                 if (ret.IsError) {
@@ -169,7 +169,7 @@ namespace Galletor.Hunter.Controller.Spp {
                     MLogger.Log("登陆游戏服登录成功");
                     LoginController.Instance.loginSucess(ret.data);
                 }
-            }), true, false);
+            }, true, false);
         }
 
         /// <summary>
