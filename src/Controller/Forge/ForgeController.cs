@@ -284,17 +284,17 @@ namespace Galletor.Hunter.Controller.Forge {
 			case 0:
 				o.GetComponent<Image>().overrideSprite = Resources.Load("icon/0", typeof(Sprite)) as Sprite;
 				break;
-			case 1:
+			case (int)QualityType.GREEN:
 				o.GetComponent<Image>().overrideSprite = Resources.Load("icon/Green", typeof(Sprite)) as Sprite;
 				break;
-			case 2:
+			case (int)QualityType.BLUE:
 					o.GetComponent<Image>().overrideSprite = Resources.Load("icon/Blue", typeof(Sprite)) as Sprite;
 					break;
-			case 3:
+			case (int)QualityType.PURPLE:
 					o.GetComponent<Image>().overrideSprite = Resources.Load("icon/Purple", typeof(Sprite)) as Sprite;
 				ef.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14);
 				break;
-			case 4:
+			case (int)QualityType.GOLD:
 					o.GetComponent<Image>().overrideSprite = Resources.Load("icon/Yellow", typeof(Sprite)) as Sprite;
 				ef.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14);
 				break;
@@ -523,13 +523,13 @@ namespace Galletor.Hunter.Controller.Forge {
 				// This is reached only after an equipped part is found, so with nothing equipped
 				// the result is false whatever the player's level.
 				if(Singleton<UserModel>.Instance.Level < Singleton<StaticHttpData>.Instance.GetUnlockSystem(ModuleEnum.Streng).unlock_lv) return false;
-				if(userInfo.Quality < 3)
+				if(userInfo.Quality < (int)QualityType.PURPLE)
 				{
 					continue;
 				}
 				// Only quality 3 and above counts. The stock must exceed (Level + 1) * 3: at Level
 				// 4 that is 15, so 16 items are needed.
-				int needItemNum = Singleton<PackageModel>.Instance.GetItemNumById(30001);
+				int needItemNum = Singleton<PackageModel>.Instance.GetItemNumById(ItemIdEnum.StrengGem);
 				if(needItemNum > (userInfo.Level + 1) * 3 && userInfo.Level < 10)
 				{
 					return true;

@@ -412,7 +412,7 @@ namespace Galletor.Hunter.Controller.Package
 	
 						// Strengthening hint: quality 3 or more, below level 10, and more gems
 						// than (level + 1) * 3. At level 2 that means at least 10 gems.
-						if (equipment != null && equipment.Quality >= 3 && Singleton<UserModel>.Instance.Level >= Singleton<StaticHttpData>.Instance.GetUnlockSystem (ModuleEnum.Streng).unlock_lv)
+						if (equipment != null && equipment.Quality >= (int)QualityType.PURPLE && Singleton<UserModel>.Instance.Level >= Singleton<StaticHttpData>.Instance.GetUnlockSystem (ModuleEnum.Streng).unlock_lv)
 								if (Singleton<PackageModel>.Instance.GetItemNumById (ItemIdEnum.StrengGem, true) > (equipment.Level + 1) * 3 && equipment.Level < 10)
 										return true;
 			

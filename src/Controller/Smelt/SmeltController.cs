@@ -120,7 +120,7 @@ namespace Galletor.Hunter.Controller.Smelt
                     break;
                 }
 
-                if (BagItemList[i].ItemVO.quality > 2)
+                if (BagItemList[i].ItemVO.quality > (int)QualityType.BLUE)
                 {
                     continue;
            
@@ -181,7 +181,7 @@ namespace Galletor.Hunter.Controller.Smelt
 
             if (!ChooseItemList.Contains(ItemToAdd) )
             {
-                if (ItemToAdd.ItemVO.quality > 2)
+                if (ItemToAdd.ItemVO.quality > (int)QualityType.BLUE)
                 {
                     hasRareItem = true;
                 }
