@@ -231,20 +231,17 @@ namespace Galletor.Hunter.Controller.Attribute
 
         public bool ValidateShowMount(LitJson.JsonData jd)
         {
-            int nextArtifactId = UserModel.Instance.Mount;
-            return ValidateShow(nextArtifactId, ModuleEnum.Mount);
+            return ValidateShow(UserModel.Instance.Mount, ModuleEnum.Mount);
         }
 
         public bool ValidateShowLikewise(LitJson.JsonData jd)
         {
-            int nextArtifactId = UserModel.Instance.Likewise;
-            return ValidateShow(nextArtifactId, ModuleEnum.Likewise);
+            return ValidateShow(UserModel.Instance.Likewise, ModuleEnum.Likewise);
         }
 
         public bool ValidateShowEternal(LitJson.JsonData jd)
         {
-            int nextArtifactId = UserModel.Instance.Eternal;
-            return ValidateShow(nextArtifactId, ModuleEnum.Understand);
+            return ValidateShow(UserModel.Instance.Eternal, ModuleEnum.Understand);
         }
 
         public bool ValidateShow(int artifactId, ModuleEnum eEnum)

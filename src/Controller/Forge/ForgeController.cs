@@ -257,8 +257,7 @@ namespace Galletor.Hunter.Controller.Forge {
 				icon.overrideSprite = Resources.Load("icon/item_1", typeof(Sprite)) as Sprite;
 			else
 				icon.overrideSprite = Resources.Load("icon/" + ChooseEquip.ItemVO.icon, typeof(Sprite)) as Sprite;
-			var level = o.transform.FindChild("Level").GetComponent<Text>();
-			level.text = string.Format("LV.{0}", ChooseEquip.ItemVO.level);
+			o.transform.FindChild("Level").GetComponent<Text>().text = string.Format("LV.{0}", ChooseEquip.ItemVO.level);
 			o.transform.FindChild("Name").GetComponent<Text>().text = ChooseEquip.ItemVO.name;
 			if(ChooseEquip.level < 10) {
 				o.transform.FindChild("Plus").gameObject.SetActive(true);
@@ -491,11 +490,10 @@ namespace Galletor.Hunter.Controller.Forge {
 			ui.transform.localEulerAngles = Vector3.zero;
 			// The effect prefab needs a ParticleSystem on its root; its duration decides how long
 			// the screen stays locked and when CallBack runs.
-			var r = ui.GetComponent<ParticleSystem>();
-			var t = r.duration;
+			var duration = ui.GetComponent<ParticleSystem>().duration;
 			// The flag is cleared before CallBack runs, so a callback that rebuilds the panel sees
 			// the screen as unlocked.
-			_Timer = new Timer(t, v => {
+			_Timer = new Timer(duration, v => {
 				v.Stop();
 				Object.Destroy(ui);
 				isShowEffect = false;
@@ -529,8 +527,7 @@ namespace Galletor.Hunter.Controller.Forge {
 				}
 				// Only quality 3 and above counts. The stock must exceed (Level + 1) * 3: at Level
 				// 4 that is 15, so 16 items are needed.
-				int needItemNum = Singleton<PackageModel>.Instance.GetItemNumById(ItemIdEnum.StrengGem);
-				if(needItemNum > (userInfo.Level + 1) * 3 && userInfo.Level < 10)
+				if(Singleton<PackageModel>.Instance.GetItemNumById(ItemIdEnum.StrengGem) > (userInfo.Level + 1) * 3 && userInfo.Level < 10)
 				{
 					return true;
 				}

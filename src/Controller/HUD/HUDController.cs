@@ -437,7 +437,6 @@ namespace Galletor.Hunter.Controller.HUD
 
         private void UseItemDialog(PackageInfoVO item)
         {
-            var btnType = PropsController.PropsButton.useItem;
             DialogSystem.Instance.ShowItemTipsDialog(item, (click) =>
                 {
                     // Only the button named use_btn uses the item. Other clicks just close the
@@ -446,7 +445,7 @@ namespace Galletor.Hunter.Controller.HUD
                     {
                         PackageController.Instance.useItem(item);
                     }                    
-                },btnType);
+                },PropsController.PropsButton.useItem);
         }
 
         /// <summary>
