@@ -15,14 +15,14 @@ namespace Galletor.Hunter.Controller.Login
 	{
         private int _mSex;
 
-        private List<JsonData> _nameDateList;
+        private List<JsonData> _nameDataList;
 		public void Init()
 		{
             // The name table is loaded on each Init and cleared in Close.
             string path = ResourceManager.GetPath(false, true, "Configs/RandomName");
             TextAsset ta = Resources.Load<TextAsset>(path);
             JsonData jd = JsonMapper.ToObject(ta.text);
-		    _nameDateList = jd.asList();
+		    _nameDataList = jd.asList();
 
             // The parsed JsonData holds the content, so the text asset can be released.
             Resources.UnloadAsset(ta);
@@ -89,29 +89,29 @@ namespace Galletor.Hunter.Controller.Login
         /// <param name="sex">0  male 1 female</param>
         public string GetRandomName(int sex)
         {
-            string str1 = string.Empty;
-            string str2 = string.Empty;
-            if (_nameDateList.Count == 0)
+            string surname = string.Empty;
+            string givenName = string.Empty;
+            if (_nameDataList.Count == 0)
             {
                 return string.Empty;
             }
 
             // Entries with an empty field are skipped by redrawing. At least one entry must have a
             // non-empty field, or this loop never ends.
-            while (string.IsNullOrEmpty(str1))
+            while (string.IsNullOrEmpty(surname))
             {
-                int index = Random.Range(0, _nameDateList.Count);
-                str1 = _nameDateList[index]["name"].GetType<string>();
+                int index = Random.Range(0, _nameDataList.Count);
+                surname = _nameDataList[index]["name"].GetType<string>();
             }
 
-            while (string.IsNullOrEmpty(str2))
+            while (string.IsNullOrEmpty(givenName))
             {
-                string strAttr = sex == 0 ? "boy" : "girl";
+                string genderKey = sex == 0 ? "boy" : "girl";
 
-                int index = Random.Range(0, _nameDateList.Count);
-                str2 = _nameDateList[index][strAttr].GetType<string>();
+                int index = Random.Range(0, _nameDataList.Count);
+                givenName = _nameDataList[index][genderKey].GetType<string>();
             }
-            return str1 + str2;
+            return surname + givenName;
         }
 
         void CreateRole()
@@ -187,8 +187,8 @@ namespace Galletor.Hunter.Controller.Login
             base.Close();
 
             // Close can run before Init has loaded the list, hence the null check.
-            if(null != _nameDateList)
-                _nameDateList.Clear();
+            if(null != _nameDataList)
+                _nameDataList.Clear();
         }
     }
 }

@@ -147,7 +147,7 @@ namespace Galletor.Hunter.Controller.Login {
 			int lastServerId = si.defaultServerId;
 			// Reset so the page chosen below is always redrawn, even when it matches the page
 			// shown the last time the panel was open.
-			CurrentChoose = -1;
+			CurrentPage = -1;
 			// The last used server wins over the default one only if it is still present in the
 			// index; otherwise the default id picks the starting page.
 			SppServerItem lastLoginServer = si.serverList.FirstOrDefault (vo => vo.serverId == SystemSettingModel.Instance.lastServer);
@@ -196,33 +196,33 @@ namespace Galletor.Hunter.Controller.Login {
 			this.View.transform.FindChild ("ChooseSeverPanel").DOScale (Vector3.one, 0.1f);
 		}
 
-		private int CurrentChoose;
-		private void ShowSingleServerList (int ChooseServer)
+		private int CurrentPage;
+		private void ShowSingleServerList (int page)
 		{
 			// Picking the page that is already shown does nothing, which avoids rebuilding the
 			// same ten entries.
-			if (ChooseServer == CurrentChoose) {
+			if (page == CurrentPage) {
 				return;
 			}
-			if (CurrentChoose >= 0) {
-				this.View.AllServerList.transform.GetChild (CurrentChoose).FindChild ("Choose").gameObject.SetActive (false);
+			if (CurrentPage >= 0) {
+				this.View.AllServerList.transform.GetChild (CurrentPage).FindChild ("Choose").gameObject.SetActive (false);
 			}
-			CurrentChoose = ChooseServer;
-			this.View.AllServerList.transform.GetChild (CurrentChoose).FindChild ("Choose").gameObject.SetActive (true);
-			this.View.SingleServerText.text = LanguageSystem.Instance.getReplaceTxt ("LoginController", "server", new object[2]{(ChooseServer * 10 + 1).ToString ("D3"), (ChooseServer * 10 + 10).ToString ("D3")});
+			CurrentPage = page;
+			this.View.AllServerList.transform.GetChild (CurrentPage).FindChild ("Choose").gameObject.SetActive (true);
+			this.View.SingleServerText.text = LanguageSystem.Instance.getReplaceTxt ("LoginController", "server", new object[2]{(page * 10 + 1).ToString ("D3"), (page * 10 + 10).ToString ("D3")});
 			SppIndex si = LoginModel.Instance.ServerIndex;
 			RemoveAllChild (this.View.SingleServerList);
 			for (int i = 0; i < 10; i++) {
 				// The last page can be partial, so stop at the end of the server list rather than
 				// index past it.
-				if (CurrentChoose * 10 + i >= si.serverList.Length) {
+				if (CurrentPage * 10 + i >= si.serverList.Length) {
 					break;
 				}
 				GameObject go = DisplayUtils.CreateUiToParent ("GUI/Login/ServerSingel", this.View.SingleServerList.transform);
-				SppServerItem vo = si.serverList [CurrentChoose * 10 + i];
+				SppServerItem vo = si.serverList [CurrentPage * 10 + i];
 				// The name holds the list index, not the server id; the click handler below uses
 				// it to look the entry up again.
-				go.name = (CurrentChoose * 10 + i).ToString ();
+				go.name = (CurrentPage * 10 + i).ToString ();
 				go.transform.FindChild ("NameText").GetComponent<Text> ().text = LanguageSystem.Instance.getReplaceTxt ("LoginController", "name", new object[2]{ vo.serverId, vo.serverName });
 				if (vo.lv > 0) {
 					go.transform.FindChild ("LevelText").gameObject.SetActive (true);
@@ -346,11 +346,11 @@ namespace Galletor.Hunter.Controller.Login {
 
 		public void Close (Action callback)
 		{
-			GameObject[] go ;
+			GameObject[] controls ;
 			// The password field is only part of the exit effect when no platform account is in
 			// use; with a platform account the logout button takes its place.
 			if (!MpassportController.Instance().IsPlatReady) {
-				go = new GameObject[] {
+				controls = new GameObject[] {
 					this.View.nameInput.gameObject,
 					this.View.pwdInput.gameObject,
 					this.View.ServerListBtn.gameObject,
@@ -358,14 +358,14 @@ namespace Galletor.Hunter.Controller.Login {
 				};
 			}
 			else {
-				go = new GameObject[] {
+				controls = new GameObject[] {
 					this.View.nameInput.gameObject,
 					this.View.ServerListBtn.gameObject,
 					this.View.loginBtn.gameObject,
 					this.View.logoutBtn.gameObject,
 				};
 			}
-			this.View.ShowRemoveEffect (go, () => {
+			this.View.ShowRemoveEffect (controls, () => {
 				Close ();
 				callback.Invoke ();
 			});
