@@ -182,10 +182,10 @@ namespace Galletor.Hunter.Controller.Common
                 //天赐初始化
                 if (ret.data["godHood"] != null)
                 {
-                    GodHeadVO v = new GodHeadVO();
-                    v.godHood = ret.data["godHood"].GetType<GodHeadInfo>();
-                    v.equip = null;
-                    GodHeadController.Instance.GodHead = v;
+                    GodHeadVO godHead = new GodHeadVO();
+                    godHead.godHood = ret.data["godHood"].GetType<GodHeadInfo>();
+                    godHead.equip = null;
+                    GodHeadController.Instance.GodHead = godHead;
                 }
 
                 ChatManager.Instance.JoinLeagueChannel(Singleton<UserModel>.Instance.SocietyId.ToString());
@@ -209,7 +209,7 @@ namespace Galletor.Hunter.Controller.Common
 
                 /**** 任务相关的活动 ****/
 
-                int day = ret.data["buyGoldNum"] != null ? ret.data["buyGoldNum"].GetType<int>() : 0;
+                int buyGoldNum = ret.data["buyGoldNum"] != null ? ret.data["buyGoldNum"].GetType<int>() : 0;
                 // 是否开启 【累充 充值送礼】 活动
                 bool rechargeMonthActivity = false;   //累充 充值送礼
                 if (ret.data["rechargeMonthActivity"] != null)  //月累充
@@ -217,19 +217,19 @@ namespace Galletor.Hunter.Controller.Common
                     rechargeMonthActivity = (bool)ret.data["rechargeMonthActivity"];
                 }
                 // 是否开启 【成长基金】 活动
-                bool rechargeMonth = false;
+                bool growthActivity = false;
                 // growth_activity wins over rechargeMonth_activity; with neither present
-                // rechargeMonth stays false.
+                // growthActivity stays false.
                 if (ret.data["growth_activity"] != null)
                 {
-                    rechargeMonth = ret.data["growth_activity"].GetType<bool>();
+                    growthActivity = ret.data["growth_activity"].GetType<bool>();
                 }
                 else if (ret.data["rechargeMonth_activity"] != null)
                 {
-                    rechargeMonth = ret.data["rechargeMonth_activity"].GetType<bool>();
+                    growthActivity = ret.data["rechargeMonth_activity"].GetType<bool>();
                 }
                 // Called even when all three keys are missing, with 0, false, false.
-                ShopController.Instance.InitConfigData(day, rechargeMonth, rechargeMonthActivity);
+                ShopController.Instance.InitConfigData(buyGoldNum, growthActivity, rechargeMonthActivity);
 
                 //field cd_key_module 活动开关(1开 0关闭)
                 if (ret.data["cd_key_module"] != null)
@@ -253,12 +253,12 @@ namespace Galletor.Hunter.Controller.Common
                         // smelting_quality is an underscore-separated list of quality ids; "0_2"
                         // turns on white and blue. Ids only switch qualities on, so one left out
                         // keeps its earlier value.
-                        string str = ret.data["setUp"]["smelting_quality"].GetType<string>();
-                        string[] str2 = str.Split('_');
-                        if (str2.Contains("0")) SystemSettingModel.Instance.autoSmeltWhiteSwith = true;
-                        if (str2.Contains("1")) SystemSettingModel.Instance.autoSmeltGreenSwith = true;
-                        if (str2.Contains("2")) SystemSettingModel.Instance.autoSmeltBlueSwith = true;
-                        if (str2.Contains("3")) SystemSettingModel.Instance.autoSmeltPurpleSwith = true;
+                        string smeltingQuality = ret.data["setUp"]["smelting_quality"].GetType<string>();
+                        string[] qualityIds = smeltingQuality.Split('_');
+                        if (qualityIds.Contains("0")) SystemSettingModel.Instance.autoSmeltWhiteSwith = true;
+                        if (qualityIds.Contains("1")) SystemSettingModel.Instance.autoSmeltGreenSwith = true;
+                        if (qualityIds.Contains("2")) SystemSettingModel.Instance.autoSmeltBlueSwith = true;
+                        if (qualityIds.Contains("3")) SystemSettingModel.Instance.autoSmeltPurpleSwith = true;
                     }
                     SystemSettingModel.Instance.musicSwitch = (int)ret.data["setUp"]["music"] == 1;
                     SystemSettingModel.Instance.effectImgSwitch = (int)ret.data["setUp"]["special_effect"] == 1;
@@ -349,10 +349,10 @@ namespace Galletor.Hunter.Controller.Common
         /// </summary>
         public void UnRegisterValidate(string name, Func<LitJson.JsonData, bool> validate)
         {
-            Func<LitJson.JsonData, bool> _validate;
-            if (_showValidates.TryGetValue(name, out _validate))
+            Func<LitJson.JsonData, bool> registered;
+            if (_showValidates.TryGetValue(name, out registered))
             {
-                if (_validate == validate)
+                if (registered == validate)
                 {
                     _showValidates.Remove(name);
                 }
