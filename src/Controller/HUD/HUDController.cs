@@ -182,9 +182,9 @@ namespace Galletor.Hunter.Controller.HUD
             // Same pattern as the adventure guide: the flag is cleared only in the server reply.
             if (SocietyController.Instance.sociaty_guide)
             {
-                WWWForm whatData = new WWWForm();
-                whatData.AddField("type", "sociaty_guide");
-                HTTP.JsonAct("?act=User.updateGuide", whatData, (GameResponse ret) =>
+                WWWForm guideForm = new WWWForm();
+                guideForm.AddField("type", "sociaty_guide");
+                HTTP.JsonAct("?act=User.updateGuide", guideForm, (GameResponse ret) =>
                     {
                         View.Btn_Society.GetComponent<HUDclick>().HideAlfaImage();
                         SocietyController.Instance.sociaty_guide = false;
@@ -211,9 +211,9 @@ namespace Galletor.Hunter.Controller.HUD
             // before then sends the same update again.
             if (AdventureController.Instance.huanjing_guide)
             {
-                WWWForm whatData = new WWWForm();
-                whatData.AddField("type", "huanjing_guide");
-                HTTP.JsonAct("?act=User.updateGuide", whatData, (GameResponse ret) =>
+                WWWForm guideForm = new WWWForm();
+                guideForm.AddField("type", "huanjing_guide");
+                HTTP.JsonAct("?act=User.updateGuide", guideForm, (GameResponse ret) =>
                     {
                         View.Btn_Adventure.GetComponent<HUDclick>().HideAlfaImage();
                         AdventureController.Instance.huanjing_guide = false;
@@ -308,7 +308,7 @@ namespace Galletor.Hunter.Controller.HUD
                     // First multiple of 5 strictly above lvBefore. For example, lvBefore 7 gives 7
                     // + 3 = 10, and lvBefore 10 gives 10 + 5 = 15. Unlocks are only checked at
                     // these multiples of 5.
-                    int modelTempLv = lvBefore + (5 - lvBefore % 5);
+                    int firstCheckLv = lvBefore + (5 - lvBefore % 5);
                     PackageInfoVO bagInfoVO = null;
 
                     // Scans item ids 100 to 105 and keeps the first held item whose level is at
@@ -332,8 +332,8 @@ namespace Galletor.Hunter.Controller.HUD
 
                     // No multiple of 5 lies in (lvBefore, level], so no system or skill dialogs
                     // are shown. Only the item prompt can appear. For example, going from 11 to 13
-                    // gives modelTempLv 15, which is above 13.
-                    if (modelTempLv > level)
+                    // gives firstCheckLv 15, which is above 13.
+                    if (firstCheckLv > level)
                     {
                         if (bagInfoVO != null)
                         {
@@ -361,7 +361,7 @@ namespace Galletor.Hunter.Controller.HUD
                     // (8 to 21 visits 10, 15 and 20) still collects each unlock. A module appears
                     // only if its unlock_lv equals one of these values exactly. The order of the
                     // checks below is the order the dialogs appear.
-                    for(int i = modelTempLv;i <= level;i += 5)
+                    for(int i = firstCheckLv;i <= level;i += 5)
                     {
                         if (i == StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Streng).unlock_lv)
                         {
@@ -479,16 +479,16 @@ namespace Galletor.Hunter.Controller.HUD
             View.ShowBattleGet(text);
         }
 
-        public void SetNotice(string jsonTest)
+        public void SetNotice(string json)
         {
-            JsonData notice_data = JsonParse.decode(jsonTest);
+            JsonData notice_data = JsonParse.decode(json);
            
-            string tes = "";
+            string text = "";
             // A notice without UName is dropped. SocietyName, when not empty, appears in coloured
             // brackets. The result reads as name, optional society, a colon, then Content.
             if (notice_data["UName"] != null)
             {
-                tes += notice_data["UName"].GetType<string>();
+                text += notice_data["UName"].GetType<string>();
 
             }
             else{
@@ -496,11 +496,11 @@ namespace Galletor.Hunter.Controller.HUD
             }
             if (notice_data["SocietyName"] != null && notice_data["SocietyName"].ToString() != "")
             {
-                tes += string.Format("<color=#E30BFD>【{0}】</color>", notice_data["SocietyName"].GetType<string>());
+                text += string.Format("<color=#E30BFD>【{0}】</color>", notice_data["SocietyName"].GetType<string>());
             }
             
-            tes = tes + ":" + notice_data["Content"].GetType<string>();
-            AddNotice(tes);
+            text = text + ":" + notice_data["Content"].GetType<string>();
+            AddNotice(text);
         }
 
         private List<string> noticeList = new List<string>();
