@@ -515,19 +515,19 @@ namespace Galletor.Hunter.Controller.Forge {
 			// values being the equipment slots. Empty slots are skipped.
 			for (int i = 0; i < 10; i++) 
 			{
-				var userPart = (EquipmentPart)i;
-				var userInfo = Singleton<EquipmentModel>.Instance.EquipmentByPart(userPart);
-				if(userInfo == null) continue;
+				var part = (EquipmentPart)i;
+				var equipment = Singleton<EquipmentModel>.Instance.EquipmentByPart(part);
+				if(equipment == null) continue;
 				// This is reached only after an equipped part is found, so with nothing equipped
 				// the result is false whatever the player's level.
 				if(Singleton<UserModel>.Instance.Level < Singleton<StaticHttpData>.Instance.GetUnlockSystem(ModuleEnum.Streng).unlock_lv) return false;
-				if(userInfo.Quality < (int)QualityType.PURPLE)
+				if(equipment.Quality < (int)QualityType.PURPLE)
 				{
 					continue;
 				}
 				// Only quality 3 and above counts. The stock must exceed (Level + 1) * 3: at Level
 				// 4 that is 15, so 16 items are needed.
-				if(Singleton<PackageModel>.Instance.GetItemNumById(ItemIdEnum.StrengGem) > (userInfo.Level + 1) * 3 && userInfo.Level < 10)
+				if(Singleton<PackageModel>.Instance.GetItemNumById(ItemIdEnum.StrengGem) > (equipment.Level + 1) * 3 && equipment.Level < 10)
 				{
 					return true;
 				}
@@ -543,20 +543,20 @@ namespace Galletor.Hunter.Controller.Forge {
 		{
 			for (int i = 0; i < 10; i++) 
 			{
-				EquipmentPart p = (EquipmentPart)i;
-				EquipmentVO userInfo = Singleton<EquipmentModel>.Instance.EquipmentByPart(p);
-				if (userInfo != null) {
-					if (userInfo.Level < 10) {
+				EquipmentPart part = (EquipmentPart)i;
+				EquipmentVO equipment = Singleton<EquipmentModel>.Instance.EquipmentByPart(part);
+				if (equipment != null) {
+					if (equipment.Level < 10) {
 						continue;
 					}
-					AdvanceVO advance = Singleton<StaticHttpData>.Instance.GetAdvance (userInfo.ItemId);
+					AdvanceVO advance = Singleton<StaticHttpData>.Instance.GetAdvance (equipment.ItemId);
 					// A next_id of 0 means the item has no further tier.
 					if (advance.next_id == 0) {
 						continue;
 					}
 					// The player must be at least the item's level + 10. For example, an LV.90
 					// item needs player level 100.
-					if (Singleton<UserModel>.Instance.Level < Singleton<StaticHttpData>.Instance.GetItem(userInfo.ItemId).level + 10) continue;
+					if (Singleton<UserModel>.Instance.Level < Singleton<StaticHttpData>.Instance.GetItem(equipment.ItemId).level + 10) continue;
 					// Unlike the enhance check, having exactly the required count is enough here.
 					if (Singleton<PackageModel>.Instance.GetItemNumById (advance.item_id) >= advance.item_num) {
 						return true;
@@ -595,9 +595,9 @@ namespace Galletor.Hunter.Controller.Forge {
 			// that drops childCount at once so the loop ends, and a GetChild(0) right after
 			// CreateUi finds the new panel rather than a dying one.
 			while(parentGameObject.transform.childCount > 0) {
-				var list = parentGameObject.transform.GetChild(0);
-				list.SetParent(null);
-				Object.Destroy(list.gameObject);
+				var child = parentGameObject.transform.GetChild(0);
+				child.SetParent(null);
+				Object.Destroy(child.gameObject);
 			}
 		}
 

@@ -146,10 +146,10 @@ namespace Galletor.Hunter.Controller.Package
 				// Below 240 slots the grid rounds up to the next row of 5, and a full row adds a
 				// whole extra row, so a locked slot always shows. For example, slot 32 gives 35
 				// cells and slot 35 gives 40.
-				int _allGrid = this.PackageInfo.slot < 240 ? this.PackageInfo.slot + (5 - this.PackageInfo.slot % 5) : this.PackageInfo.slot;
+				int allGrid = this.PackageInfo.slot < 240 ? this.PackageInfo.slot + (5 - this.PackageInfo.slot % 5) : this.PackageInfo.slot;
 				// For example, slot 35 gives 2 pages and slot 60 gives 3 pages (65 cells). At 240
 				// or more it is cells / 30, e.g. 8 pages at 240.
-				int allPage = this.PackageInfo.slot < 240 ? this.PackageInfo.slot / 30 + 1 : (_allGrid / 30);
+				int allPage = this.PackageInfo.slot < 240 ? this.PackageInfo.slot / 30 + 1 : (allGrid / 30);
 
 				/// 是否存在下一页
 				if (this._currentPage == allPage) {
@@ -168,7 +168,7 @@ namespace Galletor.Hunter.Controller.Package
 						
 						// Page p covers indexes (p-1)*30 to p*30-1, and the last page stops at the
 						// rounded cell count.
-						if (i >= _allGrid) {
+						if (i >= allGrid) {
 								break;
 						}
 			
@@ -353,10 +353,10 @@ namespace Galletor.Hunter.Controller.Package
 		
 		
 		/// <summary> 使用礼包对话框 </summary>
-		private void UseGiftDialog (JsonData _change)
+		private void UseGiftDialog (JsonData change)
 		{
 		
-				JsonData packageArr = _change ["addItems"];
+				JsonData packageArr = change ["addItems"];
 				
 				// 使用成功，弹出获取物品对话框
 				DialogSystem.Instance.ShowGetItemDialog (packageArr, Singleton<LanguageSystem>.Instance.getText ("dialog", "use gift title"), Singleton<LanguageSystem>.Instance.getText ("common", "get item2"), null, true);
