@@ -234,7 +234,7 @@ namespace Galletor.Hunter.Controller.Smelt
                 AudioManager.Instance.PlayError();
                 return;
             }
-            string chooseNum = string.Empty;
+            string userItemIds = string.Empty;
 
 
             // Joins user item ids with "_", then trims the trailing separator. For example, ids 12
@@ -242,12 +242,12 @@ namespace Galletor.Hunter.Controller.Smelt
             // Substring.
             for (int i = 0; i < ChooseItemList.Count; i++)
             {
-                chooseNum = chooseNum + ChooseItemList[i].userItemId + "_";
+                userItemIds = userItemIds + ChooseItemList[i].userItemId + "_";
             }
-            chooseNum = chooseNum.Substring(0, chooseNum.Length - 1);
+            userItemIds = userItemIds.Substring(0, userItemIds.Length - 1);
   
             WWWForm form = new WWWForm();
-            form.AddField("userItemIds", chooseNum);
+            form.AddField("userItemIds", userItemIds);
 
             HTTP.JsonAct("?act=Equip.smelting", form, (ret)=>
             {
@@ -361,9 +361,9 @@ namespace Galletor.Hunter.Controller.Smelt
             // now; otherwise GetChild(0) keeps returning the same child and the loop never ends.
             while (parentGameObject.transform.childCount > 0)
             {
-                Transform tempUI = parentGameObject.transform.GetChild(0);
-                tempUI.SetParent(null);
-                GameObject.Destroy(tempUI.gameObject);
+                Transform child = parentGameObject.transform.GetChild(0);
+                child.SetParent(null);
+                GameObject.Destroy(child.gameObject);
             }
         }
         #endregion

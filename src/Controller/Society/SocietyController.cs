@@ -136,9 +136,9 @@ namespace Galletor.Hunter.Controller.Society
         void SetSocietyCondition(int num, string condition, bool isComplete)
         {
             var color = new[] { "#E41401", "#57F10B" };
-            var choose = isComplete ? color[1] : color[0];
+            var textColor = isComplete ? color[1] : color[0];
             View.CreateInfoText.transform.GetChild(num).GetComponent<UnityEngine.UI.Text>().text = Singleton<LanguageSystem>.Instance.getReplaceTxt("society",
-                "create society" + num, choose, condition);
+                "create society" + num, textColor, condition);
             if (isComplete)
             {
                 View.CreateInfoText.transform.GetChild(num).FindChild("Image").gameObject.SetActive(true);
@@ -395,8 +395,8 @@ namespace Galletor.Hunter.Controller.Society
                 if (itemVO.type != 4) continue;
                 var remainNum = (int)goodsList[i]["remainNum"];
 
-                var parentAsset = DisplayUtils.CreateUiToParent("GUI/Shop/SpecialItem", parent);
-                parentAsset.GetComponent<ShopItemDetail>().SetExcItemInfo(itemVO, ShopController.ShopType.Contribute, remainNum);
+                var item = DisplayUtils.CreateUiToParent("GUI/Shop/SpecialItem", parent);
+                item.GetComponent<ShopItemDetail>().SetExcItemInfo(itemVO, ShopController.ShopType.Contribute, remainNum);
             }
         }
         #endregion
@@ -482,9 +482,9 @@ namespace Galletor.Hunter.Controller.Society
         {
             while (parentGameObject.transform.childCount > 0)
             {
-                Transform newt = parentGameObject.transform.GetChild(0);
-                newt.SetParent(null);
-                UnityEngine.Object.Destroy(newt.gameObject);
+                Transform child = parentGameObject.transform.GetChild(0);
+                child.SetParent(null);
+                UnityEngine.Object.Destroy(child.gameObject);
             }
         }
 
