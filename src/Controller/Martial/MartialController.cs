@@ -92,11 +92,11 @@ namespace Galletor.Hunter.Controller.Martial
             // the same level on click.
             if (UserModel.Instance.Level < StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Meridian).unlock_lv)
             {
-                Material curve_mat = Resources.Load<Material>("Materials/Grey Material");
+                Material greyMat = Resources.Load<Material>("Materials/Grey Material");
 
-                View.RegulatingBtn.GetComponent<Image>().material = curve_mat;
-                View.RegulatingBtn.transform.FindChild("icon").GetComponent<Image>().material = curve_mat;
-                View.RegulatingBtn.transform.FindChild("name").GetComponent<Image>().material = curve_mat;
+                View.RegulatingBtn.GetComponent<Image>().material = greyMat;
+                View.RegulatingBtn.transform.FindChild("icon").GetComponent<Image>().material = greyMat;
+                View.RegulatingBtn.transform.FindChild("name").GetComponent<Image>().material = greyMat;
             }
             else
             {
@@ -359,8 +359,8 @@ namespace Galletor.Hunter.Controller.Martial
         public void CreateEffect(string VFXPath, GameObject parent, Action CallBack = null)
         {
             isShowEffect = true;
-            UnityEngine.Object prefeb = Resources.Load(VFXPath);
-            UIEffect = UnityEngine.Object.Instantiate(prefeb) as GameObject;
+            UnityEngine.Object prefab = Resources.Load(VFXPath);
+            UIEffect = UnityEngine.Object.Instantiate(prefab) as GameObject;
             EffectCallBack = CallBack;
             if (parent != null)
                 UIEffect.transform.SetParent(parent.transform);

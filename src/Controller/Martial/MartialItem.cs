@@ -161,8 +161,8 @@ namespace Galletor.Hunter.Controller.Martial
                 // skills can show the upgrade badge.
                 if (UserModel.Instance.Level < SkillInfo.unlock)
                 {
-                    Material curve_mat = Resources.Load<Material>("Materials/Grey Material");
-                    transform.FindChild("Image").GetComponent<Image>().material = curve_mat;
+                    Material greyMat = Resources.Load<Material>("Materials/Grey Material");
+                    transform.FindChild("Image").GetComponent<Image>().material = greyMat;
                     transform.FindChild("Level").gameObject.SetActive(false);
                 }else
                 {
