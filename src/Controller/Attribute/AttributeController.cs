@@ -156,8 +156,8 @@ namespace Galletor.Hunter.Controller.Attribute
                 // inventory.
                 callback(ret.data);
 
-                var Package = ret.data["packageChange"].GetType<PackageChangeVO>();
-                PackageModel.Instance.ModifyPackage(Package);
+                var packageChange = ret.data["packageChange"].GetType<PackageChangeVO>();
+                PackageModel.Instance.ModifyPackage(packageChange);
 
             }, true, false);
         }
@@ -244,7 +244,7 @@ namespace Galletor.Hunter.Controller.Attribute
             return ValidateShow(UserModel.Instance.Eternal, ModuleEnum.Understand);
         }
 
-        public bool ValidateShow(int artifactId, ModuleEnum eEnum)
+        public bool ValidateShow(int artifactId, ModuleEnum module)
         {
             // No markers are shown while another player's panel is open, since the package and
             // level checked are the local user's.
@@ -256,7 +256,7 @@ namespace Galletor.Hunter.Controller.Attribute
             {
                 // An artifact id of zero, or a level below the module's unlock level, gives no
                 // hint. So does an artifact whose item_id is 0.
-                if (artifactId != 0 && UserModel.Instance.Level >= StaticHttpData.Instance.GetUnlockSystem(eEnum).unlock_lv)
+                if (artifactId != 0 && UserModel.Instance.Level >= StaticHttpData.Instance.GetUnlockSystem(module).unlock_lv)
                 {
                     var artifact = StaticHttpData.Instance.GetArtifact(artifactId);
 

@@ -158,14 +158,14 @@ namespace Galletor.Hunter.Controller.Attribute
         {
             int isPadded = View.Toggle_AutoBuy.isOn ? 1:0;
 
-            var GodHeadUP = StaticHttpData.Instance.GetGodHeadLvById(_godHead.godHood.lv);
+            var godHeadLv = StaticHttpData.Instance.GetGodHeadLvById(_godHead.godHood.lv);
 
             if (isPadded == 0)
             {
                 int currentNum = PackageModel.Instance.GetItemNumById(ItemIdEnum.GodHeadUnlock, IsJcmj: true);
-                if (currentNum < GodHeadUP.num)
+                if (currentNum < godHeadLv.num)
                 {
-                    DialogSystem.Instance.ShowAttrBuyItemDialog(ItemIdEnum.GodHeadUnlock, GodHeadUP.num - currentNum, null);
+                    DialogSystem.Instance.ShowAttrBuyItemDialog(ItemIdEnum.GodHeadUnlock, godHeadLv.num - currentNum, null);
 
                     return;
                 }

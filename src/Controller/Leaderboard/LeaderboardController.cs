@@ -173,8 +173,8 @@ namespace Galletor.Hunter.Controller.Leaderboard
                 if (jd == null)
                     return false;
                 var cdtime = (int)jd["cdtime"];
-                var num = (int) jd["remainBattleTimes"];
-                if (num <= 0)
+                var remainTimes = (int) jd["remainBattleTimes"];
+                if (remainTimes <= 0)
                     return false;
                 if (cdtime <= 0)
                     return true;

@@ -42,22 +42,22 @@ namespace Galletor.Hunter.Controller.Mail {
 		{
 			// Mail from the same day sorts by type with the higher type first; everything else
 			// sorts newest first by ct. Mails with the same ct and type compare equal.
-			MailList.Sort ((vo, MailVO) => {
+			MailList.Sort ((vo, other) => {
 				// ct is taken as seconds since 1970, counted from the local time of the epoch.
 				DateTime dt = TimeZone.CurrentTimeZone.ToLocalTime (new DateTime (1970, 1, 1));
-				DateTime VOdate = dt.AddSeconds (vo.ct);
-				DateTime MailVOdate = dt.AddSeconds (MailVO.ct);
+				DateTime voDate = dt.AddSeconds (vo.ct);
+				DateTime otherDate = dt.AddSeconds (other.ct);
 				// The whole date is compared, so the 5th of two different months are different days.
-				if (VOdate.Date == MailVOdate.Date) {
-					if (vo.type > MailVO.type) {
+				if (voDate.Date == otherDate.Date) {
+					if (vo.type > other.type) {
 						return -1;
-					} else if (vo.type < MailVO.type) {
+					} else if (vo.type < other.type) {
 						return 1;
 					}
 				}
-                if (vo.ct > MailVO.ct) {
+                if (vo.ct > other.ct) {
 					return -1;
-				} else if (vo.ct < MailVO.ct) {
+				} else if (vo.ct < other.ct) {
 					return 1;
 				} else {
 					return 0;
