@@ -21,8 +21,7 @@ namespace Galletor.Hunter.Controller.Login
             // The name table is loaded on each Init and cleared in Close.
             string path = ResourceManager.GetPath(false, true, "Configs/RandomName");
             TextAsset ta = Resources.Load<TextAsset>(path);
-            JsonData jd = JsonMapper.ToObject(ta.text);
-		    _nameDataList = jd.asList();
+		    _nameDataList = JsonMapper.ToObject(ta.text).asList();
 
             // The parsed JsonData holds the content, so the text asset can be released.
             Resources.UnloadAsset(ta);

@@ -260,8 +260,7 @@ namespace Galletor.Hunter.Controller.Smelt
                 SmeltPoint += point;
                 RefreshSmelting();
 
-                PackageInfoVO[] resultList = change.addItems;
-                ShowSmeltingResult(point, resultList);
+                ShowSmeltingResult(point, change.addItems);
                 BagItemList.Clear();
                 ChooseItemList.Clear();
                 GetBagList();
