@@ -125,7 +125,7 @@ namespace Galletor.Hunter.Controller.Attribute
                     MpassportController.Instance().SetGameStatus(GameStatusMode.ShowOtherUser);
                 }
 
-                var info = (AttrUserInfoVO)ret.data.GetType<AttrUserInfoVO>();
+                var info = ret.data.GetType<AttrUserInfoVO>();
 
                 View.Show(_type, info);
 
@@ -156,8 +156,8 @@ namespace Galletor.Hunter.Controller.Attribute
                 // inventory.
                 callback(ret.data);
 
-                var Package = ret.data["packageChange"].GetType<PackageChangeVO>();
-                PackageModel.Instance.ModifyPackage(Package);
+                var packageChange = ret.data["packageChange"].GetType<PackageChangeVO>();
+                PackageModel.Instance.ModifyPackage(packageChange);
 
             }, true, false);
         }
@@ -231,23 +231,20 @@ namespace Galletor.Hunter.Controller.Attribute
 
         public bool ValidateShowMount(LitJson.JsonData jd)
         {
-            int nextArtifactId = UserModel.Instance.Mount;
-            return ValidateShow(nextArtifactId, ModuleEnum.Mount);
+            return ValidateShow(UserModel.Instance.Mount, ModuleEnum.Mount);
         }
 
         public bool ValidateShowLikewise(LitJson.JsonData jd)
         {
-            int nextArtifactId = UserModel.Instance.Likewise;
-            return ValidateShow(nextArtifactId, ModuleEnum.Likewise);
+            return ValidateShow(UserModel.Instance.Likewise, ModuleEnum.Likewise);
         }
 
         public bool ValidateShowEternal(LitJson.JsonData jd)
         {
-            int nextArtifactId = UserModel.Instance.Eternal;
-            return ValidateShow(nextArtifactId, ModuleEnum.Understand);
+            return ValidateShow(UserModel.Instance.Eternal, ModuleEnum.Understand);
         }
 
-        public bool ValidateShow(int artifactId, ModuleEnum eEnum)
+        public bool ValidateShow(int artifactId, ModuleEnum module)
         {
             // No markers are shown while another player's panel is open, since the package and
             // level checked are the local user's.
@@ -259,7 +256,7 @@ namespace Galletor.Hunter.Controller.Attribute
             {
                 // An artifact id of zero, or a level below the module's unlock level, gives no
                 // hint. So does an artifact whose item_id is 0.
-                if (artifactId != 0 && UserModel.Instance.Level >= StaticHttpData.Instance.GetUnlockSystem(eEnum).unlock_lv)
+                if (artifactId != 0 && UserModel.Instance.Level >= StaticHttpData.Instance.GetUnlockSystem(module).unlock_lv)
                 {
                     var artifact = StaticHttpData.Instance.GetArtifact(artifactId);
 

@@ -257,8 +257,7 @@ namespace Galletor.Hunter.Controller.Forge {
 				icon.overrideSprite = Resources.Load("icon/item_1", typeof(Sprite)) as Sprite;
 			else
 				icon.overrideSprite = Resources.Load("icon/" + ChooseEquip.ItemVO.icon, typeof(Sprite)) as Sprite;
-			var level = o.transform.FindChild("Level").GetComponent<Text>();
-			level.text = string.Format("LV.{0}", ChooseEquip.ItemVO.level);
+			o.transform.FindChild("Level").GetComponent<Text>().text = string.Format("LV.{0}", ChooseEquip.ItemVO.level);
 			o.transform.FindChild("Name").GetComponent<Text>().text = ChooseEquip.ItemVO.name;
 			if(ChooseEquip.level < 10) {
 				o.transform.FindChild("Plus").gameObject.SetActive(true);
@@ -284,17 +283,17 @@ namespace Galletor.Hunter.Controller.Forge {
 			case 0:
 				o.GetComponent<Image>().overrideSprite = Resources.Load("icon/0", typeof(Sprite)) as Sprite;
 				break;
-			case 1:
+			case (int)QualityType.GREEN:
 				o.GetComponent<Image>().overrideSprite = Resources.Load("icon/Green", typeof(Sprite)) as Sprite;
 				break;
-			case 2:
+			case (int)QualityType.BLUE:
 					o.GetComponent<Image>().overrideSprite = Resources.Load("icon/Blue", typeof(Sprite)) as Sprite;
 					break;
-			case 3:
+			case (int)QualityType.PURPLE:
 					o.GetComponent<Image>().overrideSprite = Resources.Load("icon/Purple", typeof(Sprite)) as Sprite;
 				ef.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14);
 				break;
-			case 4:
+			case (int)QualityType.GOLD:
 					o.GetComponent<Image>().overrideSprite = Resources.Load("icon/Yellow", typeof(Sprite)) as Sprite;
 				ef.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16, 14);
 				break;
@@ -491,11 +490,10 @@ namespace Galletor.Hunter.Controller.Forge {
 			ui.transform.localEulerAngles = Vector3.zero;
 			// The effect prefab needs a ParticleSystem on its root; its duration decides how long
 			// the screen stays locked and when CallBack runs.
-			var r = ui.GetComponent<ParticleSystem>();
-			var t = r.duration;
+			var duration = ui.GetComponent<ParticleSystem>().duration;
 			// The flag is cleared before CallBack runs, so a callback that rebuilds the panel sees
 			// the screen as unlocked.
-			_Timer = new Timer(t, v => {
+			_Timer = new Timer(duration, v => {
 				v.Stop();
 				Object.Destroy(ui);
 				isShowEffect = false;
@@ -517,20 +515,19 @@ namespace Galletor.Hunter.Controller.Forge {
 			// values being the equipment slots. Empty slots are skipped.
 			for (int i = 0; i < 10; i++) 
 			{
-				var userPart = (EquipmentPart)i;
-				var userInfo = Singleton<EquipmentModel>.Instance.EquipmentByPart(userPart);
-				if(userInfo == null) continue;
+				var part = (EquipmentPart)i;
+				var equipment = Singleton<EquipmentModel>.Instance.EquipmentByPart(part);
+				if(equipment == null) continue;
 				// This is reached only after an equipped part is found, so with nothing equipped
 				// the result is false whatever the player's level.
 				if(Singleton<UserModel>.Instance.Level < Singleton<StaticHttpData>.Instance.GetUnlockSystem(ModuleEnum.Streng).unlock_lv) return false;
-				if(userInfo.Quality < 3)
+				if(equipment.Quality < (int)QualityType.PURPLE)
 				{
 					continue;
 				}
 				// Only quality 3 and above counts. The stock must exceed (Level + 1) * 3: at Level
 				// 4 that is 15, so 16 items are needed.
-				int needItemNum = Singleton<PackageModel>.Instance.GetItemNumById(30001);
-				if(needItemNum > (userInfo.Level + 1) * 3 && userInfo.Level < 10)
+				if(Singleton<PackageModel>.Instance.GetItemNumById(ItemIdEnum.StrengGem) > (equipment.Level + 1) * 3 && equipment.Level < 10)
 				{
 					return true;
 				}
@@ -546,20 +543,20 @@ namespace Galletor.Hunter.Controller.Forge {
 		{
 			for (int i = 0; i < 10; i++) 
 			{
-				EquipmentPart p = (EquipmentPart)i;
-				EquipmentVO userInfo = Singleton<EquipmentModel>.Instance.EquipmentByPart(p);
-				if (userInfo != null) {
-					if (userInfo.Level < 10) {
+				EquipmentPart part = (EquipmentPart)i;
+				EquipmentVO equipment = Singleton<EquipmentModel>.Instance.EquipmentByPart(part);
+				if (equipment != null) {
+					if (equipment.Level < 10) {
 						continue;
 					}
-					AdvanceVO advance = Singleton<StaticHttpData>.Instance.GetAdvance (userInfo.ItemId);
+					AdvanceVO advance = Singleton<StaticHttpData>.Instance.GetAdvance (equipment.ItemId);
 					// A next_id of 0 means the item has no further tier.
 					if (advance.next_id == 0) {
 						continue;
 					}
 					// The player must be at least the item's level + 10. For example, an LV.90
 					// item needs player level 100.
-					if (Singleton<UserModel>.Instance.Level < Singleton<StaticHttpData>.Instance.GetItem(userInfo.ItemId).level + 10) continue;
+					if (Singleton<UserModel>.Instance.Level < Singleton<StaticHttpData>.Instance.GetItem(equipment.ItemId).level + 10) continue;
 					// Unlike the enhance check, having exactly the required count is enough here.
 					if (Singleton<PackageModel>.Instance.GetItemNumById (advance.item_id) >= advance.item_num) {
 						return true;
@@ -598,9 +595,9 @@ namespace Galletor.Hunter.Controller.Forge {
 			// that drops childCount at once so the loop ends, and a GetChild(0) right after
 			// CreateUi finds the new panel rather than a dying one.
 			while(parentGameObject.transform.childCount > 0) {
-				var list = parentGameObject.transform.GetChild(0);
-				list.SetParent(null);
-				Object.Destroy(list.gameObject);
+				var child = parentGameObject.transform.GetChild(0);
+				child.SetParent(null);
+				Object.Destroy(child.gameObject);
 			}
 		}
 
