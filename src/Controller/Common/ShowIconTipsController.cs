@@ -26,7 +26,6 @@ using Galletor.Hunter.Controller.NewHand;
 using Galletor.Hunter.Controller.MainInterface;
 using Galletor.Hunter.Controller.LordWar;
 using Galletor.Hunter.Model.Systemsetting;
-using System.Linq;
 using Galletor.Hunter.Model.Society;
 using Galletor.Hunter.View.Common;
 using Galletor.Hunter.Framework.Common;
